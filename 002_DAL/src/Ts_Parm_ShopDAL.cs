@@ -1,0 +1,23 @@
+using System.Collections.Generic;
+using Model;
+using System.Linq;
+using Model.Enums;
+using Dapper;
+
+namespace DAL
+{
+    public class Ts_Parm_ShopDAL : BaseDAL<Ts_Parm_Shop>
+    {
+        public Ts_Parm_ShopDAL(FlagDbType type) : base(type) { }
+
+        public List<Ts_Parm_Shop> Get()
+        {
+            return this.QueryList<Ts_Parm_Shop>().ToList();
+        }
+
+        public Ts_Parm_Pos GetParmPos(string code)
+        {
+            return this.QueryList<Ts_Parm_Pos>(new { code }).FirstOrDefault();
+        }
+    }
+}
