@@ -7,9 +7,6 @@ using System.Collections;
 using DAL;
 using Model.Enums;
 using Utility;
-using Promote.Factory;
-using Promote.Strategy;
-using Newtonsoft.Json;
 
 namespace BLL
 {

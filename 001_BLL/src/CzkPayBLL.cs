@@ -1,4 +1,5 @@
 using Model;
+using Utility;
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -1,4 +1,5 @@
 using DAL;
+using Dapper;
 using Model;
 using System;
 using System.Data;

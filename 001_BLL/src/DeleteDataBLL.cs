@@ -1,5 +1,6 @@
 using BLL;
 using DAL;
+using Dapper;
 using Model;
 using Model.Enums;
 using System;

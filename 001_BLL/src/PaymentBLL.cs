@@ -15,6 +15,14 @@ namespace BLL
     public class PaymentBLL : BasePayBLL
     {
         /// <summary>
+        /// 统一支付（聚合支付网关）
+        /// </summary>
+        public override BaseResult Pay(Hashtable ht)
+        {
+            return IntegrationPayment(ht);
+        }
+
+        /// <summary>
         /// 支付查询
         /// </summary>
         /// <param name="ht">业务参数</param>

@@ -261,7 +261,7 @@ namespace BLL
                 List<Model.Largess> largesss = new List<Model.Largess>();
 
                 //加载商品数据
-                Tb_ShopspDAL spDal = new Tb_ShopspDAL();
+                Tb_ShopspDAL spDal = new Tb_ShopspDAL(dbType);
                 //循环列表位置
                 foreach (var item in largessResult)
                 {

@@ -642,7 +642,7 @@ namespace BLL
                 decimal czkye = 0;
                 if (lst_czk != null && lst_czk.Count > 0)
                 {
-                    czkye = Digit(lst_czk?.Sum((Td_Pos_Sk t) => t.je_ye) ?? 0m, je_digit);
+                    czkye = DecimalExtension.Digit(lst_czk?.Sum((Td_Pos_Sk t) => t.je_ye) ?? 0m, je_digit);
                 }
 
                 // Only for template "100" is the member re-queried, and only when the order has a
@@ -658,7 +658,7 @@ namespace BLL
                         {
                             if (datainfo_Member.Data is Model.Member member_info)
                             {
-                                czkye = Digit(member_info.je?.je_qm ?? 0m, je_digit);
+                                czkye = DecimalExtension.Digit(member_info.je?.je_qm ?? 0m, je_digit);
                             }
                         }
                     }
@@ -1199,13 +1199,13 @@ namespace BLL
                                                                 if (!(tb_Spfl.flag_noprintzl == 1 && (item_good.flag_czfs == 1 || item_good.flag_czfs == 2)))
                                                                 {
 
-                                                                    string conts = (Digit(item_good.sl, sl_digit)).ToString();
+                                                                    string conts = (DecimalExtension.Digit(item_good.sl, sl_digit)).ToString();
                                                                     // The quantity keeps all sl_digit places only when
                                                                     // flag_czfs is 1. Otherwise trailing zeros are
                                                                     // trimmed, so 2.000 prints as 2.
                                                                     if (item_good.flag_czfs != 1)
                                                                     {
-                                                                        conts = (Digit(item_good.sl, sl_digit)).ToString("0.####");
+                                                                        conts = (DecimalExtension.Digit(item_good.sl, sl_digit)).ToString("0.####");
                                                                     }
                                                                     content = conts;
 
@@ -1232,7 +1232,7 @@ namespace BLL
                                                                         item_good.dj = item_good.dj_tj;
                                                                     }
 
-                                                                    content = (Digit(item_good.dj, dj_digit)).ToString();
+                                                                    content = (DecimalExtension.Digit(item_good.dj, dj_digit)).ToString();
                                                                 }
                                                                 else
                                                                 {
@@ -1240,16 +1240,16 @@ namespace BLL
                                                                 }
                                                                 break;
                                                             case "je":
-                                                                content = Digit(item_good.je_ys, je_digit).ToString();
+                                                                content = DecimalExtension.Digit(item_good.je_ys, je_digit).ToString();
                                                                 break;
                                                             case "dj_ls":
-                                                                content = Digit(item_good.dj_ls, dj_digit).ToString();
+                                                                content = DecimalExtension.Digit(item_good.dj_ls, dj_digit).ToString();
                                                                 break;
                                                             case "dj_zk":
                                                                 content = ((item_good.zk == decimal.One) ? " " : ((item_good.zk * new decimal(10)).ToString("0.####") + "折"));
                                                                 break;
                                                             case "je_zk":
-                                                                content = Digit(item_good.je * item_good.zk, je_digit).ToString();
+                                                                content = DecimalExtension.Digit(item_good.je * item_good.zk, je_digit).ToString();
                                                                 break;
                                                             case "barcode":
                                                                 content = item_good.barcode ?? "";

@@ -1,4 +1,5 @@
 using DAL;
+using Dapper;
 using Model;
 using Model.Enums;
 using System;
@@ -262,11 +263,11 @@ namespace BLL
                     decimal je_zk = Utility.DecimalExtension.Digit(item.je_zk, je_digit);
                     decimal jezkdj = Utility.DecimalExtension.Digit(item.je_zk / (item.dj == 0 ? 1 : item.dj) / item.zk, sl_digit);
                     //实际相减后优惠记录
-                    decimal je_yh_total = item.je_yh_total;
+                    decimal je_yh_total_row = item.je_yh_total;
                     //其他优惠项记录
                     decimal je_yh_total_temp = item.je_yh + item.je_yh_cx + item.je_yh_cx_zsz + (je - je_zk);
                     //实际相减后应收记录
-                    decimal je_ys = item.je_ys;
+                    decimal je_ys_row = item.je_ys;
                     //数据行中应收记录
                     decimal je_ys_temp = item.je - item.je_yh_total;
 
@@ -274,14 +275,14 @@ namespace BLL
                     // same applies to the discounted amount. Because of this, a
                     // price-times-quantity rounding difference alone does not reject the row. The
                     // discount total and the amount due must match exactly.
-                    if ((djsldj != je && jedj != shiji_sl) || (sldj != je_zk && jezkdj != shiji_sl) || je_yh_total != je_yh_total_temp || je_ys != je_ys_temp)
+                    if ((djsldj != je && jedj != shiji_sl) || (sldj != je_zk && jezkdj != shiji_sl) || je_yh_total_row != je_yh_total_temp || je_ys_row != je_ys_temp)
                     {
                         Log.Info($"     商品明细计算不正确：dj*sl{djsldj}={je}" +
                             $"  je/dj{jedj}={shiji_sl}" +
                             $"  sl*dj{sldj}={je_zk}" +
                             $"  je/dj{jezkdj}={shiji_sl}" +
-                            $"  je_yh_total{je_yh_total}={je_yh_total_temp}" +
-                            $"  je_ys{je_ys}={je_ys_temp}");
+                            $"  je_yh_total{je_yh_total_row}={je_yh_total_temp}" +
+                            $"  je_ys{je_ys_row}={je_ys_temp}");
                         br.Message.Add($"第{item.xh}行商品明细的运算规则不正确");
                         br.Success = false;
                         return br;
@@ -372,7 +373,9 @@ namespace BLL
                 Hashtable interbr_data_ht = new Hashtable();
                 try
                 {
-                    BasePayBLL payService = ReflectUtil.Create<BasePayBLL>(pay_type.ToString());
+                    // PayType's names for one payment are aliases of one value, so ToString() may give any
+                    // of them: the payment class is chosen by the value.
+                    BasePayBLL payService = ReflectUtil.Create<BasePayBLL>(pay_type switch { PayType.储值卡 => "CzkPayBLL", PayType.支付宝 => "AliPayBLL", PayType.微信 => "WxPayBLL", PayType.UnionScan => "YsfPayBLL", PayType.WechatFace => "WxFacePayBLL", _ => pay_type.ToString() });
                     decimal je_pay = Utility.DecimalExtension.Digit(head.je_ys, je_digit);
                     var pay_good = lines.Select(t => new PayGoods
                     {

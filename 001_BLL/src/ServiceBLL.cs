@@ -7,7 +7,6 @@ using System.Collections;
 using DAL;
 using Model.Enums;
 using Utility;
-using Newtonsoft.Json;
 
 namespace BLL
 {

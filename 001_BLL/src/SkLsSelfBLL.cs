@@ -4,8 +4,6 @@ using System.Linq;
 using System.Collections.Generic;
 using DAL;
 using Model.Enums;
-using Promote.Factory;
-using Promote.Strategy;
 
 
 namespace BLL

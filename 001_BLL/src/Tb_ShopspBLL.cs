@@ -1,5 +1,6 @@
 using DAL;
 using Model;
+using Utility;
 using System.Collections.Generic;
 
 namespace BLL

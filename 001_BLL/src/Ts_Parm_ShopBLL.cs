@@ -1,5 +1,6 @@
 using Model;
 using DAL;
+using Dapper;
 using System.Collections.Generic;
 
 namespace BLL

@@ -98,6 +98,7 @@ namespace DAL
             // An enum value outside these four cases leaves conn null and the State check below
             // throws a NullReferenceException.
             IDbConnection conn = null;
+            SqlServerFunctions.Register();
             switch (_dbType)
             {
                 case Model.Enums.FlagDbType.公共库:
@@ -227,9 +228,9 @@ namespace DAL
         {
             using (IDbConnection conn = GetConnection())
             {
-                // The scalar is typed as TModel, yet callers convert the result to a string or
-                // integer.
-                return conn.ExecuteScalar<TModel>(sql, param, commandTimeout: _commandTimeout);
+                // mended: the raw scalar is returned (not typed as TModel); callers convert it to a
+                // string or integer.
+                return conn.ExecuteScalar(sql, param, commandTimeout: _commandTimeout);
             }
         }
 

@@ -18,7 +18,8 @@ namespace DAL
         public Tb_Shopsp GetItem(object param)
         {
             string sql = $"select * from tb_shopsp";
-            return this.QueryModel(sql, param);
+            // mended: the filter object becomes the WHERE (it was dropped, so every lookup gave the first product)
+            return this.QueryModel(sql + Dapper.DbConnectionExtension.WhereSql(param), param);
         }
 
         public List<Tb_Shopsp> GetListByCondition(string condition)

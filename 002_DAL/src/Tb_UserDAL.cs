@@ -22,7 +22,8 @@ namespace DAL
         public Tb_User GetItem(object param = null)
         {
             var sql = "select * from tb_user";
-            return this.QueryModel(sql, param);
+            // mended: the filter object becomes the WHERE (it was dropped, so every lookup gave the first user)
+            return this.QueryModel(sql + Dapper.DbConnectionExtension.WhereSql(param), param);
         }
 
         public bool Update(Tb_User model)

@@ -17,7 +17,8 @@ namespace DAL
 
         public Ts_Parm_Pos GetParmPos(string code)
         {
-            return this.QueryList<Ts_Parm_Pos>(new { code }).FirstOrDefault();
+            // mended: ts_parm_pos keys its settings on parmcode (there is no column code)
+            return this.QueryList<Ts_Parm_Pos>(new { parmcode = code }).FirstOrDefault();
         }
     }
 }

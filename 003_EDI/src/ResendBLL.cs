@@ -1,6 +1,7 @@
 using System;
 using System.Data.SQLite;
 using System.IO;
+using Model;
 using Utility;
 
 namespace EDI
@@ -112,9 +113,8 @@ namespace EDI
                     {
                         Log.Info("     Message：" + mq_result.Message + " State：" + mq_result.State);
                         Log.Info("向服务器发送历史业务数据失败");
+                        return false;
                     }
-                    // A rejected upload still returns true; only the log tells it apart from
-                    // success.
                     return true;
                 }
             }

@@ -2,6 +2,7 @@ using System;
 using System.Data;
 using System.Data.SQLite;
 using System.IO;
+using Model;
 using Utility;
 
 namespace EDI
@@ -214,8 +215,8 @@ namespace EDI
                 {
                     Log.Info("     Message：" + mq_result.Message + " State：" + mq_result.State);
                     Log.Info("     上传单据失败，请联系管理员");
+                    return false;
                 }
-                // A server rejection still returns true, and only the log records it.
                 return true;
             }
             catch (Exception exp)

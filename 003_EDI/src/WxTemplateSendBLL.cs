@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;
+using Model;
 
 namespace EDI
 {
@@ -63,8 +64,8 @@ namespace EDI
                 for (int i = 0; i < dt.Rows.Count; i++)
                 {
                     var dr = dt.Rows[i];
-                    // The bonus and totalamount fields both come from jf_yd_mxtotal.
-                    hashtable = new Hashtable() { { "id_hy", dr["id_hy"] }, { "userName", dr["name"] }, { "id_bill", dr["id"] }, { "bonus", Convert.ToDecimal(dr["jf_yd_mxtotal"]).ToString("0.00") }, { "totalamount", Convert.ToDecimal(dr["jf_yd_mxtotal"]).ToString("0.00") } };
+                    // bonus is the points (jf_yd_mxtotal); totalamount is the money (je_ys).
+                    hashtable = new Hashtable() { { "id_hy", dr["id_hy"] }, { "userName", dr["name"] }, { "id_bill", dr["id"] }, { "bonus", Convert.ToDecimal(dr["jf_yd_mxtotal"]).ToString("0.00") }, { "totalamount", Convert.ToDecimal(dr["je_ys"]).ToString("0.00") } };
                     //是否为储值卡
                     var pay_dt = new BillDbDAL().GetVTdLsSk(dr["id"].ToString());
                     foreach (var item in pay_dt.Rows)
@@ -84,7 +85,7 @@ namespace EDI
                     }
                     else
                     {
-                        hashtable.Add("amount", Convert.ToDecimal(dr["jf_yd_mxtotal"]).ToString("0.00"));
+                        hashtable.Add("amount", Convert.ToDecimal(dr["je_ys"]).ToString("0.00"));
                         hashtable.Add("msg_type", "1");
                     }
                     //获取会员编号
@@ -139,7 +140,7 @@ namespace EDI
                     Log.Error($"     {exp}");
                     return;
                 }
-                ServiceResult result = Utility.JsonConvert.DeserializeObject<ServiceResult>(httpPostResult);
+                Model.ServiceResult result = Utility.JsonConvert.DeserializeObject<Model.ServiceResult>(httpPostResult);
                 if (result.State == ServiceState.Done)
                 {
                     Log.Info($"     微信通知发送成功{result.Message}");

@@ -161,7 +161,7 @@ namespace Install
             this.lblTips.ForeColor = System.Drawing.Color.FromArgb(51, 51, 51);
             this.lblTips.Location = new System.Drawing.Point(10, 242);
             this.lblTips.Name = "lblTips";
-            this.lblTips.Size = new System.Drawing.Size(600, 20);
+            this.lblTips.Size = new System.Drawing.Size(600, 22);
             this.lblTips.TabIndex = 28;
             this.lblTips.TextAlign = System.Drawing.ContentAlignment.MiddleLeft;
             // 
@@ -179,7 +179,7 @@ namespace Install
             // FrmMain
             // 
             this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 12F);
-            this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
+            this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.None;
             this.BackColor = System.Drawing.Color.White;
             this.ClientSize = new System.Drawing.Size(620, 330);
             this.Controls.Add(this.btnInstall);

@@ -308,7 +308,7 @@ namespace Install
             var extracted = false;
             // Entry names are decoded as GB2312 so that Chinese file names map to the right paths
             // on disk.
-            using (Ionic.Zip.ZipFile zip = Ionic.Zip.ZipFile.Read(From, System.Text.Encoding.GetEncoding("gb2312")))
+            using (Ionic.Zip.ZipFile zip = Ionic.Zip.ZipFile.Read(From, new Ionic.Zip.ReadOptions { Encoding = System.Text.Encoding.GetEncoding("gb2312") }))
             {
                 for (int i = 0; i < zip.Count; i++)
                 {
@@ -389,7 +389,7 @@ namespace Install
 
                 shortcut.TargetPath = FileFullName;
 
-                shortcut.WorkingDirectory = Environment.CurrentDirectory;
+                shortcut.WorkingDirectory = Path.GetDirectoryName(FileFullName);
 
                 shortcut.WindowStyle = 1;
 
@@ -417,10 +417,10 @@ namespace Install
         public static bool SetAutoStart(bool onOff, string appName, string appPath)
         {
             bool ret = true;
-            // The value is written only when it is absent and onOff is true, and removed only when
-            // it is present and onOff is false. In every other case nothing is touched and true is
-            // returned. An existing value that holds a different path is kept as it is.
-            if (!IsExistKey(appName) & onOff)
+            // IsExistKey runs first (it creates the Run key when missing). The value is written
+            // whenever onOff is true, so a repair to a new folder moves it there, and removed when
+            // it is present and onOff is false; otherwise nothing is touched and true is returned.
+            if (IsExistKey(appName) | onOff)
             {
                 ret = SelfRunning(onOff, appName, appPath);
             }
@@ -648,7 +648,7 @@ namespace Install
                     // process may lack.
                     Close();
                     SetAutoStart(true, exeName, fileFullName);
-                    Process.Start(fileFullName);
+                    Process.Start(Path.GetFullPath(fileFullName)); // under Mono a till started by a path with '\' has no valid base directory
                 }
             },
             cc =>

@@ -1,0 +1,18 @@
+using Model.Enums;
+
+namespace Utility
+{
+    /// <summary>
+    /// 打印机工厂
+    /// </summary>
+    public class PrinterFactory
+    {
+        /// <summary>
+        /// A receipt printer on the named printer for the paper width; fontName defaults to PublicUtil.DefaultFontName.
+        /// </summary>
+        public IPrinter GetPrinter(string printerName, PaperWidth paperWidth, string fontName = null)
+        {
+            return new ReceiptPrinter(printerName, paperWidth, string.IsNullOrEmpty(fontName) ? PublicUtil.DefaultFontName : fontName);
+        }
+    }
+}
