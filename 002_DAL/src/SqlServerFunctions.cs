@@ -4,9 +4,10 @@ using System.Data.SQLite;
 namespace DAL
 {
     /// <summary>
-    /// The SQL Server functions that the DAL's SQL calls, given to SQLite: getdate() (Tb_PromoteDAL)
-    /// as the local time "yyyy-MM-dd HH:mm:ss", and charindex(find, text) (Tb_SpflDAL) as the
-    /// 1-based position of find in text, 0 when absent. Registered once, before the first connection.
+    /// getdate(), the SQL Server function that Tb_PromoteDAL's SQL calls, given to SQLite as the
+    /// local time "yyyy-MM-dd HH:mm:ss" (the format of the rq/day columns). charindex() (Tb_SpflDAL)
+    /// needs nothing: SQLite.Interop builds it in with its extension functions. Registered once,
+    /// before the first connection is opened.
     /// </summary>
     internal static class SqlServerFunctions
     {
@@ -14,9 +15,6 @@ namespace DAL
         {
             SQLiteFunction.RegisterFunction("getdate", 0, FunctionType.Scalar, null,
                 (SQLiteInvokeDelegate)((name, args) => DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss")), null);
-            SQLiteFunction.RegisterFunction("charindex", 2, FunctionType.Scalar, null,
-                (SQLiteInvokeDelegate)((name, args) => args[0] is DBNull || args[1] is DBNull ? (object)DBNull.Value
-                    : Convert.ToString(args[1]).IndexOf(Convert.ToString(args[0]), StringComparison.OrdinalIgnoreCase) + 1), null);
             return true;
         });
 

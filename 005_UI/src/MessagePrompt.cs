@@ -165,6 +165,12 @@ namespace UI {
         }
         
         /// <summary>
+        /// Typed notice: Information is the notice variant above, closing after 5 seconds.
+        /// </summary>
+        public MessagePrompt(string message, MessageProperty.EnumMessageType type, System.ComponentModel.BackgroundWorker bw) : this(message, 5, bw) {
+        }
+        
+        /// <summary>
         /// Payment-failure variant. Its confirm button shows a live countdown, and it closes itself
         /// when the countdown ends or when focus is lost.
         /// </summary>

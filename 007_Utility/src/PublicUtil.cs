@@ -17,12 +17,12 @@ namespace Utility
         /// <summary>
         /// 配置文件 Setting.ini beside the exe
         /// </summary>
-        public static string SettingIni => AppDomain.CurrentDomain.BaseDirectory + "Setting.ini";
+        public static string SettingIni => System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Setting.ini");
 
         /// <summary>
         /// 公共库 Data\yposmain.db
         /// </summary>
-        public static string DbPath => AppDomain.CurrentDomain.BaseDirectory + @"Data\yposmain.db";
+        public static string DbPath => System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, @"Data\yposmain.db");
 
         /// <summary>
         /// 门店登录服务地址; until FrmHost/FrmLogin set it, the address kept in Setting.ini [Remember] Url.

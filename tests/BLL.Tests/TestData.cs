@@ -1,6 +1,7 @@
 using System;
 using System.Data.SQLite;
 using System.IO;
+using System.Reflection;
 using Dapper;
 using Xunit;
 
@@ -19,6 +20,21 @@ namespace BLL.Tests
         public const string Main = "yposmain";
         public const string Bill = "yposbill";
         public const string IdShop = "S1";
+
+        /// <summary>
+        /// The till's domain has a base folder ending in a separator, and the code joins file names
+        /// to it (PublicUtil.DbPath = BaseDirectory + @"Data\yposmain.db"); the domain that xunit
+        /// makes under Mono has none, so it is given one here (Mono keeps it in SetupInformationNoCopy).
+        /// </summary>
+        static TestData()
+        {
+            string baseDir = AppDomain.CurrentDomain.BaseDirectory;
+            if (!baseDir.EndsWith(Path.DirectorySeparatorChar.ToString()))
+            {
+                var setup = (AppDomainSetup)typeof(AppDomain).GetProperty("SetupInformationNoCopy", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(AppDomain.CurrentDomain);
+                setup.ApplicationBase = baseDir + Path.DirectorySeparatorChar;
+            }
+        }
 
         private static string Dir(string name) => Path.Combine(AppDomain.CurrentDomain.BaseDirectory, name);
 

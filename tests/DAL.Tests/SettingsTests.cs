@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Data;
 using System.Linq;
 using Dapper;
 using Model;
@@ -62,11 +63,11 @@ namespace DAL.Tests
             Func<string, int> count = bm => TestData.Scalar<int>(TestData.Main, "select count(*) from ts_local where bm = @bm", new { bm });
 
             dal.ExecTransaction((conn, tran) => { conn.Insert(new Ts_Local { bm = "a", value = "1" }, tran); });
-            Assert.Throws<InvalidOperationException>(() => dal.ExecTransaction((conn, tran) =>
+            Assert.Throws<InvalidOperationException>(() => dal.ExecTransaction((Action<IDbConnection, IDbTransaction>)((conn, tran) =>
             {
                 conn.Insert(new Ts_Local { bm = "b", value = "1" }, tran);
                 throw new InvalidOperationException();
-            }));
+            })));
             Assert.Equal(1, count("a"));
             Assert.Equal(0, count("b"));
 

@@ -4,6 +4,7 @@ using System.Diagnostics;
 using System.IO;
 using System.Text;
 using Install;
+using Microsoft.Win32;
 using Xunit;
 
 namespace Install.Tests
@@ -58,6 +59,19 @@ namespace Install.Tests
             Assert.Equal("used db", File.ReadAllText(Path.Combine(target, "bin", "Data", "yposmain.db")));
             Assert.Equal("shop logo", File.ReadAllText(Path.Combine(target, "bin", "pic", "logo.png")));
             Directory.Delete(folder, true);
+        }
+
+        [Fact]
+        public void ARepairToANewFolderMovesTheAutostartThere()
+        {
+            const string name = "YPOSSelfInstallTest";
+            FrmMain.SetAutoStart(true, name, @"C:\old\bin\YPOSSelf.exe");
+            Assert.True(FrmMain.SetAutoStart(true, name, @"C:\new\bin\YPOSSelf.exe"));
+            using (var run = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\Microsoft\Windows\CurrentVersion\Run", true))
+            {
+                Assert.Equal(@"C:\new\bin\YPOSSelf.exe", run.GetValue(name));
+                run.DeleteValue(name);
+            }
         }
 
         [Fact]

@@ -65,10 +65,12 @@ namespace AxWMPLib
 
         public void BeginInit()
         {
+            SuspendLayout();
         }
 
         public void EndInit()
         {
+            ResumeLayout();
         }
 
         internal void Play()
