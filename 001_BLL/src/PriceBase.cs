@@ -280,12 +280,13 @@ namespace BLL
                     List<Model.LargessItems> items = new List<Model.LargessItems>();
                     foreach (var item1 in item.LargessDetails)
                     {
-                        // The gift id is looked up first as id_sp and then as id_shopsp. If
+                        // The gift id is looked up first as id_sp and then as the shop goods id
+                        // (tb_shopsp.id; mended: it was id_shopsp, no column of tb_shopsp). If
                         // neither is found, price defaults to 0 and the text fields stay null.
                         var itemCodeModels = spDal.GetItem(new { id_sp = item1.id_sp });
                         if (itemCodeModels == null)
                         {
-                            itemCodeModels = spDal.GetItem(new { id_shopsp = item1.id_sp });
+                            itemCodeModels = spDal.GetItem(new { id = item1.id_sp });
                         }
                         items.Add(new Model.LargessItems
                         {

@@ -101,7 +101,7 @@ namespace BLL
             Log.Info($"     应付总金额：{je_yingshou}");
             string bm_djlx = FlagDjlx.零售单.ToString();
             string bz = string.Empty;
-            string local = GetLocalList("talnedor_storesyscode");
+            string local = GetLocalList("frxs_storesyscode");// mended: the partner keys are frxs_* (was talnedor_storesyscode)
             if (!string.IsNullOrEmpty(local))
             {
                 // dh must be at least as long as bm_shop, or Remove throws. The shop-code prefix
@@ -521,8 +521,8 @@ namespace BLL
 
                 conn.Insert(sk, tran);
                 Log.Info("     执行保存POS单据业务完成");
-                // The serialized data holds the head and the receipt line under the name body.
-                br.Data = JsonConvert.SerializeObject(new { head, body = sk });
+                // mended: the receipt line goes under td_pos_sk, the name PosHandle reads (it was body, so the receipt lost its payment lines)
+                br.Data = JsonConvert.SerializeObject(new { head, td_pos_sk = sk });
                 return br;
                 #endregion
             }, FlagDbType.SQLite, System.Data.IsolationLevel.ReadCommitted);
@@ -575,7 +575,7 @@ namespace BLL
             }, FlagDbType.SQLite, System.Data.IsolationLevel.ReadCommitted);
             Ts_LocalDAL localDAL = new Ts_LocalDAL(dbType);
             var localList = localDAL.Get();
-            string open_talnedor_api = localList?.FirstOrDefault(t => t.bm == "talnedor_api")?.value;
+            string open_talnedor_api = localList?.FirstOrDefault(t => t.bm == "frxs_api")?.value;// mended: was talnedor_api
             if (open_talnedor_api == null)
             {
                 open_talnedor_api = string.Empty;

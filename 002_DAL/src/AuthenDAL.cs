@@ -25,12 +25,12 @@ namespace DAL
         }
 
         /// <summary>
-        /// Each live data-authority row of each live role of the user gives one flag_type; an empty
-        /// list means no data rights.
+        /// Each live data-authority row of each live role of the user gives its bm and flag_type (mended:
+        /// bm was not selected, so GetDataAuthen's filter on it never matched); an empty list means no data rights.
         /// </summary>
         public List<Authen> GetDataAuthen(string id_user)
         {
-            string sql = @"select flag_lx as flag_type from tb_role_dataauthority where id_role in (select id_role from tb_user_role where id_user = @id_user and flag_delete = 0) and flag_delete = 0";
+            string sql = @"select bm, flag_lx as flag_type from tb_role_dataauthority where id_role in (select id_role from tb_user_role where id_user = @id_user and flag_delete = 0) and flag_delete = 0";
             return this.QueryList<Authen>(sql, new { id_user }).ToList();
         }
 

@@ -1,10 +1,7 @@
 using BLL;
 using log4net;
 using Model;
-using Model.Dto;
 using Model.Enums;
-using Model.Param;
-using Model.Response;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;

@@ -1,3 +1,4 @@
+using System.Configuration;
 using Model.Enums;
 
 namespace Utility
@@ -9,10 +10,11 @@ namespace Utility
     {
         /// <summary>
         /// A receipt printer on the named printer for the paper width; fontName defaults to PublicUtil.DefaultFontName.
+        /// When App.config names a ReceiptFolder, receipts go to PNG files there instead of a printer.
         /// </summary>
         public IPrinter GetPrinter(string printerName, PaperWidth paperWidth, string fontName = null)
         {
-            return new ReceiptPrinter(printerName, paperWidth, string.IsNullOrEmpty(fontName) ? PublicUtil.DefaultFontName : fontName);
+            return new ReceiptPrinter(printerName, paperWidth, string.IsNullOrEmpty(fontName) ? PublicUtil.DefaultFontName : fontName, ConfigurationManager.AppSettings["ReceiptFolder"]);
         }
     }
 }

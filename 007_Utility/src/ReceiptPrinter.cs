@@ -2,7 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Drawing.Drawing2D;
+using System.Drawing.Imaging;
 using System.Drawing.Printing;
+using System.IO;
 using Model.Enums;
 
 namespace Utility
@@ -10,11 +12,14 @@ namespace Utility
     /// <summary>
     /// 小票打印 through System.Drawing.Printing. Units are 1/100 inch (the print page's units); the
     /// printable width is the paper width less the printer's margins (58 mm: 48, 76 mm: 64, 80 mm: 72).
+    /// With a file folder (App.config ReceiptFolder, for a machine without a receipt printer) Finish
+    /// draws the same receipt onto a PNG there instead.
     /// </summary>
     public class ReceiptPrinter : IPrinter
     {
         private readonly string _printerName;
         private readonly string _fontName;
+        private readonly string _fileFolder;
         private readonly float _paperWidth;
         private readonly float _printWidth;
         private readonly List<Action<Graphics, float>> _items = new List<Action<Graphics, float>>();
@@ -23,10 +28,11 @@ namespace Utility
         private float _rowHeight;
         private bool _rowEmpty = true;
 
-        public ReceiptPrinter(string printerName, PaperWidth paperWidth, string fontName)
+        public ReceiptPrinter(string printerName, PaperWidth paperWidth, string fontName, string fileFolder = null)
         {
             _printerName = printerName;
             _fontName = fontName;
+            _fileFolder = fileFolder;
             int mm = (int)paperWidth;
             int printMm = mm <= 58 ? 48 : (mm <= 76 ? 64 : 72);
             _paperWidth = mm / 25.4f * 100f;
@@ -92,6 +98,11 @@ namespace Utility
             }
             try
             {
+                if (!string.IsNullOrEmpty(_fileFolder))
+                {
+                    PrintToFile();
+                    return;
+                }
                 using (PrintDocument doc = new PrintDocument())
                 {
                     if (!string.IsNullOrEmpty(_printerName))
@@ -122,6 +133,33 @@ namespace Utility
                 }
                 _resources.Clear();
                 _items.Clear();
+            }
+        }
+
+        /// <summary>
+        /// The receipt as receipt_yyyyMMddHHmmssfff.png in the file folder (relative to the program's
+        /// folder), two pixels to the 1/100 inch.
+        /// </summary>
+        private void PrintToFile()
+        {
+            const float scale = 2f;
+            string folder = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, _fileFolder);
+            Directory.CreateDirectory(folder);
+            float left = (_paperWidth - _printWidth) / 2;
+            using (Bitmap bmp = new Bitmap((int)Math.Ceiling(_paperWidth * scale), (int)Math.Ceiling((_top + 10) * scale)))
+            {
+                bmp.SetResolution(100f, 100f);
+                using (Graphics g = Graphics.FromImage(bmp))
+                {
+                    g.Clear(Color.White);
+                    g.PageUnit = GraphicsUnit.Display;
+                    g.ScaleTransform(scale, scale);
+                    foreach (Action<Graphics, float> item in _items)
+                    {
+                        item(g, left);
+                    }
+                }
+                bmp.Save(Path.Combine(folder, "receipt_" + DateTime.Now.ToString("yyyyMMddHHmmssfff") + ".png"), ImageFormat.Png);
             }
         }
 
