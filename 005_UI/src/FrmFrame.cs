@@ -51,6 +51,20 @@ namespace UI
             }
         }
 
+        /// <summary>
+        /// 最大化的窗体铺满整个屏幕：没有窗口管理器（如 Xvfb 下）替它最大化时，由窗体自己占满屏幕。
+        /// </summary>
+        protected override void OnLoad(EventArgs e)
+        {
+            if (WindowState == FormWindowState.Maximized)
+            {
+                WindowState = FormWindowState.Normal;
+                StartPosition = FormStartPosition.Manual;
+                Bounds = Screen.FromControl(this).Bounds;
+            }
+            base.OnLoad(e);
+        }
+
         protected override void OnSizeChanged(EventArgs e)
         {
             base.OnSizeChanged(e);

@@ -106,9 +106,12 @@ namespace UI
 
         private void FrmLogin_Load(object sender, EventArgs e)
         {
-            //获取模板
+            //获取模板（门店验证后才有服务地址）
             PrinterBLL bll = new PrinterBLL();
-            bll.GetTemplate();
+            if (!string.IsNullOrEmpty(new Ts_LocalBLL().GetItem("bm")?.value))
+            {
+                bll.GetTemplate();
+            }
 
             RemindUtil.InitAutoCompleteCustomSource(txtUserName);
             string remind = RemindUtil.GetRemind();

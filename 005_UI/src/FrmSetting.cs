@@ -16,7 +16,7 @@ namespace UI
     /// </summary>
     public class FrmSetting : FrmBase
     {
-        private const int RowWidth = 800;
+        private const int RowWidth = 770;
 
         private readonly Ts_LocalBLL localBLL = new Ts_LocalBLL();
         private readonly List<Ts_Local> locals;

@@ -1,16 +1,18 @@
 using System;
 using System.Drawing;
+using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 using BLL;
 using Model;
+using QRCoder;
 
 namespace UI
 {
     /// <summary>
-    /// 无购物离店：向自助门店服务取开门二维码（SelfStoreBLL.GetQRCode，Data 为二维码图片地址），
-    /// 顾客扫码开门；二维码有效期内显示，到期或点关闭后关闭。
+    /// 无购物离店：向自助门店服务取开门二维码（SelfStoreBLL.GetQRCode，Data 为二维码的内容），
+    /// 画出二维码供顾客扫码开门；二维码有效期内显示，到期或点关闭后关闭。
     /// </summary>
     public class FrmShopLeave : FrmBase
     {
@@ -101,22 +103,17 @@ namespace UI
             {
                 return;
             }
-            string url = br.Data?.ToString();
-            if (!br.Success || string.IsNullOrEmpty(url))
+            string content = br.Data?.ToString();
+            if (!br.Success || string.IsNullOrEmpty(content))
             {
                 lblTip.Text = br.Message.FirstOrDefault() ?? "获取开门二维码失败";
                 Log.Info("     获取开门二维码失败：" + lblTip.Text);
                 return;
             }
-            try
+            using (QRCodeGenerator generator = new QRCodeGenerator())
+            using (QRCodeData data = generator.CreateQrCode(content, QRCodeGenerator.ECCLevel.M))
             {
-                picQRCode.Load(url);
-            }
-            catch (Exception ex)
-            {
-                lblTip.Text = "开门二维码加载失败";
-                Log.Info("     开门二维码加载失败：" + ex.Message);
-                return;
+                picQRCode.Image = Image.FromStream(new MemoryStream(new PngByteQRCode(data).GetGraphic(20)));
             }
             lblTip.Text = string.Format("请用微信扫码开门离店（{0}）", _countdown);
             timer.Start();

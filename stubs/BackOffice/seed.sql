@@ -1,9 +1,9 @@
 -- Seed of the back-office stand-in (stubs/BackOffice): BackOffice.exe makes its data file from this
 -- script when the file is absent. The master-data tables carry the till's table names and columns
 -- (the download answers them as they are); the bo_* tables are the stand-in's own and never leave it.
--- Passwords and codes are kept as MD5 (upper-case hex), as the till sends them:
---   store account demo / verification code 888888, cashier 1001 / 123456,
---   member 13800000001 (card 880001) / pay password 666666, door account door01 / door123.
+-- Passwords and codes are kept as MD5 (upper-case hex), as the till sends them: store account demo /
+-- verification code 888888, cashier 1001 / 123456, member 13800000001 (card 880001) / pay password
+-- 666666. The remote door account door01 / door123 is kept as sent (plain).
 
 -- ===== master data (downloaded by the till's InitBLL through /pos/DownloadData) =====
 create table tb_shop ( id varchar(40) primary key, id_masteruser varchar(40), bm varchar(40), mc nvarchar(100), id_shop_ps varchar(40), phone varchar(40), address nvarchar(200), flag_state int, flag_delete int, nlast bigint );

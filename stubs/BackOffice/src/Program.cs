@@ -23,6 +23,7 @@ namespace BackOffice
             string dataFile = args.Length > 1 ? Path.GetFullPath(args[1]) : Path.Combine(baseDir, "BackOffice.db");
             var store = new Store(dataFile, Path.Combine(baseDir, "seed.sql"));
             var server = new Server(port, store);
+            server.Start();
             Console.WriteLine("BackOffice listening on " + server.BaseUrl + " data " + dataFile);
             server.Run();
             return 0;

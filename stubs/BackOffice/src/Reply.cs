@@ -24,7 +24,7 @@ namespace BackOffice
 
         public static JObject Result(bool success, string message, object data = null)
         {
-            return new JObject { ["Success"] = success, ["Message"] = new JArray(message), ["Data"] = data == null ? null : JToken.FromObject(data) };
+            return new JObject { ["Success"] = success, ["Message"] = string.IsNullOrEmpty(message) ? new JArray() : new JArray(message), ["Data"] = data == null ? null : JToken.FromObject(data) };
         }
 
         /// <summary>

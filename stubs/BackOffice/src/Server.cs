@@ -32,9 +32,19 @@ namespace BackOffice
             new DoorService(store, BaseUrl).Register(_routes);
         }
 
-        public void Run()
+        /// <summary>
+        /// Takes the port (throws when it is in use)
+        /// </summary>
+        public void Start()
         {
             _listener.Start();
+        }
+
+        /// <summary>
+        /// Answers requests until the process ends
+        /// </summary>
+        public void Run()
+        {
             while (true)
             {
                 HttpListenerContext context = _listener.GetContext();
