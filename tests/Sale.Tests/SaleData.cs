@@ -38,7 +38,11 @@ namespace Sale.Tests
                 setup.ApplicationBase = baseDir + Path.DirectorySeparatorChar;
             }
             LogonModel.user = new Tb_User { id = "U1", name = "收银员" };
-            var ap = new log4net.Appender.FileAppender { File = "/tmp/sale_dbg.log", Layout = new log4net.Layout.PatternLayout("%logger %m%n%exception") }; ap.ActivateOptions(); log4net.Config.BasicConfigurator.Configure(ap);//DBG
+            // In an AppDomain that is not the process's first (xunit's), Mono's HttpUtility.UrlEncode of
+            // a non-ASCII value looks up its encoder in the web configuration, which then takes over
+            // ConfigurationManager and leaves AppSettings empty (ReceiptFolder, the pay gateway's
+            // settings); the till's own domain is not affected. An encoder set here needs no look-up.
+            System.Web.Util.HttpEncoder.Current = new System.Web.Util.HttpEncoder();
         }
 
         public static string Dir(string name) => Path.Combine(AppDomain.CurrentDomain.BaseDirectory, name);
