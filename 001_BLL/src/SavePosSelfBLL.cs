@@ -603,10 +603,11 @@ namespace BLL
                 Log.Info("     开始检查LS单据");
                 // A missing head row or a null receipt sum parses as 0 through TryParse. So a bill
                 // with neither row passes, and a bill with only one of them fails.
+                // mended: the sums are read as plain values (ExecuteScalar<Td_Pos_1> cast them to the entity and threw)
                 string sql_zd = "select ifnull(je_ys,0) from td_pos_1 where id ='" + sql_id_bill + "';";
-                object objje_ys = conn.ExecuteScalar<Td_Pos_1>(sql_zd, tran);
+                object objje_ys = conn.ExecuteScalar(sql_zd, tran);
                 string sql_sk = "select sum(je) from td_ls_sk where id_bill ='" + sql_id_bill + "';";
-                object objje_sk = conn.ExecuteScalar<Td_Ls_Sk>(sql_sk, tran);
+                object objje_sk = conn.ExecuteScalar(sql_sk, tran);
                 decimal.TryParse(objje_ys + "", out decimal je_ys);
                 decimal.TryParse(objje_sk + "", out decimal je_sk);
                 // Both values are rounded to je_digit before comparing, so differences below that
