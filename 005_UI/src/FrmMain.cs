@@ -75,6 +75,8 @@ namespace UI
             this.PageUp.Click += (o, e) =>
             {
                 //pageup
+                // A delete with gift lines leaves the cart in container.Tag as a new list.
+                if (container.Tag is List<Model.Line> cart) lines = cart;
                 if (BuildControls._pageindex < 1)
                 {
                     return;
@@ -85,6 +87,7 @@ namespace UI
             this.PageDown.Click += (o, e) =>
             {
                 //pagedown
+                if (container.Tag is List<Model.Line> cart) lines = cart;
                 var maxpage = (lines.Count + BuildControls._pagesize - 1) / BuildControls._pagesize;
                 if (BuildControls._pageindex == maxpage - 1)
                 {
@@ -155,6 +158,7 @@ namespace UI
             this.btnCancelled.Click += (o, e) =>
             {
                 // An empty cart cancels without authorisation or confirmation.
+                if (container.Tag is List<Model.Line> cart) lines = cart;
                 if (lines != null && lines.Count > 0)
                 {
                     //验证授权
@@ -221,7 +225,8 @@ namespace UI
 
                 foreach (var item in lst_gwd)
                 {
-                    var txm = new Tb_ShopspBLL().GetItem(item.parmvalue)?.barcode;
+                    // parmvalue is the bag's barcode (the single-bag path scans it as it is).
+                    var txm = new Tb_ShopspBLL().GetItem(new { barcode = item.parmvalue })?.barcode;
                     if (item.parmcode == "zzjzgwd")
                     {
                         item.parmname = "中购物袋";
@@ -293,8 +298,9 @@ namespace UI
                         }
                     }
 
-                    // Open forms are closed in order of their Tag value.
-                    foreach (Form form in lstform.OrderBy(t => t.Tag).ToList())
+                    // Open forms are closed newest first: a dialog opened from another is closed before
+                    // its owner (Mono leaves an owner open when it is closed first).
+                    foreach (Form form in Enumerable.Reverse(lstform).ToList())
                     {
                         Log.Info($"     关闭[{form.Text}]");
                         form.Close();

@@ -200,7 +200,9 @@ namespace UI
             var val = await Task.Run(() => new MemberBLL().Search(phone));
             comfirm.Text = "确认";
             mask.Dispose();
-            if (val.Success && val.Data != null)
+            // Several matches come back as a list with Success true: that goes to the message
+            // branch ("查询到多个会员信息") and the customer types the full phone or card.
+            if (val.Success && val.Data is Member)
             {
                 // The found member is handed to the subscriber before the form closes.
                 TransfEvent.Invoke((Member)val.Data);

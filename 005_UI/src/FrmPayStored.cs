@@ -76,8 +76,10 @@ namespace UI
                 if (_member == null)
                 {
                     br = new MemberBLL().Search(phone);
-                    if (!br.Success)
+                    // Several matches come back as a list with Success true ("查询到多个会员信息").
+                    if (!br.Success || !(br.Data is Member))
                     {
+                        br.Success = false;
                         return br;
                     }
                     var m111 = br.Data as Member;

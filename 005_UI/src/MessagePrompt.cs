@@ -281,7 +281,21 @@ namespace UI {
             return base.ProcessCmdKey(ref msg, keyData);
         }
         
+        /// <summary>
+        /// Set once closing has begun. Closing takes the focus away, which raises LostFocus again
+        /// (under Mono), and Close_Click must not close the form a second time.
+        /// </summary>
+        private bool _closing;
+        
+        protected override void OnFormClosing(FormClosingEventArgs e) {
+            this._closing = true;
+            base.OnFormClosing(e);
+        }
+        
         private void Close_Click(object sender, System.EventArgs e) {
+            if (this._closing) {
+                return;
+            }
             this.DialogResult = DialogResult.No;
             this.Close();
         }

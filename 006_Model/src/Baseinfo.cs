@@ -6,18 +6,25 @@ namespace Model
     public class Baseinfo
     {
         public string id { get; set; }
+        public string id_masteruser { get; set; }
+        public string id_shop { get; set; }
         public string id_hyfl { get; set; }
         /// <summary>
         /// 会员分类名称
         /// </summary>
         public string mc_hyfl { get; set; }
         public string membercard { get; set; }
+        public string wxmembercard { get; set; }
         public string name { get; set; }
         public string phone { get; set; }
         /// <summary>
         /// 生日（MMdd）
         /// </summary>
         public string hysr { get; set; }
+        /// <summary>
+        /// 有效期起
+        /// </summary>
+        public string rq_b { get; set; }
         /// <summary>
         /// 有效期止
         /// </summary>

@@ -59,7 +59,6 @@ namespace Maintenance.Tests
             TillData.Exec(TillData.Main, "insert into tb_pay_config (id, id_shop, shop_code, flag_type, parmcode, parmvalue) values ('C1', 'SH001', '001', 5, 'pay_wx_is_use', '1'), ('C2', 'SH001', '001', 5, 'pay_wx_mch_id_child', '1600000001')");
             _backOffice.ServerExec("insert into bo_pay_order (out_trade_no, method, mch_id, total_fee, refund_fee, paid, rq) values ('R-ORDER-1', 'pay', '1600000001', 500, 0, 1, '2026-12-01 10:00:00')");
 
-            try { Utility.HttpUtil.Post_KeepAlive(Utility.PublicUtil.UnifiedPayUrl, new System.Collections.Generic.Dictionary<string,string>{{"method","x"}}, 5000, true); } catch (System.Exception ex) { Assert.True(false, ex.ToString()); }
             var first = new RefundBLL().Refund("R-ORDER-1", "R-1", 300, 5);
             Assert.True(first.Success, string.Join(";", first.Message));
             var second = new RefundBLL().Refund("R-ORDER-1", "R-2", 300, 5);

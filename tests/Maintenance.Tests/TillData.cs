@@ -34,6 +34,11 @@ namespace Maintenance.Tests
                 var setup = (AppDomainSetup)typeof(AppDomain).GetProperty("SetupInformationNoCopy", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(AppDomain.CurrentDomain);
                 setup.ApplicationBase = baseDir + Path.DirectorySeparatorChar;
             }
+            // In xunit's domain under Mono the first HttpUtility.UrlEncode (HttpUtil.BuildQuery) looks
+            // for a web encoder in the web config and so swaps in System.Web's config system, after which
+            // appSettings (PublicUtil.UnifiedPayUrl) read empty; the till's own domain does not. The
+            // default encoder, set first, keeps the test's config.
+            System.Web.Util.HttpEncoder.Current = System.Web.Util.HttpEncoder.Default;
         }
 
         private static string Dir(string name) => Path.Combine(AppDomain.CurrentDomain.BaseDirectory, name);

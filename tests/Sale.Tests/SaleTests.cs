@@ -7,6 +7,7 @@ using System.Linq;
 using BLL;
 using Model;
 using Model.Enums;
+using Online.Tests;
 using Utility;
 using Xunit;
 
@@ -14,22 +15,25 @@ namespace Sale.Tests
 {
     /// <summary>
     /// A paid sale through the first commit's classes, in the order PosHandle.GoPay runs them: SavePos
-    /// (td_pos_*, rounding by pos_ml 1, member points, the stored-value payment), SaveLs (td_ls_*),
-    /// CheckData, the receipt (PrinterBLL.Print_Zzsy to a PNG in Receipts\); and the gift look-up.
+    /// (td_pos_*, rounding by pos_ml 1, member points, the stored-value payment at the stand-in's
+    /// member service), SaveLs (td_ls_*), CheckData, the receipt (PrinterBLL.Print_Zzsy to a PNG in
+    /// Receipts\); a scanned-code payment that the stand-in's gateway leaves unpaid; the gift look-up.
     /// </summary>
+    [Collection("BackOffice")]
     public class SaleTests
     {
-        public SaleTests()
+        private readonly BackOfficeFixture _backOffice;
+
+        public SaleTests(BackOfficeFixture backOffice)
         {
-            SaleData.Restore();
+            _backOffice = backOffice;
+            SaleData.Restore(backOffice.Url);
         }
 
-        private static Member Member() => new Member
-        {
-            baseinfo = new Baseinfo { id = "H1", id_hyfl = "F1", membercard = "C0001", phone = "13800000000", name = "张三丰", flag_jf = 1, flag_cz = 1, zk = 1 },
-            je = new Je { je_qm = 100, je_qm_zs = 5 },
-            jf = new Jf { jf_qm = 10 }
-        };
+        /// <summary>
+        /// The seed's member 张三 as FrmPayStored finds it (MemberBLL.Search by phone).
+        /// </summary>
+        private static Member Member() => (Member)new MemberBLL().Search("13800000001").Data;
 
         /// <summary>
         /// SP1 (10, on special price 7.5) and SP2 (4.87), priced and numbered as FrmPayStored does
@@ -39,30 +43,35 @@ namespace Sale.Tests
         {
             var lines = new List<Line>
             {
-                new Line { xh = 1, id_sp = "SP1", id_shopsp = "G1", id_shop = "S1", mc = "可乐", barcode = "6900000000011", dw = "瓶", sl = 1, dj = 10, dj_ls = 10, zk = 1 },
-                new Line { xh = 2, id_sp = "SP2", id_shopsp = "G2", id_shop = "S1", mc = "面包", barcode = "6900000000022", dw = "个", sl = 1, dj = 4.87m, dj_ls = 4.87m, zk = 1 }
+                new Line { xh = 1, id_sp = "SP1", id_shopsp = "G1", id_shop = "SH001", mc = "可乐", barcode = "6900000000011", dw = "瓶", sl = 1, dj = 10, dj_ls = 10, dj_hy = 10, zk = 1 },
+                new Line { xh = 2, id_sp = "SP2", id_shopsp = "G2", id_shop = "SH001", mc = "面包", barcode = "6900000000022", dw = "个", sl = 1, dj = 4.87m, dj_ls = 4.87m, dj_hy = 4.87m, zk = 1 }
             };
             dh = (string)new SkLsSelfBLL().PreSk(member, ref lines).Data;
             return lines;
         }
 
         /// <summary>
-        /// The stored-value payment as PosHandle.GoPay hands it to SavePos.
+        /// A payment as PosHandle.GoPay hands it to SavePos: stored value with the member's password
+        /// (FrmPayStored), or a scanned code (FrmPayScan).
         /// </summary>
-        private static BaseResult Pay(Member member, List<Line> lines, string dh, string id_bill)
+        private static BaseResult Pay(Member member, List<Line> lines, string dh, string id_bill, PayType pay_type = PayType.储值, string auth_code = "")
         {
             return new SavePosSelfBLL().SavePos(new Hashtable
             {
-                { "lines", lines }, { "member", member }, { "pay_type", (int)PayType.储值 }, { "auth_code", "" },
-                { "id_bill", id_bill }, { "openid", EncryptUtil.Md5("123456") }, { "out_trade_no", dh }
+                { "lines", lines }, { "member", member }, { "pay_type", (int)pay_type }, { "auth_code", auth_code },
+                { "id_bill", id_bill }, { "openid", pay_type == PayType.储值 ? EncryptUtil.Md5("666666") : "" }, { "out_trade_no", dh }
             });
         }
+
+        private decimal Balance() => _backOffice.Server<decimal>("select je_qm + je_qm_zs from bo_hy_account where id_hy = 'HY001'");
 
         [Fact]
         public void SavePos_PaidStoredValueSale()
         {
             var member = Member();
             var lines = Cart(member, out string dh);
+            decimal balance = Balance();
+
             var br = Pay(member, lines, dh, "B1");
 
             Assert.True(br.Success, string.Join(";", br.Message));
@@ -70,21 +79,38 @@ namespace Sale.Tests
             Assert.Equal(12.3m, SaleData.Scalar<decimal>(SaleData.Bill, "select je_ys from td_pos_1 where id = 'B1'"));
             Assert.Equal(0.07m, SaleData.Scalar<decimal>(SaleData.Bill, "select je_yhzd from td_pos_1 where id = 'B1'"));
             Assert.Equal(0.07m, SaleData.Scalar<decimal>(SaleData.Bill, "select sum(je_yh_fp) from td_pos_2 where id_bill = 'B1'"));
-            // The bill rule gives the member 1 point for each whole yuan of 12.37.
+            // The points rule gives the member 1 point for each whole yuan of 12.37.
             Assert.Equal(12m, SaleData.Scalar<decimal>(SaleData.Bill, "select jf_yd_mxtotal from td_pos_1 where id = 'B1'"));
-            Assert.Equal("H1", SaleData.Scalar<string>(SaleData.Bill, "select id_hy from td_pos_1 where id = 'B1'"));
+            Assert.Equal("HY001", SaleData.Scalar<string>(SaleData.Bill, "select id_hy from td_pos_1 where id = 'B1'"));
             Assert.Equal("可乐特价", SaleData.Scalar<string>(SaleData.Bill, "select rulename_cx from td_pos_2 where id_bill = 'B1' and xh = 1"));
-            // The receipt line: the amount paid, the card and the balance the member service answered.
+            // The member service took 12.30 off the card; the receipt line keeps the amount, the card
+            // and the balance it answered.
+            Assert.Equal(balance - 12.3m, Balance());
             Assert.Equal(12.3m, SaleData.Scalar<decimal>(SaleData.Bill, "select je from td_pos_sk where id_bill = 'B1' and id_pay = 'CZK'"));
-            Assert.Equal(95m, SaleData.Scalar<decimal>(SaleData.Bill, "select je_ye from td_pos_sk where id_bill = 'B1'"));
+            Assert.Equal(balance - 12.3m, SaleData.Scalar<decimal>(SaleData.Bill, "select je_ye from td_pos_sk where id_bill = 'B1'"));
+            Assert.Equal("880001", SaleData.Scalar<string>(SaleData.Bill, "select membercard from td_pos_sk where id_bill = 'B1'"));
             Assert.Equal(1, SaleData.Scalar<int>(SaleData.Bill, "select count(*) from ts_exception where id_bill = 'B1'"));
-            Assert.Contains(SaleData.MemberService.Requests, r => r.Path == ApiUrl.JeConsume);
             // Mended: the partner bill number takes the frxs_storesyscode (it read talnedor_storesyscode).
-            Assert.Equal("s88" + dh.Substring(4), SaleData.Scalar<string>(SaleData.Bill, "select bz from td_pos_1 where id = 'B1'"));
+            Assert.Equal("s88" + dh.Substring(3), SaleData.Scalar<string>(SaleData.Bill, "select bz from td_pos_1 where id = 'B1'"));
             // Mended: PosHandle reads the receipt line under td_pos_sk (it was under body).
             var pares = JsonConvert.DeserializeAnonymousType(br.Data + "", new { head = new Td_Pos_1(), td_pos_sk = new Td_Pos_Sk() });
             Assert.Equal(12.3m, pares.head.je_ys);
             Assert.Equal("CZK", pares.td_pos_sk.id_pay);
+        }
+
+        [Fact]
+        public void SavePos_ScannedCodeStaysUnpaid()
+        {
+            var lines = Cart(null, out string dh);
+
+            var br = Pay(null, lines, dh, "B2", PayType.微信, "134500000000000001");
+
+            // Mended: the shop's pay config is found by id_shop (shop_code holds the shop's code), so
+            // the order reaches the gateway with the shop's merchant number; nobody pays it there.
+            Assert.False(br.Success);
+            Assert.Contains("订单未支付", string.Join(";", br.Message));
+            Assert.Equal("1600000001", _backOffice.Server<string>("select mch_id from bo_pay_order where out_trade_no = @dh", new { dh }));
+            Assert.Equal(0, SaleData.Scalar<int>(SaleData.Bill, "select count(*) from td_pos_sk where id_bill = 'B2'"));
         }
 
         [Fact]
@@ -119,7 +145,7 @@ namespace Sale.Tests
         }
 
         /// <summary>
-        /// Shop name, bill number, goods table, amount due, payment lines and the promotion summary.
+        /// Shop name, bill number, goods table, amount due, payment lines (with the change after them) and the promotion summary.
         /// </summary>
         private const string Template = @"[{""rows"":[
             {""blankNumber"":0,""showLine"":true,""components"":[{""type"":""text"",""isShow"":true,""placeholder"":""#{shop_name}"",""label"":""门店名称"",""user_label"":"""",""valueStyle"":{""fontSize"":""2"",""align"":""center"",""fontWeight"":""bold""}}]},
@@ -128,7 +154,8 @@ namespace Sale.Tests
                 ""thead"":{""tableRowSet"":[{""columnSet"":[{""isShow"":true,""value"":""商品"",""width"":""40"",""valueStyle"":{""fontSize"":""1"",""align"":""left""}},{""isShow"":true,""value"":""数量"",""width"":""20"",""valueStyle"":{""fontSize"":""1"",""align"":""left""}},{""isShow"":true,""value"":""单价"",""width"":""20"",""valueStyle"":{""fontSize"":""1"",""align"":""left""}},{""isShow"":true,""value"":""金额"",""width"":""20"",""valueStyle"":{""fontSize"":""1"",""align"":""right""}}]}]},
                 ""tbody"":{""tableRowSet"":[{""columnSet"":[{""isShow"":true,""placeholder"":""#{good_name}"",""width"":""40"",""valueStyle"":{""fontSize"":""1"",""align"":""left"",""fontWeight"":""""}},{""isShow"":true,""placeholder"":""#{sl}"",""width"":""20"",""valueStyle"":{""fontSize"":""1"",""align"":""left"",""fontWeight"":""""}},{""isShow"":true,""placeholder"":""#{dj}"",""width"":""20"",""valueStyle"":{""fontSize"":""1"",""align"":""left"",""fontWeight"":""""}},{""isShow"":true,""placeholder"":""#{je}"",""width"":""20"",""valueStyle"":{""fontSize"":""1"",""align"":""right"",""fontWeight"":""""}}]}]}}]},
             {""blankNumber"":0,""showLine"":false,""components"":[{""type"":""text"",""isShow"":true,""placeholder"":""#{je_ys}"",""label"":""应收"",""user_label"":"""",""valueStyle"":{""fontSize"":""1"",""align"":""left"",""fontWeight"":""""}}]},
-            {""blankNumber"":0,""showLine"":false,""components"":[{""type"":""text"",""isShow"":true,""placeholder"":""#{je_zfxj_detail}"",""label"":""付款明细"",""user_label"":"""",""valueStyle"":{""fontSize"":""1"",""align"":""left"",""fontWeight"":""""}}]},
+            {""blankNumber"":0,""showLine"":false,""components"":[{""type"":""text"",""isShow"":true,""placeholder"":""#{je_zfxj_detail}"",""label"":""付款明细"",""user_label"":"""",""valueStyle"":{""fontSize"":""1"",""align"":""left"",""fontWeight"":""""}},
+                {""type"":""text"",""isShow"":true,""placeholder"":""#{je_zfzl_detail}"",""label"":""找零"",""user_label"":"""",""valueStyle"":{""fontSize"":""1"",""align"":""left"",""fontWeight"":""""}}]},
             {""blankNumber"":0,""showLine"":false,""components"":[{""type"":""text"",""isShow"":true,""placeholder"":""#{je_cxmj_detail}"",""label"":""促销明细"",""user_label"":"""",""valueStyle"":{""fontSize"":""1"",""align"":""left"",""fontWeight"":""""}}]}
         ]}]";
 
@@ -143,11 +170,12 @@ namespace Sale.Tests
             {
                 Directory.Delete(folder, true);
             }
-            new PrinterBLL().Print_Zzsy(new Hashtable
+            var result = new PrinterBLL().Print_Zzsy(new Hashtable
             {
                 { "head", head }, { "lines", lines }, { "sks", sks }, { "member", member }, { "dh", sks.FirstOrDefault()?.dh_pay ?? "" },
                 { "template_id", template_id }, { "printerName", "" }
             });
+            Assert.Empty(result.Message);
             using (var image = Image.FromFile(Assert.Single(Directory.GetFiles(folder, "receipt_*.png"))))
             {
                 return image.Height;
@@ -186,9 +214,9 @@ namespace Sale.Tests
         public void Settlement_GiftFoundByItsShopGoodsId()
         {
             // Buy 2 of SP1 and take 1 of the shop goods G9 free; G9 is no id_sp of any goods.
-            SaleData.Exec(SaleData.Main, @"insert into tb_promote (id, id_masteruser, id_bill, dh, xh, style, preferential, id_object, id_hyfl, condition_1, result_1, result_2, id_object_largess, day_b, day_e, flag_stop, flag_delete) values ('r2', 'M1', 'B2', 'CX2', 1, 'dp', 'zs', 'SP1', '0', 2, 0, 1, 'G9', '2000-01-01', '2099-12-31', 0, 0);
-                insert into tb_promote_shop (id, id_masteruser, id_bill, id_shop, flag_delete) values ('s2', 'M1', 'B2', '0', 0);
-                insert into tb_shopsp (id, id_masteruser, id_shop, id_sp, bm, mc, barcode, dw, dj_ls, flag_delete, nlast) values ('G9', 'M1', 'S1', 'SP9', '00009', '纸巾', '6900000000099', '包', 3, 0, 1);");
+            SaleData.Exec(SaleData.Main, @"insert into tb_promote (id, id_masteruser, id_bill, dh, xh, style, preferential, id_object, id_hyfl, condition_1, result_1, result_2, id_object_largess, day_b, day_e, flag_stop, flag_delete) values ('r2', 'MU001', 'B2', 'CX2', 1, 'dp', 'zs', 'SP1', '0', 2, 0, 1, 'G9', '2000-01-01', '2099-12-31', 0, 0);
+                insert into tb_promote_shop (id, id_masteruser, id_bill, id_shop, flag_delete) values ('s2', 'MU001', 'B2', '0', 0);
+                insert into tb_shopsp (id, id_masteruser, id_shop, id_sp, bm, mc, barcode, dw, dj_ls, flag_delete, nlast) values ('G9', 'MU001', 'SH001', 'SP9', '00009', '纸巾', '6900000000099', '包', 3, 0, 1);");
             var lines = new List<Line> { new Line { xh = 1, id_sp = "SP1", id_shopsp = "G1", mc = "可乐", sl = 2, dj = 10, dj_ls = 10, zk = 1 } };
 
             // Mended: the second look-up used id_shopsp, no column of tb_shopsp, and threw.

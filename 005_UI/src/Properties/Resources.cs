@@ -4,7 +4,7 @@ namespace UI.Properties
 {
     /// <summary>
     /// 界面图片与图标。本仓库不带图片文件，每个名称在代码里画出一张同尺寸的占位图：
-    /// 背景、边框与装饰为空白（透明）；按钮为纯色块；只有图片、没有文字的按钮在色块上写出其含义。
+    /// 背景、边框与装饰为空白（透明），购物车的商品卡片为白底；按钮为纯色块；只有图片、没有文字的按钮在色块上写出其含义。
     /// 每次读取都是新的对象，与资源管理器的用法一致。门店自己的图片放在 pic\ 下时由调用方优先使用。
     /// </summary>
     internal static class Resources
@@ -68,7 +68,7 @@ namespace UI.Properties
 
         internal static Bitmap exit_r => Caption(50, 50, Color.Transparent, "×", Grey);
 
-        internal static Bitmap goods_item => Blank(940, 100);
+        internal static Bitmap goods_item => Fill(940, 230, Color.White);
 
         internal static Bitmap image_default => Blank(80, 80);
 

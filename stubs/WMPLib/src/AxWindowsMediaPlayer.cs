@@ -31,6 +31,7 @@ namespace AxWMPLib
         {
             BackColor = Color.Black;
             ForeColor = Color.White;
+            Font = new Font(FontFamily.GenericSansSerif, 36F, FontStyle.Regular, GraphicsUnit.Pixel);
             settings = new WMPSettings();
             currentPlaylist = new WMPPlaylist();
             Ctlcontrols = new WMPControls(this);
