@@ -890,7 +890,7 @@ namespace BLL
                                             is_print_cxmjdetail = true;
                                             IEnumerable<IGrouping<string, Line>> rulename_czs_dic = lines.Where(a => a.rulename_cx_zsz != null && a.rulename_cx_zsz != "").GroupBy((Line d) => d.rulename_cx_zsz);
                                             // mended: pricing names a line's promotion in cx_rule_name (rulename_cx was never set, so no summary printed)
-                                            IEnumerable<IGrouping<string, Line>> rulename_cx_dic = lines.Where(a => a.rulename_cx != null && a.rulename_cx != "").GroupBy((Line d) => d.rulename_cx);
+                                            IEnumerable<IGrouping<string, Line>> rulename_cx_dic = lines.Where(a => a.cx_rule_name != null && a.cx_rule_name != "").GroupBy((Line d) => d.cx_rule_name);
 
                                             //整单【赠送阶梯】
                                             List<cx_info> cx_infodic = new List<cx_info>();

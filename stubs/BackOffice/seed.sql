@@ -71,6 +71,8 @@ insert into ts_parm values ('PM01', 'MU001', 'je_digit', '金额小数位', '2',
 ('PM03', 'MU001', 'sl_digit', '数量小数位', '3', '', 3, 1), ('PM04', 'MU001', 'zk_digit', '折扣小数位', '2', '', 4, 1),
 ('PM05', 'MU001', 'hy_cx_select', '会员价与促销', '3', '', 5, 1);
 insert into ts_parm_shop values ('PS01', 'MU001', '0', 'iskt_self_opendoor', '自助开门', '0', '', 1, 1);
+-- the till's own version: SysUpdateBLL's start-up check finds no update once the data is down
+insert into ts_parm_terrace values ('PT01', 'selfcash_version', '自助收银版本', '1.0.0.0', '', 1, 1);
 insert into ts_parm_pos values ('MU001', 'PP01', 'SH001', '1', 'pos_ml', '抹零方式', '0', '', 0, 0, 1, 1, '', 1, 0, 0, 1);
 
 -- member class (flag_yhlx 2 = member price dj_hy), member, points rule (1 point a yuan)

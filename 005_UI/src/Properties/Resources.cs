@@ -62,7 +62,7 @@ namespace UI.Properties
 
         internal static Bitmap confirm => Fill(740, 120, Orange);
 
-        internal static Bitmap delete => Caption(50, 50, Color.Transparent, "删除", Orange);
+        internal static Bitmap delete => Blank(103, 58);
 
         internal static Bitmap exit => Caption(89, 89, Color.Transparent, "退出", Color.White);
 
@@ -130,7 +130,7 @@ namespace UI.Properties
 
         internal static Bitmap textbox_on => Blank(800, 120);
 
-        internal static Bitmap tip_tj => Caption(40, 40, Orange, "特", Color.White);
+        internal static Bitmap tip_tj => Caption(80, 50, Orange, "特价", Color.White);
 
         internal static Bitmap username => Blank(800, 120);
 
