@@ -37,6 +37,7 @@ namespace UI
         private readonly TextBoxEx txtYrzsEnd;
         private readonly CheckBoxEx chkRemoteDoor;
         private readonly TextBoxEx txtDoorUrl;
+        private readonly TextBoxEx txtStoreUrl;
         private readonly TextBoxEx txtDoorAccount;
         private readonly TextBoxEx txtDoorPwd;
 
@@ -101,6 +102,7 @@ namespace UI
             txtYrzsEnd = AddText("值守结束 ", "HH:mm，如 20:00", Part(yrzs, 3));
             chkRemoteDoor = AddCheck("远程开门", Value("self_set_open_type") == "1");
             txtDoorUrl = AddText("开门服务 ", "远程开门服务地址", Value("self_set_open_address"));
+            txtStoreUrl = AddText("门店服务 ", "自助门店服务地址（离店二维码、开门）", Value("selftstoreserviceadress"));
             txtDoorAccount = AddText("开门账号 ", "远程开门账号", "");
             txtDoorPwd = AddText("开门密码 ", "远程开门密码", "");
             txtDoorPwd.PasswordChar = '●';
@@ -206,6 +208,7 @@ namespace UI
                 new Ts_Local() { bm = "self_set_is_yrzs", value = string.Join("|", chkYrzs.Value ? "1" : "0", txtYrzsDays.Value.Trim(), begin, end) },
                 new Ts_Local() { bm = "self_set_open_type", value = chkRemoteDoor.Value ? "1" : "0" },
                 new Ts_Local() { bm = "self_set_open_address", value = DoorUrl() },
+                new Ts_Local() { bm = "selftstoreserviceadress", value = txtStoreUrl.Value.Trim() },
             };
             localBLL.AddRang(list);
             Log.Info("保存本机设置");
