@@ -24,7 +24,8 @@ namespace UI.Tests
             Assert.All(Process.GetProcessesByName(self.ProcessName), p => Assert.Equal(self.Id, p.Id));
 
             string till = Path.Combine(Path.GetTempPath(), "ypos-ui-" + Guid.NewGuid().ToString("N"));
-            CopyFolder(AppDomain.CurrentDomain.BaseDirectory, till);
+            // (the base has a trailing separator once BackOfficeFixture has given it one)
+            TillFixture.CopyTill(AppDomain.CurrentDomain.BaseDirectory.TrimEnd(Path.DirectorySeparatorChar), till);
             AppDomain domain = AppDomain.CreateDomain("till", null, new AppDomainSetup
             {
                 ApplicationBase = till,
@@ -44,19 +45,6 @@ namespace UI.Tests
             {
                 AppDomain.Unload(domain);
                 Directory.Delete(till, true);
-            }
-        }
-
-        private static void CopyFolder(string from, string to)
-        {
-            foreach (string dir in Directory.GetDirectories(from, "*", SearchOption.AllDirectories))
-            {
-                Directory.CreateDirectory(dir.Replace(from, to));
-            }
-            Directory.CreateDirectory(to);
-            foreach (string file in Directory.GetFiles(from, "*", SearchOption.AllDirectories))
-            {
-                File.Copy(file, file.Replace(from, to));
             }
         }
     }
