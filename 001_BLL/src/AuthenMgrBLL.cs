@@ -75,7 +75,7 @@ namespace BLL
             catch (Exception ex)
             {
                 Log.Error(string.Format("     {0}", ex));
-                result.Success = true;
+                result.Success = false;
                 result.Message.Clear();
                 result.Message.Add("无法连接数据库！");
                 return result;
@@ -529,7 +529,8 @@ namespace BLL
             List<Ts_Local> ts_locals = new List<Ts_Local>();
             List<Ts_Local> locals = dal.Get();
             var id_lszd = locals?.Where(t => t.bm == "id_lszd")?.FirstOrDefault()?.value ?? string.Empty;
-            if (id_lszd != null && !string.IsNullOrEmpty(id_lszd))
+            // A terminal registered from another machine (IsVerifyStores found another mac) registers again.
+            if (!string.IsNullOrEmpty(id_lszd) && locals.Any(t => t.bm == "mac" && t.value == mac))
             {
                 return result;
             }

@@ -299,12 +299,17 @@ namespace UI
                     }
 
                     // Open forms are closed newest first: a dialog opened from another is closed before
-                    // its owner (Mono leaves an owner open when it is closed first).
-                    foreach (Form form in Enumerable.Reverse(lstform).ToList())
+                    // its owner (Mono leaves an owner open when it is closed first). The closing waits
+                    // for the message loop: shown from FrmPayFinnish's close, Mono would otherwise
+                    // leave the pay forms open (and live) behind the welcome screen.
+                    BeginInvoke(new Action(() =>
                     {
-                        Log.Info($"     关闭[{form.Text}]");
-                        form.Close();
-                    }
+                        foreach (Form form in Enumerable.Reverse(lstform).ToList())
+                        {
+                            Log.Info($"     关闭[{form.Text}]");
+                            form.Close();
+                        }
+                    }));
 
                     //开始播放视频
                     if (wmplayer.currentPlaylist.count > 0)

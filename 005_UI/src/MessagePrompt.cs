@@ -159,9 +159,10 @@ namespace UI {
             timers.Enabled = true;
             timers.Tick += new System.EventHandler(this.Timers_Elapsed);
             timers.Start();
-            // Losing focus closes the notice with DialogResult.No, so it never lingers behind
-            // another window.
-            this.LostFocus += new System.EventHandler(this.Close_Click);
+            // Losing the activation closes the notice with DialogResult.No, so it never lingers
+            // behind another window (under Mono with a window manager the form's LostFocus comes
+            // already while it is shown).
+            this.Deactivate += new System.EventHandler(this.Close_Click);
         }
         
         /// <summary>
@@ -232,7 +233,7 @@ namespace UI {
             timers.Enabled = true;
             timers.Tick += new System.EventHandler(this.Timers_Elapsed);
             timers.Start();
-            this.LostFocus += new System.EventHandler(this.Close_Click);
+            this.Deactivate += new System.EventHandler(this.Close_Click);
         }
         
         /// <summary>
@@ -282,7 +283,7 @@ namespace UI {
         }
         
         /// <summary>
-        /// Set once closing has begun. Closing takes the focus away, which raises LostFocus again
+        /// Set once closing has begun. Closing takes the activation away, which raises Deactivate again
         /// (under Mono), and Close_Click must not close the form a second time.
         /// </summary>
         private bool _closing;

@@ -75,10 +75,10 @@ insert into ts_parm_shop values ('PS01', 'MU001', '0', 'iskt_self_opendoor', '�
 insert into ts_parm_terrace values ('PT01', 'selfcash_version', '自助收银版本', '1.0.0.0', '', 1, 1);
 insert into ts_parm_pos values ('MU001', 'PP01', 'SH001', '1', 'pos_ml', '抹零方式', '0', '', 0, 0, 1, 1, '', 1, 0, 0, 1);
 
--- member class (flag_yhlx 2 = member price dj_hy), member, points rule (1 point a yuan)
+-- member class (flag_yhlx 2 = member price dj_hy), member, points rule (1 point a yuan, whole points: flag_digitlx 4)
 insert into tb_hyfl values ('HF01', 'MU001', '01', '普通会员', 2, 1, 1, 0, 1);
 insert into tb_hy values ('HY001', 'MU001', 'SH001', 'HF01', '880001', '', '13800000001', '张三', 1, 0, '1990-05-20 00:00:00', 2, 1, 1, 1, '2020-01-01', '2099-12-31', 0, 0, 1);
-insert into tb_hy_jfrule values ('JF01', 'MU001', 'SH001', 'HF01', 'bill', '', 1, 1, 0, 0, 1, 0, 0, '2020-01-01', '2099-12-31', 0, 1);
+insert into tb_hy_jfrule values ('JF01', 'MU001', 'SH001', 'HF01', 'bill', '', 1, 1, 0, 0, 1, 0, 4, '2020-01-01', '2099-12-31', 0, 1);
 
 -- promotions: water at 1.50 (special price); buy 2 crisps, take 1 chewing gum free (gift)
 insert into tb_promote values
