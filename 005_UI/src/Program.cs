@@ -74,6 +74,9 @@ namespace UI
                         Log.Info(result.Message.FirstOrDefault());
                         return;
                     }
+                    // The receipt templates come down here as on the login form (the 04:00 restart
+                    // takes this path), else a till set to a template prints no receipt.
+                    new PrinterBLL().GetTemplate();
                     // After the main form closes this path continues into the normal init sequence
                     // below, since there is no return.
                     Application.Run(new FrmMain());
