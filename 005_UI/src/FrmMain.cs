@@ -813,11 +813,15 @@ namespace UI
             {
                 return;
             }
-            // When Barcode/Length is set in the ini, shorter codes are ignored without any
-            // message.
+            // When Barcode/Length is set in the ini, shorter codes are refused with a message.
             var barcodelen = new IniUtil(Utility.PublicUtil.SettingIni).GetValue("Barcode", "Length");
             if (!string.IsNullOrEmpty(code) && !string.IsNullOrEmpty(barcodelen) && code.Length < Convert.ToInt32(barcodelen))
             {
+                new HardwareHandle().AsyncCall(VoiceType.删除, 0);
+                using (MessagePrompt message = new MessagePrompt("条码不完整，请重新扫描", 8))
+                {
+                    message.ShowDialog(this);
+                }
                 return;
             }
 

@@ -46,13 +46,16 @@ insert into tb_shopsp values
 ('SSP002', 'MU001', 'SH001', 'SP002', 'SP002', 'SP002', 'SPFL01', '00002', '矿泉水550ml', '6901000000028', '瓶', 1.00, 2.00, 1.90, 1.90, 1.80, 1.70, 0, 1, 0, 0, '', 0, 0, 1),
 ('SSP003', 'MU001', 'SH001', 'SP003', 'SP003', 'SP003', 'SPFL02', '00003', '原味薯片70g', '6901000000035', '袋', 5.00, 7.50, 7.00, 7.00, 6.80, 6.50, 0, 1, 0, 0, '', 0, 0, 1),
 ('SSP004', 'MU001', 'SH001', 'SP004', 'SP004', 'SP004', 'SPFL02', '00004', '薄荷口香糖', '6901000000042', '条', 1.00, 1.50, 1.50, 1.50, 1.50, 1.50, 0, 1, 0, 0, '', 0, 0, 1),
-('SSP005', 'MU001', 'SH001', 'SP005', 'SP005', 'SP005', 'SPFL03', '10001', '红富士苹果(称重)', '10001', 'kg', 6.00, 9.80, 9.50, 9.50, 9.30, 9.00, 1, 1, 0, 0, '', 0, 0, 1);
+('SSP005', 'MU001', 'SH001', 'SP005', 'SP005', 'SP005', 'SPFL03', '10001', '红富士苹果(称重)', '10001', 'kg', 6.00, 9.80, 9.50, 9.50, 9.30, 9.00, 1, 1, 0, 0, '', 0, 0, 1),
+('SSP006', 'MU001', 'SH001', 'SP006', 'SP006', 'SP006', 'SPFL02', '00006', '小购物袋', '6901000000066', '个', 0.10, 0.20, 0.20, 0.20, 0.20, 0.20, 0, 1, 0, 0, '', 0, 0, 1),
+('SSP007', 'MU001', 'SH001', 'SP007', 'SP007', 'SP007', 'SPFL02', '00007', '中购物袋', '6901000000073', '个', 0.10, 0.30, 0.30, 0.30, 0.30, 0.30, 0, 1, 0, 0, '', 0, 0, 1);
 -- a second barcode of the cola (old packaging)
 insert into tb_sp_barcode values ('SPB001', 'MU001', 'SP001', '6901000000059', 0, 1);
 
 -- pay methods (flag_type 3 stored value, 4 Alipay, 5 WeChat, 10 UnionPay) and their config
 insert into tb_pay values ('PAY03', 'MU001', '03', '储值卡', 3, 0, 3, 0, 1), ('PAY04', 'MU001', '04', '支付宝', 4, 0, 4, 0, 1),
-('PAY05', 'MU001', '05', '微信', 5, 0, 5, 0, 1), ('PAY10', 'MU001', '10', '云闪付', 10, 0, 10, 0, 1);
+('PAY05', 'MU001', '05', '微信', 5, 0, 5, 0, 1), ('PAY10', 'MU001', '10', '云闪付', 10, 0, 10, 0, 1),
+('PAY11', 'MU001', '11', '微信刷脸', 11, 0, 11, 0, 1);
 insert into tb_pay_config values
 ('PC401', 'MU001', 'SH001', '001', 4, 'pay_alipay_is_use', '启用支付宝', '1', 0, 1),
 ('PC402', 'MU001', 'SH001', '001', 4, 'pay_alipay_partner', '支付宝商户号', '2088000000000001', 0, 1),
@@ -70,7 +73,8 @@ insert into tb_pay_config values
 insert into ts_parm values ('PM01', 'MU001', 'je_digit', '金额小数位', '2', '', 1, 1), ('PM02', 'MU001', 'dj_digit', '单价小数位', '2', '', 2, 1),
 ('PM03', 'MU001', 'sl_digit', '数量小数位', '3', '', 3, 1), ('PM04', 'MU001', 'zk_digit', '折扣小数位', '2', '', 4, 1),
 ('PM05', 'MU001', 'hy_cx_select', '会员价与促销', '3', '', 5, 1);
-insert into ts_parm_shop values ('PS01', 'MU001', '0', 'iskt_self_opendoor', '自助开门', '0', '', 1, 1);
+insert into ts_parm_shop values ('PS01', 'MU001', '0', 'iskt_self_opendoor', '自助开门', '0', '', 1, 1),
+('PS02', 'MU001', '0', 'zzjxgwd', '小购物袋', '6901000000066', '', 2, 1), ('PS03', 'MU001', '0', 'zzjzgwd', '中购物袋', '6901000000073', '', 3, 1);
 -- the till's own version: SysUpdateBLL's start-up check finds no update once the data is down
 insert into ts_parm_terrace values ('PT01', 'selfcash_version', '自助收银版本', '1.0.0.0', '', 1, 1);
 insert into ts_parm_pos values ('MU001', 'PP01', 'SH001', '1', 'pos_ml', '抹零方式', '0', '', 0, 0, 1, 1, '', 1, 0, 0, 1);
