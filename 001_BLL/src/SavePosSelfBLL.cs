@@ -471,6 +471,8 @@ namespace BLL
                                 // The stored balance is the sum of the two fields je_qm and
                                 // je_qm_zs.
                                 czk_je_ye = (ts.je_qm + ts.je_qm_zs);
+                                // mended: the member the receipt prints with takes the balance after the payment (it printed the one before)
+                                member.je = new Je { je_qm = ts.je_qm, je_qm_zs = ts.je_qm_zs };
                             }
                         }
                     }

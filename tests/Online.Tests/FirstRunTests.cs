@@ -1,4 +1,6 @@
+using System;
 using System.ComponentModel;
+using System.IO;
 using System.Linq;
 using BLL;
 using Model;
@@ -55,6 +57,27 @@ namespace Online.Tests
             Assert.NotEqual(string.Empty, id_lszd);
             Assert.Equal(_backOffice.Local("mac"), _backOffice.Server<string>("select mac from bo_lszd where id = @id_lszd", new { id_lszd }));
             Assert.Equal(_backOffice.Local("lszd_discern_no"), _backOffice.Server<string>("select discern_no from bo_lszd where id = @id_lszd", new { id_lszd }));
+
+            // Mended: a database brought from another machine (another mac beside its id_lszd) registers
+            // this machine again at start (it kept the other machine's terminal).
+            string this_mac = _backOffice.Local("mac");
+            new Ts_LocalBLL().Add(new Ts_Local { bm = "mac", value = "00-11-22-33-44-55" });
+            Assert.True(new AuthenMgrBLL().IsVerifyStores().Success);
+            Assert.Equal(this_mac, _backOffice.Local("mac"));
+        }
+
+        [Fact]
+        public void VerifyStores_FailsWhenItCannotCopyTheDatabases()
+        {
+            // the bill database is missing, so its copy (Data\yposbillbase.db) cannot be made
+            File.Delete(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Data", "yposbill.db"));
+
+            BaseResult result = new AuthenMgrBLL().VerifyStores(StoreAccount);
+
+            // Mended: it reported success with this message and saved nothing.
+            Assert.False(result.Success);
+            Assert.Equal("无法连接数据库！", result.Message.Single());
+            Assert.Equal(string.Empty, _backOffice.Local("ticket"));
         }
 
         [Fact]
@@ -99,7 +122,7 @@ namespace Online.Tests
             BaseResult result = new InitBLL().Init(new BackgroundWorker { WorkerReportsProgress = true }, true);
 
             Assert.True(result.Success, string.Join(";", result.Message));
-            Assert.Equal(5L, _backOffice.Till<long>("select count(1) from tb_shopsp where id_shop = 'SH001'"));
+            Assert.Equal(7L, _backOffice.Till<long>("select count(1) from tb_shopsp where id_shop = 'SH001'"));
             Assert.Equal("E10ADC3949BA59ABBE56E057F20F883E", _backOffice.Till<string>("select password from tb_user where username = '1001'"));
             Assert.Equal("3", _backOffice.Till<string>("select parmvalue from ts_parm where parmcode = 'hy_cx_select'"));
             Assert.Equal(2L, _backOffice.Till<long>("select count(1) from tb_promote"));

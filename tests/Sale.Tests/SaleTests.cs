@@ -200,6 +200,36 @@ namespace Sale.Tests
             Assert.True(full > noPromotion && noPromotion > neither, $"{full} {noPromotion} {neither}");
         }
 
+        /// <summary>
+        /// The stored-value balance alone (with its regular and bonus parts under it).
+        /// </summary>
+        private const string BalanceTemplate = @"[{""rows"":[{""blankNumber"":0,""showLine"":false,""components"":[{""type"":""text"",""isShow"":true,""placeholder"":""#{je_qm_czk}"",""label"":""储值卡余额"",""user_label"":"""",""valueStyle"":{""fontSize"":""1"",""align"":""left"",""fontWeight"":""""}}]}]}]";
+
+        /// <summary>
+        /// The receipt file's bytes, printed with the balance template.
+        /// </summary>
+        private static byte[] PrintedBalance(Td_Pos_1 head, List<Line> lines, Td_Pos_Sk sk, Member member)
+        {
+            PublicUtil._Print_Templates = new List<Ts_Print_Template> { new Ts_Print_Template { Id = "T2", Size = 58, Attribute = BalanceTemplate, Count = 1 } };
+            Print(head, lines, new List<Td_Pos_Sk> { sk }, member, "T2");
+            return File.ReadAllBytes(Directory.GetFiles(SaleData.Dir("Receipts"), "receipt_*.png").Single());
+        }
+
+        [Fact]
+        public void Receipt_TemplateLayout_PrintsTheBalanceAfterThePayment()
+        {
+            var before = Member();
+            var member = Member();
+            var lines = Cart(member, out string dh);
+            var pares = JsonConvert.DeserializeAnonymousType(Pay(member, lines, dh, "B1").Data + "", new { head = new Td_Pos_1(), td_pos_sk = new Td_Pos_Sk() });
+
+            // Mended: SavePos gives the member (the one PosHandle prints with) the balance the member
+            // service answered, so the receipt prints as for the member looked up after the payment.
+            byte[] after = PrintedBalance(pares.head, lines, pares.td_pos_sk, Member());
+            Assert.Equal(after, PrintedBalance(pares.head, lines, pares.td_pos_sk, member));
+            Assert.NotEqual(after, PrintedBalance(pares.head, lines, pares.td_pos_sk, before));
+        }
+
         [Fact]
         public void Receipt_FixedLayout()
         {
