@@ -85,6 +85,10 @@ namespace UI.Tests
         public static string Url;
         public static string ServerFile;
         public static readonly List<string> Prompts = new List<string>();
+        /// <summary>
+        /// Prompts that begin with one of these texts are answered with their 确定 button
+        /// </summary>
+        public static readonly List<string> Confirm = new List<string>();
 
         public string Source { get; set; }
 
@@ -97,6 +101,7 @@ namespace UI.Tests
             Url = url;
             ServerFile = serverFile;
             Prompts.Clear();
+            Confirm.Clear();
             SQLiteConnection.ClearAllPools();
             string till = AppDomain.CurrentDomain.BaseDirectory;
             foreach (string file in Directory.GetFiles(Path.Combine(Source, "Data"), "*.db"))
@@ -196,6 +201,29 @@ namespace UI.Tests
                 .Invoke(control, new object[] { EventArgs.Empty });
         }
 
+        /// <summary>
+        /// A scan: the code typed into the screen's hidden box, then Enter
+        /// </summary>
+        public static void Scan(Form screen, string code)
+        {
+            var box = Field<TextBox>(screen, "codebox");
+            box.Text = code;
+            box.GetType().GetMethod("OnKeyPress", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(box, new object[] { new KeyPressEventArgs('\r') });
+        }
+
+        /// <summary>
+        /// Lets the UI thread run (an async handler's continuations, the dialogs) until done is true
+        /// </summary>
+        public static void Until(Func<bool> done)
+        {
+            DateTime until = DateTime.Now.AddMinutes(1);
+            while (!done() && DateTime.Now < until)
+            {
+                Application.DoEvents();
+                Thread.Sleep(20);
+            }
+        }
+
         public static T Field<T>(object owner, string name)
         {
             return (T)owner.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(owner);
@@ -209,10 +237,13 @@ namespace UI.Tests
             return root.Controls.Cast<Control>().Select(c => c.Text == text ? c : Labelled(c, text)).FirstOrDefault(c => c != null);
         }
 
+        private static System.Windows.Forms.Timer[] _driving = new System.Windows.Forms.Timer[0];
+
         /// <summary>
         /// Drives the dialogs while a screen's handler shows them: each step gets the newest open
-        /// dialog until it answers true; a MessagePrompt is noted and closed. After a minute the
-        /// dialogs are closed, so a broken screen ends the test instead of hanging it.
+        /// dialog until it answers true; a MessagePrompt is noted and closed (or confirmed, see
+        /// Confirm). After a minute the dialogs are closed, so a broken screen ends the test instead
+        /// of hanging it.
         /// </summary>
         public static void Drive(params Func<Form, bool>[] steps)
         {
@@ -220,12 +251,26 @@ namespace UI.Tests
             DateTime until = DateTime.Now.AddMinutes(1);
             var prompts = new System.Windows.Forms.Timer { Interval = 200 };
             var dialogs = new System.Windows.Forms.Timer { Interval = 300 };
+            // a new drive ends the one before (one with no steps drives the prompts until then)
+            foreach (var timer in _driving)
+            {
+                timer.Stop();
+            }
+            _driving = new[] { prompts, dialogs };
             prompts.Tick += (o, e) =>
             {
                 foreach (var prompt in Application.OpenForms.OfType<MessagePrompt>().Where(f => f.Visible).ToList())
                 {
-                    Prompts.Add(string.Concat(prompt.Controls.Cast<Control>().Select(c => c.Text)).Trim());
-                    prompt.Close();
+                    string text = string.Concat(prompt.Controls.Cast<Control>().Select(c => c.Text)).Trim();
+                    Prompts.Add(text);
+                    if (Confirm.Any(text.StartsWith))
+                    {
+                        Raise(Labelled(prompt, "确定"));
+                    }
+                    else
+                    {
+                        prompt.Close();
+                    }
                 }
             };
             dialogs.Tick += (o, e) =>

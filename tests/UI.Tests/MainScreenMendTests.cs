@@ -1,0 +1,194 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Windows.Forms;
+using Model;
+using Utility;
+using Xunit;
+
+namespace UI.Tests
+{
+    /// <summary>
+    /// The faults mended in the first commit's sale screens, each through the screen itself (its own
+    /// handlers, raised as a tap, a scan or a key does), in a signed-in till at the stand-in.
+    /// </summary>
+    public class MainScreenMendTests : IClassFixture<TillFixture>
+    {
+        private readonly TillFixture _till;
+
+        public MainScreenMendTests(TillFixture till)
+        {
+            _till = till;
+            till.Screens.Restore(till.BackOffice.Url, till.BackOffice.DataFile);
+        }
+
+        private string Run(Func<string> work) => _till.Screens.Run(work);
+
+        /// <summary>
+        /// Crisps SP003 (buy 2, take a chewing gum SP004 free) and cola SP001 in the till
+        /// </summary>
+        private const string Goods = @"insert into tb_shopsp (id, id_masteruser, id_shop, id_sp, bm, mc, barcode, dw, dj_ls, dj_hy, flag_state, flag_delete) values
+                ('SSP001', 'MU001', 'SH001', 'SP001', '00001', '可口可乐330ml', '6901000000011', '罐', 3, 2.8, 1, 0),
+                ('SSP003', 'MU001', 'SH001', 'SP003', '00003', '原味薯片70g', '6901000000035', '袋', 7.5, 7, 1, 0),
+                ('SSP004', 'MU001', 'SH001', 'SP004', '00004', '薄荷口香糖', '6901000000042', '条', 1.5, 1.5, 1, 0);
+            insert into tb_promote (id, id_masteruser, id_bill, dh, xh, style, preferential, id_object, id_hyfl, condition_1, result_1, result_2, id_object_largess, day_b, day_e, flag_stop, flag_delete) values
+                ('PR002', 'MU001', 'CX002', 'CX002', 1, 'dp', 'zs', 'SP003', '0', 2, 0, 1, 'SSP004', '2020-01-01', '2099-12-31', 0, 0);
+            insert into tb_promote_shop (id, id_masteruser, id_bill, id_shop, flag_delete) values ('PRS002', 'MU001', 'CX002', '0', 0);";
+
+        /// <summary>
+        /// The main screen's cart (built as FrmMain_Load does; the screen is not loaded, its Load
+        /// starts the uploads) with the scanned codes
+        /// </summary>
+        private static FlowLayoutPanel Cart(FrmMain main, params string[] codes)
+        {
+            TillScreens.Exec("yposmain", Goods);
+            var container = TillScreens.Field<FlowLayoutPanel>(main, "container");
+            BuildControls._pagesize = 5;
+            BuildControls.Build(container);
+            foreach (string code in codes)
+            {
+                TillScreens.Scan(main, code);
+            }
+            return container;
+        }
+
+        /// <summary>
+        /// Pay: the gift taken in FrmLargess goes into the cart, then FrmPay is left for the cart. The
+        /// prompts are driven on, and the one asking to remove a line is confirmed.
+        /// </summary>
+        private static void TakeTheGift(FrmMain main)
+        {
+            bool back = false;
+            TillScreens.Drive(form =>
+            {
+                TillScreens.Raise(form.Controls.Find("btnAdd", true).First());
+                TillScreens.Raise(TillScreens.Labelled(form, "去支付"));
+                return true;
+            }, form =>
+            {
+                form.Close();
+                return back = true;
+            });
+            TillScreens.Raise(TillScreens.Field<Label>(main, "btnPayment"));
+            TillScreens.Until(() => back && !Application.OpenForms.OfType<FrmPay>().Any());
+            TillScreens.Confirm.Add("确定要从购物车移除该商品吗");
+            TillScreens.Drive();
+        }
+
+        private static string Names(FlowLayoutPanel container) => string.Join(",", ((List<Line>)container.Tag).Select(t => t.mc.Substring(0, 2)));
+
+        /// <summary>
+        /// Mended: after a delete with a gift in the cart (a new list in container.Tag), page down
+        /// paged through the stale list and the deleted line came back.
+        /// </summary>
+        [Fact]
+        public void MainCart_DeleteWithAGift_PageDownKeepsTheLineDeleted()
+        {
+            string seen = Run(() =>
+            {
+                using (var main = new FrmMain())
+                {
+                    var container = Cart(main, "6901000000035", "6901000000035", "6901000000011", "6901000000011", "6901000000011", "6901000000011");
+                    TakeTheGift(main);
+                    string before = Names(container);
+                    // delete the last cola (the first card of the last page), then page down
+                    TillScreens.Raise(container.Controls[0].Controls.Find("sc", false).Single());
+                    TillScreens.Raise(TillScreens.Field<Label>(main, "PageDown"));
+                    return before + "|" + Names(container);
+                }
+            });
+            Assert.Equal("原味,原味,可口,可口,可口,可口,薄荷|原味,原味,可口,可口,可口", seen);
+        }
+
+        /// <summary>
+        /// Mended: a cart emptied by a delete with a gift in it still asked to confirm the cancel
+        /// (the stale list was not empty).
+        /// </summary>
+        [Fact]
+        public void MainCart_DeleteWithAGift_CancelOfTheEmptiedCartAsksNothing()
+        {
+            string seen = Run(() =>
+            {
+                using (var main = new FrmMain())
+                {
+                    var container = Cart(main, "6901000000035");
+                    TillScreens.Raise(container.Controls[0].Controls.Find("btnAdd", false).Single());
+                    TakeTheGift(main);
+                    string before = Names(container);
+                    TillScreens.Raise(container.Controls[0].Controls.Find("sc", false).Single());
+                    TillScreens.Raise(TillScreens.Field<Label>(main, "btnCancelled"));
+                    return before + "|" + Names(container) + "|" + string.Join("|", TillScreens.Prompts.Select(t => t.Substring(0, 4)));
+                }
+            });
+            Assert.Equal("原味,薄荷||确定要从", seen);
+        }
+
+        /// <summary>
+        /// Mended: a code shorter than Setting.ini [Barcode] Length was dropped without a word; a web
+        /// address and a code that neither the till nor the back office knows have their own.
+        /// </summary>
+        [Fact]
+        public void MainScan_ShortWebAndUnknownCodesEachGetTheirMessage()
+        {
+            string seen = Run(() =>
+            {
+                new IniUtil(PublicUtil.SettingIni).SetValue("Barcode", "Length", "8");
+                using (var main = new FrmMain())
+                {
+                    TillScreens.Drive();
+                    foreach (string code in new[] { "6901", "http://127.0.0.1/sp/1", "6909999999994" })
+                    {
+                        TillScreens.Scan(main, code);
+                    }
+                }
+                return string.Join("|", TillScreens.Prompts);
+            });
+            Assert.Equal("条码不完整，请重新扫描|您可能扫描到商品二维码\r\n请对准商品条形码进行扫描|未录入此条码(6909999999994)取消确认", seen);
+        }
+
+        /// <summary>
+        /// Mended: a member search with several matches (two phones ending 0001) is a list, which
+        /// FrmMember cast to a member and FrmPayStored read as none: both now say so.
+        /// </summary>
+        [Fact]
+        public void MemberSearch_SeveralMatches_FrmMemberAndFrmPayStoredSaySo()
+        {
+            string seen = Run(() =>
+            {
+                TillScreens.Exec("yposmain", @"insert into tb_hyfl (id, id_masteruser, bm, mc, flag_delete) values ('HF01', 'MU001', '01', '普通会员', 0);
+                    insert into tb_hy (id, id_masteruser, id_shop, id_hyfl, membercard, phone, name, flag_stop, flag_delete) values
+                        ('HY001', 'MU001', 'SH001', 'HF01', '880001', '13800000001', '张三', 0, 0),
+                        ('HY002', 'MU001', 'SH001', 'HF01', '880002', '13900000001', '李四', 0, 0);");
+                Func<string, Func<Form, bool>> search = box => form =>
+                {
+                    TillScreens.Field<TextBoxEx>(form, box).Value = "0001";
+                    TillScreens.Raise(TillScreens.Field<Label>(form, "comfirm"));
+                    return true;
+                };
+                Func<Form, bool> answered = form =>
+                {
+                    if (TillScreens.Prompts.Count == 0)
+                    {
+                        return false;
+                    }
+                    form.Close();
+                    return true;
+                };
+                using (var member = new FrmMember())
+                {
+                    TillScreens.Drive(search("txtTextBox"), answered);
+                    member.ShowDialog();
+                }
+                string first = string.Join("|", TillScreens.Prompts);
+                TillScreens.Prompts.Clear();
+                using (var stored = new FrmPayStored(null, new List<Line>()))
+                {
+                    TillScreens.Drive(search("txtAccount"), answered);
+                    stored.ShowDialog();
+                }
+                return first + "|" + string.Join("|", TillScreens.Prompts);
+            });
+            Assert.Equal("查询到多个会员信息|查询到多个会员信息取消确认", seen);
+        }
+    }
+}
