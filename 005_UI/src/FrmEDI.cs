@@ -22,23 +22,6 @@ namespace UI
             this._Radius = 80;
             this.Text = "数据上传";
 
-            Label close = new Label()
-            {
-                Dock = DockStyle.Top,
-                Height = 60,
-                Image = Properties.Resources.exit_r,
-                ImageAlign = ContentAlignment.MiddleRight,
-            };
-            close.Click += (o, e) => this.Close();
-            Label lblTitle = new Label()
-            {
-                Dock = DockStyle.Top,
-                Height = 90,
-                Text = "数据上传",
-                TextAlign = ContentAlignment.MiddleCenter,
-                Font = new Font(Utility.PublicUtil.DefaultFontName, 48F, FontStyle.Regular, GraphicsUnit.Pixel),
-                ForeColor = Color.FromArgb(0x33, 0x33, 0x33),
-            };
             lblResult = new Label()
             {
                 Dock = DockStyle.Fill,
@@ -61,8 +44,7 @@ namespace UI
             btnSend.Click += Send_Click;
             this.Controls.Add(lblResult);
             this.Controls.Add(btnSend);
-            this.Controls.Add(lblTitle);
-            this.Controls.Add(close);
+            AddTitleBar("数据上传", 90);
         }
 
         private async void Send_Click(object sender, EventArgs e)

@@ -65,6 +65,32 @@ namespace UI
             base.OnLoad(e);
         }
 
+        /// <summary>
+        /// 弹窗的顶部：右上角的关闭按钮，其下为标题；两者停靠在顶部，故在窗体的其余控件之后加入。
+        /// </summary>
+        protected void AddTitleBar(string title, int height, ContentAlignment align = ContentAlignment.MiddleCenter)
+        {
+            Label close = new Label()
+            {
+                Dock = DockStyle.Top,
+                Height = 60,
+                Image = Properties.Resources.exit_r,
+                ImageAlign = ContentAlignment.MiddleRight,
+            };
+            close.Click += (o, e) => this.Close();
+            Label lblTitle = new Label()
+            {
+                Dock = DockStyle.Top,
+                Height = height,
+                Text = title,
+                TextAlign = align,
+                Font = new Font(PublicUtil.DefaultFontName, 48F, FontStyle.Regular, GraphicsUnit.Pixel),
+                ForeColor = Color.FromArgb(0x33, 0x33, 0x33),
+            };
+            this.Controls.Add(lblTitle);
+            this.Controls.Add(close);
+        }
+
         protected override void OnSizeChanged(EventArgs e)
         {
             base.OnSizeChanged(e);

@@ -27,23 +27,6 @@ namespace UI
             this._Radius = 80;
             this.Text = "数据重传";
 
-            Label close = new Label()
-            {
-                Dock = DockStyle.Top,
-                Height = 60,
-                Image = Properties.Resources.exit_r,
-                ImageAlign = ContentAlignment.MiddleRight,
-            };
-            close.Click += (o, e) => this.Close();
-            Label lblTitle = new Label()
-            {
-                Dock = DockStyle.Top,
-                Height = 90,
-                Text = "数据重传",
-                TextAlign = ContentAlignment.MiddleCenter,
-                Font = new Font(Utility.PublicUtil.DefaultFontName, 48F, FontStyle.Regular, GraphicsUnit.Pixel),
-                ForeColor = Color.FromArgb(0x33, 0x33, 0x33),
-            };
             // 默认时间段与每日自动重传相同：昨天零点到现在
             txtBegin = new TextBoxEx()
             {
@@ -84,8 +67,7 @@ namespace UI
             this.Controls.Add(btnResend);
             this.Controls.Add(txtEnd);
             this.Controls.Add(txtBegin);
-            this.Controls.Add(lblTitle);
-            this.Controls.Add(close);
+            AddTitleBar("数据重传", 90);
         }
 
         private async void Resend_Click(object sender, EventArgs e)

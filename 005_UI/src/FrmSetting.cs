@@ -50,22 +50,6 @@ namespace UI
             this.Text = "本机设置";
             locals = localBLL.Get();
 
-            Label close = new Label()
-            {
-                Dock = DockStyle.Top,
-                Height = 60,
-                Image = Properties.Resources.exit_r,
-                ImageAlign = ContentAlignment.MiddleRight,
-            };
-            close.Click += (o, e) => this.Close();
-            Label lblTitle = new Label()
-            {
-                Dock = DockStyle.Top,
-                Height = 90,
-                Text = "本机设置",
-                Font = new Font(Utility.PublicUtil.DefaultFontName, 48F, FontStyle.Regular, GraphicsUnit.Pixel),
-                ForeColor = Color.FromArgb(0x33, 0x33, 0x33),
-            };
             rows = new FlowLayoutPanel()
             {
                 Dock = DockStyle.Fill,
@@ -120,8 +104,7 @@ namespace UI
 
             this.Controls.Add(rows);
             this.Controls.Add(btnSave);
-            this.Controls.Add(lblTitle);
-            this.Controls.Add(close);
+            AddTitleBar("本机设置", 90, ContentAlignment.TopLeft);
         }
 
         private string Value(string bm)

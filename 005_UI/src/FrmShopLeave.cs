@@ -34,23 +34,6 @@ namespace UI
             this._Radius = 80;
             this.Text = "离店";
 
-            Label close = new Label()
-            {
-                Dock = DockStyle.Top,
-                Height = 60,
-                Image = Properties.Resources.exit_r,
-                ImageAlign = ContentAlignment.MiddleRight,
-            };
-            close.Click += (o, e) => this.Close();
-            Label lblTitle = new Label()
-            {
-                Dock = DockStyle.Top,
-                Height = 100,
-                Text = "未购物离店",
-                TextAlign = ContentAlignment.MiddleCenter,
-                Font = new Font(Utility.PublicUtil.DefaultFontName, 48F, FontStyle.Regular, GraphicsUnit.Pixel),
-                ForeColor = Color.FromArgb(0x33, 0x33, 0x33),
-            };
             picQRCode = new PictureBox()
             {
                 Dock = DockStyle.Fill,
@@ -67,8 +50,7 @@ namespace UI
             };
             this.Controls.Add(picQRCode);
             this.Controls.Add(lblTip);
-            this.Controls.Add(lblTitle);
-            this.Controls.Add(close);
+            AddTitleBar("未购物离店", 100);
 
             timer.Tick += (o, e) =>
             {
