@@ -1,9 +1,5 @@
-using System;
-using System.Data.SQLite;
-using System.IO;
-using System.Reflection;
-using Dapper;
 using Model;
+using Shared.Tests;
 using Xunit;
 
 // The tests share the till's Data\ databases beside them, so they run one at a time.
@@ -16,24 +12,10 @@ namespace Maintenance.Tests
     /// writes the seeded shop's settings and cashier, the same for every test (BaseBLL keeps them in
     /// statics for the whole run).
     /// </summary>
-    public static class TillData
+    public class TillData : ShippedDatabases
     {
-        public const string Main = "yposmain";
-        public const string Bill = "yposbill";
-
-        /// <summary>
-        /// The till's domain has a base folder ending in a separator and the code joins file names to it
-        /// (AuthenMgrBLL: BaseDirectory + @"Data\yposmain.db"); xunit's domain under Mono has none, so it
-        /// is given one (Mono keeps it in SetupInformationNoCopy).
-        /// </summary>
         static TillData()
         {
-            string baseDir = AppDomain.CurrentDomain.BaseDirectory;
-            if (!baseDir.EndsWith(Path.DirectorySeparatorChar.ToString()))
-            {
-                var setup = (AppDomainSetup)typeof(AppDomain).GetProperty("SetupInformationNoCopy", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(AppDomain.CurrentDomain);
-                setup.ApplicationBase = baseDir + Path.DirectorySeparatorChar;
-            }
             // In xunit's domain under Mono the first HttpUtility.UrlEncode (HttpUtil.BuildQuery) looks
             // for a web encoder in the web config and so swaps in System.Web's config system, after which
             // appSettings (PublicUtil.UnifiedPayUrl) read empty; the till's own domain does not. The
@@ -41,20 +23,13 @@ namespace Maintenance.Tests
             System.Web.Util.HttpEncoder.Current = System.Web.Util.HttpEncoder.Default;
         }
 
-        private static string Dir(string name) => Path.Combine(AppDomain.CurrentDomain.BaseDirectory, name);
-
         /// <summary>
         /// Fresh databases holding the seeded shop SH001 and its cashier U001 (logged on), with every
         /// service address at the stand-in's url.
         /// </summary>
         public static void Restore(string url)
         {
-            foreach (var file in Directory.GetFiles(Dir("Shipped"), "*.db"))
-            {
-                string target = Path.Combine(Dir("Data"), Path.GetFileName(file));
-                File.Delete(target + "-journal");
-                File.Copy(file, target, true);
-            }
+            PutBackShipped();
             var locals = new[]
             {
                 ("id_masteruser", "MU001"), ("id_shop", "SH001"), ("id_shop_master", "SH001"), ("ticket", "TICKET-SH001-7F3A9C"),
@@ -68,29 +43,6 @@ namespace Maintenance.Tests
             Exec(Main, "insert into tb_shop (id, id_masteruser, bm, mc, id_shop_ps, flag_state, flag_delete, nlast) values ('SH001', 'MU001', '001', '演示自助便利店', 'SH001', 1, 0, 1)");
             Exec(Main, "insert into tb_user (id, id_masteruser, id_shop, username, name, password, flag_state, flag_delete, nlast) values ('U000', 'MU001', 'SH001', 'admin', '店长', 'ADMIN-PWD', 1, 0, 1), ('U001', 'MU001', 'SH001', '1001', '自助收银员', 'E10ADC3949BA59ABBE56E057F20F883E', 1, 0, 1)");
             LogonModel.user = new Tb_User { id = "U001", username = "1001" };
-        }
-
-        public static int Exec(string db, string sql, object param = null)
-        {
-            using (var conn = Open(db))
-            {
-                return conn.Execute(sql, param);
-            }
-        }
-
-        public static T Scalar<T>(string db, string sql, object param = null)
-        {
-            using (var conn = Open(db))
-            {
-                return conn.ExecuteScalar<T>(sql, param);
-            }
-        }
-
-        private static SQLiteConnection Open(string db)
-        {
-            var conn = new SQLiteConnection("Data Source=" + Path.Combine(Dir("Data"), db + ".db"));
-            conn.Open();
-            return conn;
         }
     }
 }

@@ -1,9 +1,5 @@
-using System;
-using System.Data.SQLite;
-using System.IO;
-using System.Reflection;
-using Dapper;
 using Model;
+using Shared.Tests;
 using Xunit;
 
 // The tests share the till's Data\ databases beside them, so they run one at a time.
@@ -18,24 +14,10 @@ namespace Sale.Tests
     /// a special price on SP1 and a points rule (1 point a yuan) for every member; the same for every
     /// test (BaseBLL keeps them in statics for the whole run).
     /// </summary>
-    public static class SaleData
+    public class SaleData : ShippedDatabases
     {
-        public const string Main = "yposmain";
-        public const string Bill = "yposbill";
-
-        /// <summary>
-        /// The till's domain has a base folder ending in a separator, and the code joins file names
-        /// to it (BaseDirectory + @"Data\yposmain.db"); the domain that xunit makes under Mono has
-        /// none, so it is given one here (Mono keeps it in SetupInformationNoCopy).
-        /// </summary>
         static SaleData()
         {
-            string baseDir = AppDomain.CurrentDomain.BaseDirectory;
-            if (!baseDir.EndsWith(Path.DirectorySeparatorChar.ToString()))
-            {
-                var setup = (AppDomainSetup)typeof(AppDomain).GetProperty("SetupInformationNoCopy", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(AppDomain.CurrentDomain);
-                setup.ApplicationBase = baseDir + Path.DirectorySeparatorChar;
-            }
             // In xunit's domain under Mono the first HttpUtility.UrlEncode of a non-ASCII value looks
             // for a web encoder in the web config and so swaps in System.Web's config system, after
             // which appSettings (ReceiptFolder, UnifiedPayUrl) read empty; the till's own domain does
@@ -44,16 +26,9 @@ namespace Sale.Tests
             LogonModel.user = new Tb_User { id = "U001", username = "1001", name = "自助收银员" };
         }
 
-        public static string Dir(string name) => Path.Combine(AppDomain.CurrentDomain.BaseDirectory, name);
-
         public static void Restore(string url)
         {
-            foreach (var file in Directory.GetFiles(Dir("Shipped"), "*.db"))
-            {
-                string target = Path.Combine(Dir("Data"), Path.GetFileName(file));
-                File.Delete(target + "-journal");
-                File.Copy(file, target, true);
-            }
+            PutBackShipped();
             Exec(Main, @"insert into ts_local (bm, value) values ('id_masteruser', 'MU001'), ('id_shop', 'SH001'), ('id_shop_master', 'SH001'), ('ticket', 'TICKET-SH001-7F3A9C'),
                     ('busin_url', @url), ('memberserviceadress', @url), ('appid', 'APP-MU001'), ('appkey', 'KEY-MU001-5D21E8'), ('id_lszd', 'LSZD-TEST'),
                     ('pay_query_count', '0'), ('frxs_api', '1'), ('frxs_storesyscode', '88');
@@ -67,29 +42,6 @@ namespace Sale.Tests
                 insert into tb_promote_shop (id, id_masteruser, id_bill, id_shop, flag_delete) values ('s1', 'MU001', 'B1', '0', 0);
                 insert into tb_hy_jfrule (id, id_masteruser, id_shop, id_hyfl, style, id_object, je, jf, je_min, flag_jf, flag_cxjf, flag_digitlx, day_b, day_e, flag_delete) values ('j1', 'MU001', '0', '0', 'bill', '0', 1, 1, 0, 1, 1, 4, '2000-01-01', '2099-12-31', 0);",
                 new { url });
-        }
-
-        public static int Exec(string db, string sql, object param = null)
-        {
-            using (var conn = Open(db))
-            {
-                return conn.Execute(sql, param);
-            }
-        }
-
-        public static T Scalar<T>(string db, string sql, object param = null)
-        {
-            using (var conn = Open(db))
-            {
-                return conn.ExecuteScalar<T>(sql, param);
-            }
-        }
-
-        private static SQLiteConnection Open(string db)
-        {
-            var conn = new SQLiteConnection("Data Source=" + Path.Combine(Dir("Data"), db + ".db"));
-            conn.Open();
-            return conn;
         }
     }
 }
