@@ -36,7 +36,7 @@ namespace BLL
         protected List<Tb_Pay_Config> GetPayConfig()
         {
             Tb_Pay_ConfigDAL dal = new Tb_Pay_ConfigDAL(dbType);
-            return dal.Get(new { id_shop = id_shop });// mended: the shop's id is in id_shop, as RefundBLL reads it (shop_code holds its code)
+            return dal.Get(new { id_shop = id_shop });// the shop's id is in id_shop, as RefundBLL reads it (shop_code holds its code)
         }
         /// <summary>
         /// 【聚合支付-统一处理】

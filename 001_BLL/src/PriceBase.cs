@@ -281,8 +281,8 @@ namespace BLL
                     foreach (var item1 in item.LargessDetails)
                     {
                         // The gift id is looked up first as id_sp and then as the shop goods id
-                        // (tb_shopsp.id; mended: it was id_shopsp, no column of tb_shopsp). If
-                        // neither is found, price defaults to 0 and the text fields stay null.
+                        // (tb_shopsp.id). If neither is found, price defaults to 0 and the text
+                        // fields stay null.
                         var itemCodeModels = spDal.GetItem(new { id_sp = item1.id_sp });
                         if (itemCodeModels == null)
                         {

@@ -99,7 +99,7 @@ namespace BLL
                         iPrinter.NewRow();
 
                         iPrinter.PrintText(item.dj.Digit(2) + "/" + item.dw, 9, System.Drawing.StringAlignment.Near, 0.4f, 0.4f, false);
-                        // mended: the quantity keeps sl_digit places, as in the template layout (Digit(0) printed a weighed 0.456 as 0)
+                        // the quantity keeps sl_digit places, as in the template layout
                         iPrinter.PrintText(item.sl.Digit(sl_digit).ToString("0.####"), 9, System.Drawing.StringAlignment.Near, 0.2f, 0.2f, false);
                         iPrinter.PrintText(item.je_ys.Digit(2).ToString(), 9, System.Drawing.StringAlignment.Near, 0.4f, 0.7f, false);
 
@@ -889,7 +889,7 @@ namespace BLL
                                             // rules listed after the ordinary ones.
                                             is_print_cxmjdetail = true;
                                             IEnumerable<IGrouping<string, Line>> rulename_czs_dic = lines.Where(a => a.rulename_cx_zsz != null && a.rulename_cx_zsz != "").GroupBy((Line d) => d.rulename_cx_zsz);
-                                            // mended: pricing names a line's promotion in cx_rule_name (rulename_cx was never set, so no summary printed)
+                                            // pricing names a line's promotion in cx_rule_name
                                             IEnumerable<IGrouping<string, Line>> rulename_cx_dic = lines.Where(a => a.cx_rule_name != null && a.cx_rule_name != "").GroupBy((Line d) => d.cx_rule_name);
 
                                             //整单【赠送阶梯】
@@ -1148,7 +1148,7 @@ namespace BLL
                                                 Tb_Spfl tb_Spfl = new Tb_Spfl();
                                                 try
                                                 {
-                                                    // mended: a goods category not in tb_spfl gives null (not an exception), which broke the goods rows
+                                                    // a goods category not in tb_spfl gives null, so an empty Tb_Spfl stands in
                                                     tb_Spfl = new Tb_SpflDAL((FlagDbType)1).GetById(item_good.id_spfl) ?? new Tb_Spfl();
                                                 }
                                                 catch (Exception)

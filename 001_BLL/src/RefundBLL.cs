@@ -82,8 +82,8 @@ namespace BLL
             Log.Info($"     退款请求报文：{PublicUtil.UnifiedPayUrl}?{HttpUtil.BuildQuery(d)}");
             string result = HttpUtil.Post_KeepAlive(PublicUtil.UnifiedPayUrl, d, 120000, false);
             Log.Info($"     退款返回报文：{result}");
-            // mended: success only when the gateway accepts the refund (it stayed true whatever it
-            // replied); callers get its msg, which is null on an empty reply.
+            // Success only when the gateway accepts the refund; callers get its msg, which is
+            // null on an empty reply.
             PayResult pr = JsonConvert.DeserializeObject<PayResult>(result) ?? new PayResult();
             rst.Success = pr.state == "SUCCESS" && pr.code == "10000";
             rst.Message.Add(pr.msg);

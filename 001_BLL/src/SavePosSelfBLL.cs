@@ -101,7 +101,7 @@ namespace BLL
             Log.Info($"     应付总金额：{je_yingshou}");
             string bm_djlx = FlagDjlx.零售单.ToString();
             string bz = string.Empty;
-            string local = GetLocalList("frxs_storesyscode");// mended: the partner keys are frxs_* (was talnedor_storesyscode)
+            string local = GetLocalList("frxs_storesyscode");// the partner keys are frxs_*
             if (!string.IsNullOrEmpty(local))
             {
                 // dh must be at least as long as bm_shop, or Remove throws. The shop-code prefix
@@ -471,7 +471,7 @@ namespace BLL
                                 // The stored balance is the sum of the two fields je_qm and
                                 // je_qm_zs.
                                 czk_je_ye = (ts.je_qm + ts.je_qm_zs);
-                                // mended: the member the receipt prints with takes the balance after the payment (it printed the one before)
+                                // the member the receipt prints with takes the balance after the payment
                                 member.je = new Je { je_qm = ts.je_qm, je_qm_zs = ts.je_qm_zs };
                             }
                         }
@@ -523,7 +523,7 @@ namespace BLL
 
                 conn.Insert(sk, tran);
                 Log.Info("     执行保存POS单据业务完成");
-                // mended: the receipt line goes under td_pos_sk, the name PosHandle reads (it was body, so the receipt lost its payment lines)
+                // the receipt line goes under td_pos_sk, the name PosHandle reads
                 br.Data = JsonConvert.SerializeObject(new { head, td_pos_sk = sk });
                 return br;
                 #endregion
@@ -577,7 +577,7 @@ namespace BLL
             }, FlagDbType.SQLite, System.Data.IsolationLevel.ReadCommitted);
             Ts_LocalDAL localDAL = new Ts_LocalDAL(dbType);
             var localList = localDAL.Get();
-            string open_talnedor_api = localList?.FirstOrDefault(t => t.bm == "frxs_api")?.value;// mended: was talnedor_api
+            string open_talnedor_api = localList?.FirstOrDefault(t => t.bm == "frxs_api")?.value;// the partner upload switch is the local key frxs_api
             if (open_talnedor_api == null)
             {
                 open_talnedor_api = string.Empty;
@@ -605,7 +605,7 @@ namespace BLL
                 Log.Info("     开始检查LS单据");
                 // A missing head row or a null receipt sum parses as 0 through TryParse. So a bill
                 // with neither row passes, and a bill with only one of them fails.
-                // mended: the sums are read as plain values (ExecuteScalar<Td_Pos_1> cast them to the entity and threw)
+                // the sums are read as plain values, not as Td_Pos_1 entities
                 string sql_zd = "select ifnull(je_ys,0) from td_pos_1 where id ='" + sql_id_bill + "';";
                 object objje_ys = conn.ExecuteScalar(sql_zd, tran);
                 string sql_sk = "select sum(je) from td_ls_sk where id_bill ='" + sql_id_bill + "';";

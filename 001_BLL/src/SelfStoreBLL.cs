@@ -105,22 +105,22 @@ namespace BLL
 
                     rst.Data = dataModel;
 
-                    List<Ts_Local> ts_local_update_list = new List<Ts_Local>();
-
-                    // These values are saved even when code is not "200", and may be null;
-                    // GeRemoteOpenDoor later reads them back.
-                    ts_local_update_list.Add(new Ts_Local() { bm = "open_door_storelogo", value = dataModel?.data?.storelogo });
-                    ts_local_update_list.Add(new Ts_Local() { bm = "open_door_stroeName", value = dataModel?.data?.stroeName });
-                    ts_local_update_list.Add(new Ts_Local() { bm = "open_door_key", value = dataModel?.data?.key });
-                    ts_local_update_list.Add(new Ts_Local() { bm = "open_door_fixedValue", value = dataModel?.data?.fixedValue });
-                    IniUtil ini = new IniUtil(PublicUtil.SettingIni);
-                    ini.SetValue("RemoteOpenDoor", "FixedValue", dataModel?.data?.fixedValue);
-                    //更新本地数据
-                    ts_localDAL.Add(ts_local_update_list);
-
                     // A null dataModel throws here, and the catch turns that into a failed result.
                     if (dataModel.code == "200")
                     {
+                        List<Ts_Local> ts_local_update_list = new List<Ts_Local>();
+
+                        // Only a passed login saves these values; GeRemoteOpenDoor later reads
+                        // them back.
+                        ts_local_update_list.Add(new Ts_Local() { bm = "open_door_storelogo", value = dataModel?.data?.storelogo });
+                        ts_local_update_list.Add(new Ts_Local() { bm = "open_door_stroeName", value = dataModel?.data?.stroeName });
+                        ts_local_update_list.Add(new Ts_Local() { bm = "open_door_key", value = dataModel?.data?.key });
+                        ts_local_update_list.Add(new Ts_Local() { bm = "open_door_fixedValue", value = dataModel?.data?.fixedValue });
+                        IniUtil ini = new IniUtil(PublicUtil.SettingIni);
+                        ini.SetValue("RemoteOpenDoor", "FixedValue", dataModel?.data?.fixedValue);
+                        //更新本地数据
+                        ts_localDAL.Add(ts_local_update_list);
+
                         rst.Success = true;
                         rst.Message.Add("验证通过");
                         return rst;

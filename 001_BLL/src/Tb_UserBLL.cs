@@ -25,7 +25,7 @@ namespace BLL
         /// <returns></returns>
         public Tb_User GetItem()
         {
-            return DAL.GetItem(new { id = id_user });// mended: tb_user's key is id (no id_user column)
+            return DAL.GetItem(new { id = id_user });// tb_user's key is id (no id_user column)
         }
         #endregion
 
@@ -60,7 +60,7 @@ namespace BLL
             //如果云端修改成功则更新本地密码
             if (result.Success)
             {
-                Tb_User user = DAL.GetItem(new { id = id_user });// mended: was id_user, no column of tb_user
+                Tb_User user = DAL.GetItem(new { id = id_user });// tb_user's key is id
                 user.password = EncryptUtil.Md5(new_pwd);
                 var r = DAL.Update(user);
 

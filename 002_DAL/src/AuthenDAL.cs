@@ -25,8 +25,8 @@ namespace DAL
         }
 
         /// <summary>
-        /// Each live data-authority row of each live role of the user gives its bm and flag_type (mended:
-        /// bm was not selected, so GetDataAuthen's filter on it never matched); an empty list means no data rights.
+        /// Each live data-authority row of each live role of the user gives its bm (which
+        /// AuthenMgrBLL.GetDataAuthen filters on) and flag_type; an empty list means no data rights.
         /// </summary>
         public List<Authen> GetDataAuthen(string id_user)
         {

@@ -228,7 +228,7 @@ namespace DAL
         {
             using (IDbConnection conn = GetConnection())
             {
-                // mended: the raw scalar is returned (not typed as TModel); callers convert it to a
+                // the raw scalar is returned (not typed as TModel); callers convert it to a
                 // string or integer.
                 return conn.ExecuteScalar(sql, param, commandTimeout: _commandTimeout);
             }

@@ -18,7 +18,7 @@ namespace DAL
         public Tb_Shopsp GetItem(object param)
         {
             string sql = $"select * from tb_shopsp";
-            // mended: the filter object becomes the WHERE (it was dropped, so every lookup gave the first product)
+            // the filter object becomes the WHERE
             return this.QueryModel(sql + Dapper.DbConnectionExtension.WhereSql(param), param);
         }
 

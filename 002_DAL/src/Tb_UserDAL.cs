@@ -22,7 +22,7 @@ namespace DAL
         public Tb_User GetItem(object param = null)
         {
             var sql = "select * from tb_user";
-            // mended: the filter object becomes the WHERE (it was dropped, so every lookup gave the first user)
+            // the filter object becomes the WHERE
             return this.QueryModel(sql + Dapper.DbConnectionExtension.WhereSql(param), param);
         }
 

@@ -17,7 +17,7 @@ namespace DAL
 
         public Ts_Parm_Pos GetParmPos(string code)
         {
-            // mended: ts_parm_pos keys its settings on parmcode (there is no column code)
+            // ts_parm_pos keys its settings on parmcode (there is no column code)
             return this.QueryList<Ts_Parm_Pos>(new { parmcode = code }).FirstOrDefault();
         }
     }

@@ -518,12 +518,12 @@ namespace Install
             {
                 br.Success = true;
                 #region 变更目录
-                // The path panel is collapsed before installing, and this spins until the height
-                // is back at 330.
+                // The path panel is collapsed before installing, and this spins until Expansion
+                // has collapsed it (a window manager may then settle the height off 330).
                 if (expansion)
                 {
                     HighLevel_Click(sender, e);
-                    while (this.Size.Height != 330)
+                    while (expansion)
                     {
                         Application.DoEvents();
                     }

@@ -469,6 +469,11 @@ namespace UI
             BaseResult result = await Task.Run(() =>
             {
                 br = new AuthenMgrBLL().VerifyStores(user, null);
+                //门店验证后获取模板
+                if (br.Success)
+                {
+                    new PrinterBLL().GetTemplate();
+                }
                 return br;
             });
             br = result;

@@ -11,7 +11,7 @@ using Model;
 namespace UI
 {
     /// <summary>
-    /// 本机设置（登录页齿轮）：编辑 ts_local 中自助收银读取的 self_set_* 设置与远程开门设置，保存回 ts_local。
+    /// 本机设置（登录页齿轮）：编辑 ts_local 中自助收银读取的 self_set_* 设置、微信刷脸支付开关与远程开门设置，保存回 ts_local。
     /// “标志|值”形式的设置只改值，保留原有的标志（没有时为 1）。
     /// </summary>
     public class FrmSetting : FrmBase
@@ -31,6 +31,7 @@ namespace UI
         private readonly TextBoxEx txtPrinter;
         private readonly TextBoxEx txtTemplate;
         private readonly TextBoxEx txtSsd;
+        private readonly CheckBoxEx chkFacePay;
         private readonly CheckBoxEx chkYrzs;
         private readonly TextBoxEx txtYrzsDays;
         private readonly TextBoxEx txtYrzsBegin;
@@ -79,6 +80,7 @@ namespace UI
             txtPrinter = AddText("打印机 ", "为空时用默认打印机", Part(Value("self_set_printer"), 1));
             txtTemplate = AddText("小票模板 ", "模板编号，为空时用固定格式", Part(Value("self_set_template_id"), 1));
             txtSsd = AddText("信号灯串口 ", "如 COM1，为空时不用信号灯", NoZero(Part(Value("self_set_is_ssd"), 1)));
+            chkFacePay = AddCheck("微信刷脸支付", Value("facepay_wx_is_link") == "1");
             string yrzs = Value("self_set_is_yrzs");
             chkYrzs = AddCheck("有人值守", Part(yrzs, 0) == "1");
             txtYrzsDays = AddText("值守星期 ", "1-7，如 12345", Part(yrzs, 1));
@@ -188,6 +190,7 @@ namespace UI
                 new Ts_Local() { bm = "self_set_printer", value = WithFlag("self_set_printer", txtPrinter.Value.Trim()) },
                 new Ts_Local() { bm = "self_set_template_id", value = WithFlag("self_set_template_id", txtTemplate.Value.Trim()) },
                 new Ts_Local() { bm = "self_set_is_ssd", value = WithFlag("self_set_is_ssd", ssd == "" ? "0" : ssd) },
+                new Ts_Local() { bm = "facepay_wx_is_link", value = chkFacePay.Value ? "1" : "0" },
                 new Ts_Local() { bm = "self_set_is_yrzs", value = string.Join("|", chkYrzs.Value ? "1" : "0", txtYrzsDays.Value.Trim(), begin, end) },
                 new Ts_Local() { bm = "self_set_open_type", value = chkRemoteDoor.Value ? "1" : "0" },
                 new Ts_Local() { bm = "self_set_open_address", value = DoorUrl() },
@@ -196,7 +199,9 @@ namespace UI
             localBLL.AddRang(list);
             Log.Info("保存本机设置");
             Prompt("保存成功");
-            this.Close();
+            // The close waits for the message loop: Mono ignores a close made while the modal
+            // owner (FrmLogin) is the active form.
+            this.BeginInvoke(new Action(this.Close));
         }
 
         /// <summary>

@@ -389,7 +389,7 @@ namespace UI
             // The separator comes from the current culture.
             if (money.ToString().Contains('.'))
             {
-                // The kept '.' also becomes a prompt, so PlayAsync looks for a file named ".wav"
+                // The kept '.' also becomes a prompt, so PlayAsync looks for a file named "..wav"
                 // for the point.
                 char[] chrArr = money.ToString().Substring(money.ToString().IndexOf('.')).TrimEnd('0').ToArray();
 

@@ -97,7 +97,15 @@ namespace UI
                 else if (iskt == "1")
                 {
                     Log.Info("     调用开门接口");
-                    new SelfStoreBLL().SelfOpenDoor();
+                    // A failed door call is logged; the paid sale goes on to its ledger and receipt.
+                    try
+                    {
+                        new SelfStoreBLL().SelfOpenDoor();
+                    }
+                    catch (Exception ex)
+                    {
+                        Log.Error("     开门接口异常：" + ex.Message);
+                    }
                 }
 
 

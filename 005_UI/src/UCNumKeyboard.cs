@@ -6,7 +6,8 @@ namespace UI
 {
     /// <summary>
     /// 屏幕数字键盘：按键把数字输入到窗体上获得焦点的输入框，“删除”退一格，
-    /// “清空”触发 Empty（没有订阅者时直接清空该输入框）。按键为标签，点击不抢焦点。
+    /// “清空”触发 Empty（没有订阅者时直接清空该输入框）。按键为标签，点击不抢焦点；
+    /// 键盘本身也不取焦点，窗体打开时焦点落在输入框上。快速连按同一键时第二下为双击，同样输入。
     /// </summary>
     public class UCNumKeyboard : UserControl
     {
@@ -22,6 +23,7 @@ namespace UI
         {
             this.Size = new Size(800, 534);
             this.BackColor = Color.Transparent;
+            this.SetStyle(ControlStyles.Selectable, false);
             string[] keys = { "1", "2", "3", "4", "5", "6", "7", "8", "9", KeyEmpty, "0", KeyBack };
             for (int i = 0; i < keys.Length; i++)
             {
@@ -34,6 +36,7 @@ namespace UI
                     BackColor = Color.FromArgb(0xf4, 0xf6, 0xfb),
                 };
                 key.Click += Key_Click;
+                key.DoubleClick += Key_Click;
                 this.Controls.Add(key);
             }
             LayoutKeys();

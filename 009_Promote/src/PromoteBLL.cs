@@ -55,8 +55,10 @@ namespace Promote
             try
             {
                 var rules = GetRules(ht, result);
+                // 上次结算已给出的赠品促销单（触发行带着该单号，放弃赠品时已清除）
+                var given = new HashSet<string>(list.Where(t => !string.IsNullOrEmpty(t.id_billcx)).Select(t => t.id_billcx));
                 ExecuteTj(list, ht, rules, result);
-                ExecuteZs(list, ht, rules, largess, result);
+                ExecuteZs(list, ht, rules, largess, given, result);
                 result.Success = true;
             }
             catch (Exception ex)
@@ -166,9 +168,10 @@ namespace Promote
         /// <summary>
         /// 赠品/加价购：同一促销单同一序号（id_bill、xh）的行为一条规则。买满 condition_1 件其中的 id_object，
         /// 每满一次可选 result_2 件其中的 id_object_largess；赠品单价为 0，加价购单价为 result_1。
-        /// 触发的行若没有其它促销，记上本促销单号，顾客放弃赠品时据此取消
+        /// 触发的行若没有其它促销，记上本促销单号，顾客放弃赠品时据此取消；
+        /// given 中的促销单上次已给出赠品，只重新记号，不再给出
         /// </summary>
-        private static void ExecuteZs(List<PromoteSp> list, Hashtable ht, List<PromoteRule> rules, List<PromoteLargess> largess, PromoteResult result)
+        private static void ExecuteZs(List<PromoteSp> list, Hashtable ht, List<PromoteRule> rules, List<PromoteLargess> largess, HashSet<string> given, PromoteResult result)
         {
             foreach (var group in rules.Where(r => r.preferential == "zs" || r.preferential == "jj").GroupBy(r => new { r.id_bill, r.xh }))
             {
@@ -185,18 +188,22 @@ namespace Promote
                 var ruleName = !string.IsNullOrEmpty(rule.rulename) ? rule.rulename
                     : free ? string.Format("买{0:0.##}件赠{1:0.##}件", rule.condition_1, rule.result_2)
                     : string.Format("买{0:0.##}件可{1:0.##}元换购{2:0.##}件", rule.condition_1, dj, rule.result_2);
-                largess.Add(new PromoteLargess
+                if (!given.Contains(rule.id_bill))
                 {
-                    id_dj_largess = dj,
-                    id_sl_largess = times * rule.result_2,
-                    is_largess = free,
-                    li_rule_xh = rule.xh,
-                    ls_cx_rule_name = ruleName,
-                    ls_cx_style_name = styleName,
-                    ls_dh = rule.id_bill,
-                    LargessDetails = group.Select(r => r.id_object_largess).Distinct()
-                        .Select(id => new PromoteLargessDetail { id_sp = id, sl = 0 }).ToList()
-                });
+                    largess.Add(new PromoteLargess
+                    {
+                        id_dj_largess = dj,
+                        id_sl_largess = times * rule.result_2,
+                        is_largess = free,
+                        li_rule_xh = rule.xh,
+                        ls_cx_rule_name = ruleName,
+                        ls_cx_style_name = styleName,
+                        ls_dh = rule.id_bill,
+                        LargessDetails = group.Select(r => r.id_object_largess).Distinct()
+                            .Select(id => new PromoteLargessDetail { id_sp = id, sl = 0 }).ToList()
+                    });
+                    result.Message.Add(string.Format("{0} {1}：{2}，可选 {3:0.##} 件", styleName, rule.id_bill, ruleName, times * rule.result_2));
+                }
                 foreach (var sp in lines.Where(t => string.IsNullOrEmpty(t.id_billcx)))
                 {
                     sp.sl_cx = sp.sl;
@@ -207,7 +214,6 @@ namespace Promote
                     sp.cx_rule_name = ruleName;
                     sp.cx_zh_group = sp.zh_group;
                 }
-                result.Message.Add(string.Format("{0} {1}：{2}，可选 {3:0.##} 件", styleName, rule.id_bill, ruleName, times * rule.result_2));
             }
         }
     }

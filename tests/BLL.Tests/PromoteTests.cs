@@ -16,7 +16,7 @@ namespace BLL.Tests
         }
 
         [Fact]
-        public void Settlement_OffersTheGiftOfAGiftPromotion()
+        public void Settlement_OffersTheGiftOfAGiftPromotionOnce()
         {
             // Buy 2 of SP1 and take 1 of SP9 free (result_1 0), in every shop.
             TestData.Exec(TestData.Main, "insert into tb_promote (id, id_masteruser, id_bill, dh, xh, style, preferential, id_object, id_hyfl, condition_1, result_1, result_2, id_object_largess, day_b, day_e, flag_stop, flag_delete) values ('r2', 'M1', 'B2', 'CX2', 1, 'dp', 'zs', 'SP1', '0', 2, 0, 1, 'SP9', '2000-01-01', '2099-12-31', 0, 0)");
@@ -34,6 +34,12 @@ namespace BLL.Tests
             Assert.Equal("6900000000099", gift.barcode);
             Assert.Equal(3m, gift.dj_ls);
             // The buying line carries the promotion, so that FrmMain can undo it if no gift is taken.
+            Assert.Equal("B2", lines[0].id_billcx);
+
+            // The gift is taken (FrmMain.SelectLargess adds its line): a second settlement offers it no more.
+            lines.Add(new Line { xh = 2, id_sp = "SP9", id_shopsp = "G9", mc = "纸巾", sl = 1, zk = 1, flag_zs = true, id_billcx = "B2" });
+            result = new PriceFactory().Create().Execute(null, ref lines, true);
+            Assert.Empty((List<Largess>)result.Data);
             Assert.Equal("B2", lines[0].id_billcx);
         }
     }

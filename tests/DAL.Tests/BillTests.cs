@@ -24,7 +24,7 @@ namespace DAL.Tests
             Assert.Equal(0, queue.GetCount());
             Assert.Equal(1, queue.Add(new Td_Id_Bill { id = "B1", rq = "2026-12-01 10:00:01" }));
 
-            // GetCount reads the raw scalar (mended)
+            // GetCount reads the raw scalar
             Assert.Equal(1, new Td_Id_BillDAL(FlagDbType.Temporary).GetCount());
             Assert.Equal("D1", new Td_Ls_1DAL(FlagDbType.Mysql).GetUploadHeadList().Single().dh);
 
@@ -42,7 +42,7 @@ namespace DAL.Tests
             TestData.Exec(TestData.Bill, "insert into td_ls_2c (id, id_bill, xh) values ('L1', 'OLD', 1), ('L2', 'NEW', 1)");
             TestData.Exec(TestData.Bill, "insert into td_ls_skc (id, id_bill, xh) values ('K1', 'OLD', 1), ('K2', 'NEW', 1)");
 
-            // GetMaxDate reads the raw scalar (mended)
+            // GetMaxDate reads the raw scalar
             Assert.Equal("2026-12-01 10:00:00", archive.GetMaxDate());
             Assert.Equal("OLD", new Td_Ls_1cDAL(FlagDbType.Temporary).GetList("2026-01-01", "2026-06-30").Single().id);
 

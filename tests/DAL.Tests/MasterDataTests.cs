@@ -53,7 +53,7 @@ namespace DAL.Tests
             TestData.Exec(TestData.Main, "insert into tb_sp_barcode (id, id_sp, barcode, flag_delete) values ('B1', 'SP1', '690009', 0)");
             var dal = new SearchBarcodeDAL(FlagDbType.POS);
 
-            // one barcode-table hit: the goods row is found through ExecuteScalar (mended)
+            // one barcode-table hit: the goods row is found through ExecuteScalar
             BaseResult byBarcodeTable = dal.Search("690009");
             Assert.True(byBarcodeTable.Success);
             Assert.Equal("G1", Assert.Single((List<Tb_Shopsp>)byBarcodeTable.Data).id);
@@ -117,7 +117,7 @@ namespace DAL.Tests
 
             Assert.Equal(new[] { "A", "A1", "B" }, dal.Get().Select(t => t.id));
             Assert.Equal("水果", dal.GetById("A1").mc);
-            // charindex(t.id, c.path) > 0 (SQL Server) now runs on SQLite: the weighed goods' category and its parents
+            // charindex(t.id, c.path) > 0 (SQL Server) runs on SQLite: the weighed goods' category and its parents
             Assert.Equal(new[] { "A", "A1" }, dal.GetListForCz().Select(t => t.id).OrderBy(t => t));
         }
 
@@ -130,7 +130,7 @@ namespace DAL.Tests
                 "('P1', 'PB1', 'dp', 'tj', 'SP1', 2.5, @lastYear, '2999-12-31', '00:00:00', '23:59:59', 0, 0), ('P2', 'PB2', 'dp', 'tj', 'SP2', 1, @lastYear, @lastYear, '00:00:00', '23:59:59', 0, 0), ('P3', 'PB3', 'dp', 'tj', 'SP3', 1, @today, '2999-12-31', '00:00:00', '23:59:59', 0, 0)", new { today, lastYear });
             TestData.Exec(TestData.Main, "insert into tb_promote_shop (id, id_bill, id_shop) values ('PS1', 'PB1', '0'), ('PS2', 'PB2', 'S1'), ('PS3', 'PB3', 'S2')");
 
-            // getdate() (SQL Server) now runs on SQLite: P2 has ended, P3 is for another shop
+            // getdate() (SQL Server) runs on SQLite: P2 has ended, P3 is for another shop
             Tb_Promote promote = Assert.Single(new Tb_PromoteDAL(FlagDbType.POS).Get("S1"));
             Assert.Equal("SP1", promote.id_object);
             Assert.Equal(2.5m, promote.dj);

@@ -78,5 +78,16 @@ namespace DAL.Tests
             Assert.Equal("支付失败", failed.Message.Single());
             Assert.Equal(new[] { 1, 0, 0 }, new[] { count("c"), count("d"), count("e") });
         }
+
+        [Fact]
+        public void PrintTemplate_UpdatesAndReadsEveryField()
+        {
+            TestData.Exec(TestData.Main, "insert into ts_print_template (id) values ('100')");
+            var dal = new Ts_Print_TemplateDAL(FlagDbType.POS);
+
+            Assert.Equal(1, dal.Update(new Ts_Print_Template { Id = "100", Size = 80, Attribute = "{}", Count = 2, Sleep = 3, Blank = 4 }));
+            var template = dal.Get(new { id = "100" }).Single();
+            Assert.Equal("80 {} 2 3 4", $"{template.Size} {template.Attribute} {template.Count} {template.Sleep} {template.Blank}");
+        }
     }
 }

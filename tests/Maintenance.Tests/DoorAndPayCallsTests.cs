@@ -32,15 +32,16 @@ namespace Maintenance.Tests
         }
 
         /// <summary>
-        /// The remote door: the login keeps the door's keys, and with self_set_open_type 1 the door
+        /// The remote door: a passed login keeps the door's keys, and with self_set_open_type 1 the door
         /// opens through it, signed with them.
         /// </summary>
         [Fact]
         public void RemoteDoor_LogsInAndOpensWithItsKeys()
         {
             var bll = new SelfStoreBLL();
-            Assert.False(bll.GeRemoteOpenDoorLogin(_backOffice.Url + "/", "door01", "wrong").Success);
             Assert.True(bll.GeRemoteOpenDoorLogin(_backOffice.Url + "/", "door01", "door123").Success);
+            // a refused login leaves the keys of the passed one
+            Assert.False(bll.GeRemoteOpenDoorLogin(_backOffice.Url + "/", "door01", "wrong").Success);
             Assert.Equal("DOORKEY-001", TillData.Scalar<string>(TillData.Main, "select value from ts_local where bm = 'open_door_key'"));
 
             TillData.Exec(TillData.Main, "insert into ts_local (bm, value) values ('self_set_open_type', '1'), ('self_set_open_address', @url)", new { url = _backOffice.Url + "/" });

@@ -58,8 +58,8 @@ namespace Online.Tests
             Assert.Equal(_backOffice.Local("mac"), _backOffice.Server<string>("select mac from bo_lszd where id = @id_lszd", new { id_lszd }));
             Assert.Equal(_backOffice.Local("lszd_discern_no"), _backOffice.Server<string>("select discern_no from bo_lszd where id = @id_lszd", new { id_lszd }));
 
-            // Mended: a database brought from another machine (another mac beside its id_lszd) registers
-            // this machine again at start (it kept the other machine's terminal).
+            // A database brought from another machine (another mac beside its id_lszd) registers
+            // this machine again at start.
             string this_mac = _backOffice.Local("mac");
             new Ts_LocalBLL().Add(new Ts_Local { bm = "mac", value = "00-11-22-33-44-55" });
             Assert.True(new AuthenMgrBLL().IsVerifyStores().Success);
@@ -74,7 +74,7 @@ namespace Online.Tests
 
             BaseResult result = new AuthenMgrBLL().VerifyStores(StoreAccount);
 
-            // Mended: it reported success with this message and saved nothing.
+            // It fails with this message and saves nothing.
             Assert.False(result.Success);
             Assert.Equal("无法连接数据库！", result.Message.Single());
             Assert.Equal(string.Empty, _backOffice.Local("ticket"));

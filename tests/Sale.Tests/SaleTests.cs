@@ -90,9 +90,9 @@ namespace Sale.Tests
             Assert.Equal(balance - 12.3m, SaleData.Scalar<decimal>(SaleData.Bill, "select je_ye from td_pos_sk where id_bill = 'B1'"));
             Assert.Equal("880001", SaleData.Scalar<string>(SaleData.Bill, "select membercard from td_pos_sk where id_bill = 'B1'"));
             Assert.Equal(1, SaleData.Scalar<int>(SaleData.Bill, "select count(*) from ts_exception where id_bill = 'B1'"));
-            // Mended: the partner bill number takes the frxs_storesyscode (it read talnedor_storesyscode).
+            // The partner bill number takes the frxs_storesyscode.
             Assert.Equal("s88" + dh.Substring(3), SaleData.Scalar<string>(SaleData.Bill, "select bz from td_pos_1 where id = 'B1'"));
-            // Mended: PosHandle reads the receipt line under td_pos_sk (it was under body).
+            // PosHandle reads the receipt line under td_pos_sk.
             var pares = JsonConvert.DeserializeAnonymousType(br.Data + "", new { head = new Td_Pos_1(), td_pos_sk = new Td_Pos_Sk() });
             Assert.Equal(12.3m, pares.head.je_ys);
             Assert.Equal("CZK", pares.td_pos_sk.id_pay);
@@ -105,12 +105,37 @@ namespace Sale.Tests
 
             var br = Pay(null, lines, dh, "B2", PayType.微信, "134500000000000001");
 
-            // Mended: the shop's pay config is found by id_shop (shop_code holds the shop's code), so
+            // The shop's pay config is found by id_shop (shop_code holds the shop's code), so
             // the order reaches the gateway with the shop's merchant number; nobody pays it there.
             Assert.False(br.Success);
             Assert.Contains("订单未支付", string.Join(";", br.Message));
             Assert.Equal("1600000001", _backOffice.Server<string>("select mch_id from bo_pay_order where out_trade_no = @dh", new { dh }));
             Assert.Equal(0, SaleData.Scalar<int>(SaleData.Bill, "select count(*) from td_pos_sk where id_bill = 'B2'"));
+        }
+
+        /// <summary>
+        /// Face pay as FrmPay runs it: the SDK's authinfo from the face-pay service (WxFacePayBLL),
+        /// then SavePos charges the face code the camera gave; the stand-in pays only a face code that
+        /// the test marked paid.
+        /// </summary>
+        [Fact]
+        public void SavePos_FacePay_PaidOnlyWithAPaidFaceCode()
+        {
+            SaleData.Exec(SaleData.Main, @"insert into tb_pay (id, id_masteruser, mc, flag_type, flag_stop, flag_delete) values ('WXFACE', 'MU001', '微信刷脸', 11, 0, 0);
+                insert into tb_pay_config (id, id_masteruser, id_shop, shop_code, flag_type, parmcode, parmvalue, flag_delete) values ('C3', 'MU001', 'SH001', '001', 5, 'pay_wx_mch_id_face', '1600000002', 0);");
+            var auth = new WxFacePayBLL().GetAuthInfo("RAWDATA");
+            Assert.True(auth.Success, string.Join(";", auth.Message));
+
+            var lines = Cart(null, out string dh);
+            Assert.False(Pay(null, lines, dh, "B3", PayType.WechatFace, "FACE-UNPAID").Success);
+            Assert.Equal(0, SaleData.Scalar<int>(SaleData.Bill, "select count(*) from td_pos_sk where id_bill = 'B3'"));
+
+            HttpUtil.Post(_backOffice.Url + "/test/setpaid", new Dictionary<string, string> { { "auth_code", "FACE-PAID" } }, 10000);
+            lines = Cart(null, out dh);
+            var br = Pay(null, lines, dh, "B4", PayType.WechatFace, "FACE-PAID");
+            Assert.True(br.Success, string.Join(";", br.Message));
+            Assert.Equal(12.3m, SaleData.Scalar<decimal>(SaleData.Bill, "select je from td_pos_sk where id_bill = 'B4' and id_pay = 'WXFACE'"));
+            Assert.Equal("1600000002", _backOffice.Server<string>("select mch_id from bo_pay_order where out_trade_no = @dh", new { dh }));
         }
 
         [Fact]
@@ -125,7 +150,7 @@ namespace Sale.Tests
             Assert.Equal(12.3m, SaleData.Scalar<decimal>(SaleData.Bill, "select je_ys from td_ls_1 where id = 'B1'"));
             Assert.Equal(2, SaleData.Scalar<int>(SaleData.Bill, "select count(*) from td_ls_2 where id_bill = 'B1'"));
             Assert.Equal(12.3m, SaleData.Scalar<decimal>(SaleData.Bill, "select je from td_ls_sk where id_bill = 'B1'"));
-            // Mended: with frxs_api 1 the bill is queued for the partner upload (it read talnedor_api).
+            // With frxs_api 1 the bill is queued for the partner upload.
             Assert.Equal(1, SaleData.Scalar<int>(SaleData.Bill, "select count(*) from td_id_bill where id = 'B1'"));
         }
 
@@ -137,7 +162,7 @@ namespace Sale.Tests
             Assert.True(Pay(member, lines, dh, "B1").Success);
             Assert.True(new SavePosSelfBLL().SaveLs("B1").Success);
 
-            // Mended: the check read the amounts as entities (ExecuteScalar<Td_Pos_1>) and so always failed.
+            // The check reads the amounts as plain values, so matching amounts pass.
             var ok = new SavePosSelfBLL().CheckData("B1");
             Assert.True(ok.Success, string.Join(";", ok.Message));
             SaleData.Exec(SaleData.Bill, "update td_ls_sk set je = 12 where id_bill = 'B1'");
@@ -192,7 +217,7 @@ namespace Sale.Tests
             PublicUtil._Print_Templates = new List<Ts_Print_Template> { new Ts_Print_Template { Id = "T1", Size = 58, Attribute = Template, Count = 1 } };
 
             int full = Print(pares.head, lines, new List<Td_Pos_Sk> { pares.td_pos_sk }, member, "T1");
-            // Mended: the promotion summary groups by the name pricing sets (cx_rule_name), so it
+            // The promotion summary groups by the name pricing sets (cx_rule_name), so it
             // prints; without it, and then without the payment line, the receipt is shorter.
             lines.ForEach(t => t.cx_rule_name = "");
             int noPromotion = Print(pares.head, lines, new List<Td_Pos_Sk> { pares.td_pos_sk }, member, "T1");
@@ -223,7 +248,7 @@ namespace Sale.Tests
             var lines = Cart(member, out string dh);
             var pares = JsonConvert.DeserializeAnonymousType(Pay(member, lines, dh, "B1").Data + "", new { head = new Td_Pos_1(), td_pos_sk = new Td_Pos_Sk() });
 
-            // Mended: SavePos gives the member (the one PosHandle prints with) the balance the member
+            // SavePos gives the member (the one PosHandle prints with) the balance the member
             // service answered, so the receipt prints as for the member looked up after the payment.
             byte[] after = PrintedBalance(pares.head, lines, pares.td_pos_sk, Member());
             Assert.Equal(after, PrintedBalance(pares.head, lines, pares.td_pos_sk, member));
@@ -249,7 +274,7 @@ namespace Sale.Tests
                 insert into tb_shopsp (id, id_masteruser, id_shop, id_sp, bm, mc, barcode, dw, dj_ls, flag_delete, nlast) values ('G9', 'MU001', 'SH001', 'SP9', '00009', '纸巾', '6900000000099', '包', 3, 0, 1);");
             var lines = new List<Line> { new Line { xh = 1, id_sp = "SP1", id_shopsp = "G1", mc = "可乐", sl = 2, dj = 10, dj_ls = 10, zk = 1 } };
 
-            // Mended: the second look-up used id_shopsp, no column of tb_shopsp, and threw.
+            // The second look-up finds the gift by its shop goods id (tb_shopsp.id).
             var result = new PriceFactory().Create().Execute(null, ref lines, true);
 
             var gift = Assert.Single(Assert.Single((List<Largess>)result.Data).LargessDetails);

@@ -9,7 +9,7 @@ using Xunit;
 namespace UI.Tests
 {
     /// <summary>
-    /// The faults mended in the first commit's sale screens, each through the screen itself (its own
+    /// Checks on the sale screens, each through the screen itself (its own
     /// handlers, raised as a tap, a scan or a key does), in a signed-in till at the stand-in.
     /// </summary>
     public class MainScreenMendTests : IClassFixture<TillFixture>
@@ -78,8 +78,8 @@ namespace UI.Tests
         private static string Names(FlowLayoutPanel container) => string.Join(",", ((List<Line>)container.Tag).Select(t => t.mc.Substring(0, 2)));
 
         /// <summary>
-        /// Mended: after a delete with a gift in the cart (a new list in container.Tag), page down
-        /// paged through the stale list and the deleted line came back.
+        /// After a delete with a gift in the cart (a new list in container.Tag), page down pages
+        /// through the new list and the deleted line stays deleted.
         /// </summary>
         [Fact]
         public void MainCart_DeleteWithAGift_PageDownKeepsTheLineDeleted()
@@ -101,8 +101,7 @@ namespace UI.Tests
         }
 
         /// <summary>
-        /// Mended: a cart emptied by a delete with a gift in it still asked to confirm the cancel
-        /// (the stale list was not empty).
+        /// A cart emptied by a delete with a gift in it is cancelled without asking to confirm.
         /// </summary>
         [Fact]
         public void MainCart_DeleteWithAGift_CancelOfTheEmptiedCartAsksNothing()
@@ -124,8 +123,8 @@ namespace UI.Tests
         }
 
         /// <summary>
-        /// Mended: a code shorter than Setting.ini [Barcode] Length was dropped without a word; a web
-        /// address and a code that neither the till nor the back office knows have their own.
+        /// A code shorter than Setting.ini [Barcode] Length, a web address and a code that neither
+        /// the till nor the back office knows each get their own message.
         /// </summary>
         [Fact]
         public void MainScan_ShortWebAndUnknownCodesEachGetTheirMessage()
@@ -147,8 +146,8 @@ namespace UI.Tests
         }
 
         /// <summary>
-        /// Mended: a member search with several matches (two phones ending 0001) is a list, which
-        /// FrmMember cast to a member and FrmPayStored read as none: both now say so.
+        /// A member search with several matches (two phones ending 0001) is a list: FrmMember and
+        /// FrmPayStored both say so.
         /// </summary>
         [Fact]
         public void MemberSearch_SeveralMatches_FrmMemberAndFrmPayStoredSaySo()
