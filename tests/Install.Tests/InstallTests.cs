@@ -2,7 +2,10 @@ using System;
 using System.ComponentModel;
 using System.Diagnostics;
 using System.IO;
+using System.Reflection;
 using System.Text;
+using System.Threading;
+using System.Windows.Forms;
 using Install;
 using Microsoft.Win32;
 using Xunit;
@@ -61,6 +64,58 @@ namespace Install.Tests
             Directory.Delete(folder, true);
         }
 
+        /// <summary>
+        /// 开始安装 with the path row open collapses it first, and goes on when a window manager then
+        /// settles the height at 331 instead of 330: here to a folder it cannot make, so it says so.
+        /// </summary>
+        [Fact]
+        public void InstallWithThePathRowOpen_GoesOnWhateverHeightItSettlesAt()
+        {
+            string tips = null;
+            var thread = new Thread(() =>
+            {
+                var form = new FrmMain();
+                T Field<T>(string name) => (T)typeof(FrmMain).GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(form);
+                void Click(string name) => typeof(Control).GetMethod("OnClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(Field<Label>(name), new object[] { EventArgs.Empty });
+                Field<TextBox>("lblSelect").Text = "/proc/no-such-folder/YPOSSelf";
+                var watch = new System.Windows.Forms.Timer { Interval = 100 };
+                DateTime until = DateTime.Now.AddSeconds(20);
+                bool installing = false;
+                form.SizeChanged += (o, e) =>
+                {
+                    if (installing && form.Height == 330)
+                    {
+                        installing = false;
+                        form.BeginInvoke(new Action(() => form.Height = 331));
+                    }
+                };
+                watch.Tick += (o, e) =>
+                {
+                    if (!installing && form.Height == 400)
+                    {
+                        installing = true;
+                        Click("btnInstall");
+                    }
+                    tips = Field<Label>("lblTips").Text;
+                    if (tips.StartsWith("安装失败") || DateTime.Now > until)
+                    {
+                        watch.Stop();
+                        form.Close();
+                    }
+                };
+                form.Shown += (o, e) =>
+                {
+                    Click("lblLevel");
+                    watch.Start();
+                };
+                Application.Run(form);
+            });
+            thread.SetApartmentState(ApartmentState.STA);
+            thread.Start();
+            thread.Join();
+            Assert.Equal("安装失败，无法安装到选定的目录", tips);
+        }
+
         [Fact]
         public void ARepairToANewFolderMovesTheAutostartThere()
         {
@@ -114,6 +169,8 @@ namespace Install.Tests
                 Assert.True(zip.ContainsEntry("bin/YPOSSelf.exe"));
                 Assert.True(zip.ContainsEntry("bin/Data/yposmain.db"));
                 Assert.True(zip.ContainsEntry("bin/Data/yposbill.db"));
+                // the voice prompt for the point of an amount such as 1.50
+                Assert.True(zip.ContainsEntry("bin/wav/..wav"));
             }
             Directory.Delete(folder, true);
         }

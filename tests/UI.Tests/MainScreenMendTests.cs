@@ -189,5 +189,80 @@ namespace UI.Tests
             });
             Assert.Equal("查询到多个会员信息|查询到多个会员信息取消确认", seen);
         }
+
+        /// <summary>
+        /// FrmAuthority's keypad types into the code box from the start, and a quick second tap on a
+        /// key (a double click) types it again.
+        /// </summary>
+        [Fact]
+        public void AuthorityKeypad_TypesWithoutATapOnTheBox_AndTakesQuickTaps()
+        {
+            string seen = Run(() =>
+            {
+                string typed = null;
+                using (var authority = new FrmAuthority())
+                {
+                    TillScreens.Drive(form =>
+                    {
+                        var keypad = form.Controls.OfType<UCNumKeyboard>().Single();
+                        TillScreens.Raise(TillScreens.Labelled(keypad, "7"));
+                        TillScreens.Raise(TillScreens.Labelled(keypad, "0"));
+                        TillScreens.Raise(TillScreens.Labelled(keypad, "0"), "OnDoubleClick");
+                        typed = TillScreens.Field<TextBoxEx>(form, "txtTextBox").Value;
+                        form.Close();
+                        return true;
+                    });
+                    authority.ShowDialog();
+                }
+                return typed;
+            });
+            Assert.Equal("700", seen);
+        }
+
+        /// <summary>
+        /// A paid stored-value sale (as FrmPayStored hands it to PosHandle) with the door after the sale
+        /// switched on and the door service failing still reaches the ledger.
+        /// </summary>
+        [Fact]
+        public void PaidSale_AFailedDoorCallStillFinishesTheSale()
+        {
+            string seen = Run(() =>
+            {
+                TillScreens.Exec("yposmain", Goods + @"insert into ts_parm_shop (id, id_masteruser, id_shop, parmcode, parmvalue) values ('PS01', 'MU001', '0', 'iskt_self_opendoor', '1');
+                    insert into tb_pay (id, id_masteruser, mc, flag_type, flag_stop, flag_delete) values ('CZK', 'MU001', '储值卡', 3, 0, 0);
+                    update ts_local set value = @url where bm = 'selftstoreserviceadress';", new { url = TillScreens.Url + "/nodoor" });
+                var member = (Member)new BLL.MemberBLL().Search("13800000001").Data;
+                var lines = new List<Line> { (Line)new BLL.CodeSpBLL().Execute("6901000000011").Data };
+                lines[0].xh = 1;
+                new BLL.PriceFactory().Create().Execute(member, ref lines, false);
+                new BLL.SkLsSelfBLL().PreSk(member, ref lines);
+                var br = new PosHandle().GoPay(member, lines, Model.Enums.PayType.储值, string.Empty, string.Empty, EncryptUtil.Md5("666666"));
+                return br.Success + " " + TillScreens.Scalar<int>("yposbill", "select count(*) from td_ls_1") + " " + TillScreens.Scalar<int>("yposbill", "select count(*) from ts_exception");
+            });
+            Assert.Equal("True 1 0", seen);
+        }
+
+        /// <summary>
+        /// The first store verification on FrmLogin fetches the receipt templates (PrinterBLL prints with them).
+        /// </summary>
+        [Fact]
+        public void LoginVerify_FetchesTheReceiptTemplates()
+        {
+            string seen = Run(() =>
+            {
+                PublicUtil._Print_Templates = null;
+                using (var login = new FrmLogin(false))
+                {
+                    login.Show();
+                    TillScreens.Drive();
+                    login.txtShopName.Text = "demo";
+                    TillScreens.Field<TextBox>(login, "txtShopPwd").Text = "888888";
+                    TillScreens.Raise(login.Controls.Find("btnVerify", true).Single());
+                    TillScreens.Until(() => login.Controls.Find("verify_shop", true).Single().Visible);
+                }
+                return string.Join(",", PublicUtil._Print_Templates?.Select(t => t.Id) ?? new string[0]);
+            });
+            Assert.Equal("100", seen);
+        }
     }
 }

@@ -57,7 +57,8 @@ namespace UI.Tests
 
         /// <summary>
         /// The login screen's gear opens FrmSetting, which saves the settings to ts_local, where the
-        /// till reads them (FrmMain: self_set_barcode, self_set_autocancel; SelfStoreBLL: the store url).
+        /// till reads them (FrmMain: self_set_barcode, self_set_autocancel; SelfStoreBLL: the store url;
+        /// FrmPay: facepay_wx_is_link).
         /// </summary>
         [Fact]
         public void LoginGear_FrmSettingSavesTheTillSettings()
@@ -73,16 +74,18 @@ namespace UI.Tests
                         TillScreens.Field<CheckBoxEx>(form, "chkBarcode").Value = false;
                         TillScreens.Field<TextBoxEx>(form, "txtAutoCancel").Value = "45";
                         TillScreens.Field<TextBoxEx>(form, "txtStoreUrl").Value = TillScreens.Url + "/self";
+                        TillScreens.Field<CheckBoxEx>(form, "chkFacePay").Value = true;
                         TillScreens.Raise(TillScreens.Labelled(form, "保存"));
                         return true;
                     });
                     TillScreens.Raise(login.Controls.Find("btnSetting", true).Single());
                 }
                 var local = new Ts_LocalBLL();
-                return string.Join("|", TillScreens.Prompts.Concat(new[] { "self_set_barcode", "self_set_autocancel", "selftstoreserviceadress" }
+                return string.Join("|", TillScreens.Prompts.Concat(new[] { "self_set_barcode", "self_set_autocancel", "selftstoreserviceadress", "facepay_wx_is_link" }
                     .Select(bm => local.Get().Single(t => t.bm == bm).value.Replace(TillScreens.Url, "URL"))));
             });
-            Assert.Equal("保存成功|0|45|URL/self", seen);
+            // the switch that FrmPay's 刷脸支付 button reads is saved too
+            Assert.Equal("保存成功|0|45|URL/self|1", seen);
         }
 
         /// <summary>
