@@ -199,9 +199,9 @@ namespace UI
             localBLL.AddRang(list);
             Log.Info("保存本机设置");
             Prompt("保存成功");
-            // The close waits for the message loop: Mono ignores a close made while the modal
-            // owner (FrmLogin) is the active form.
-            this.BeginInvoke(new Action(this.Close));
+            // Setting DialogResult ends the dialog: Mono ignores a Close made while the modal owner
+            // (FrmLogin) is the active form.
+            this.DialogResult = DialogResult.OK;
         }
 
         /// <summary>
