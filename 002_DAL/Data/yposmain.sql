@@ -89,7 +89,7 @@ create table tb_selfstoreconfig ( id varchar(40) NOT NULL, id_masteruser varchar
 create table tb_dzc ( id varchar(40) NOT NULL, mc nvarchar(60), ip varchar(40), port int, flag_type int, constraint pk_tb_dzc primary key (id) );
 create table tb_dzc_address ( id varchar(40) NOT NULL, id_dzc varchar(40), id_sp varchar(40), address int, constraint pk_tb_dzc_address primary key (id) );
 create table ts_key ( id varchar(40) NOT NULL, value varchar(200), constraint pk_ts_key primary key (id) );
-create table ts_print_template ( id varchar(40) NOT NULL, size int, attribute text, count int, sleep int, blank int, constraint pk_ts_print_template primary key (id) );
+create table ts_print_template ( id varchar(40) NOT NULL, name nvarchar(100), size int, attribute text, count int, sleep int, blank int, constraint pk_ts_print_template primary key (id) );
 create table ts_print_config ( id varchar(40) NOT NULL, id_template varchar(40), printname nvarchar(200), flag_type int, constraint pk_ts_print_config primary key (id) );
 
 -- 餐饮 (restaurant tables the DAL names)

@@ -82,12 +82,21 @@ namespace DAL.Tests
         [Fact]
         public void PrintTemplate_UpdatesAndReadsEveryField()
         {
-            TestData.Exec(TestData.Main, "insert into ts_print_template (id) values ('100')");
+            TestData.Exec(TestData.Main, "insert into ts_print_template (id, name) values ('100', '小票')");
             var dal = new Ts_Print_TemplateDAL(FlagDbType.POS);
 
             Assert.Equal(1, dal.Update(new Ts_Print_Template { Id = "100", Size = 80, Attribute = "{}", Count = 2, Sleep = 3, Blank = 4 }));
             var template = dal.Get(new { id = "100" }).Single();
             Assert.Equal("80 {} 2 3 4", $"{template.Size} {template.Attribute} {template.Count} {template.Sleep} {template.Blank}");
+
+            // A print config reads its template's name through the join, and none for a missing template.
+            var configs = new Ts_Print_ConfigDAL(FlagDbType.POS);
+            Assert.Equal(1, configs.Add(new Ts_Print_Config { id = "P1", id_template = "100", printname = "POS58", flag_type = 1 }));
+            Assert.True(configs.Update(new Ts_Print_Config { id = "P1", id_template = "100", printname = "POS80", flag_type = 1 }));
+            Assert.Equal(1, configs.Add(new Ts_Print_Config { id = "P2", id_template = "none", printname = "POS58" }));
+            Assert.Equal(new[] { "P1 POS80 小票", "P2 POS58 " }, configs.GetList().OrderBy(t => t.id).Select(t => $"{t.id} {t.printname} {t.mc_template}"));
+            Assert.True(configs.DeleteItem(new Ts_Print_Config { id = "P2" }));
+            Assert.Equal("P1", configs.GetList().Single().id);
         }
     }
 }
