@@ -18,11 +18,10 @@ namespace DAL
 
         public List<Td_Ls_Sk> GetList(string id_lsjb)
         {
-            // The left join returns a row for each matching bill even when that bill has no
-            // payment, and those rows carry null payment fields. Results come from both the live
-            // and the history tables.
-            string strSql = @"select b.* from td_ls_1 a left join td_ls_sk b on a.id = b.id_bill where a.id_lsjb=@id_lsjb union all 
-                            select b.* from td_ls_1c a left join td_ls_skc b on a.id = b.id_bill where a.id_lsjb=@id_lsjb";
+            // The payment rows of the shift's bills; a bill without payment gives no row. Results
+            // come from both the live and the history tables.
+            string strSql = @"select b.* from td_ls_1 a join td_ls_sk b on a.id = b.id_bill where a.id_lsjb=@id_lsjb union all 
+                            select b.* from td_ls_1c a join td_ls_skc b on a.id = b.id_bill where a.id_lsjb=@id_lsjb";
             return QueryList<Td_Ls_Sk>(strSql, new { id_lsjb }).ToList();
         }
     }

@@ -143,22 +143,22 @@ namespace EDI
                     if (middleDbDAL.ExecuteSQL(sql) <= 0)
                     {
                         Log.Debug($"     {dr["table_name"]}插入nlast值失败");
-                        // These early exits return true with nothing sent and the temp tables
-                        // still filled; the next run clears them again.
-                        return true;
+                        // These early exits report the failed copy with nothing sent; the temp
+                        // tables stay filled and the next run clears them again.
+                        return false;
                     }
 
                     var dataTable = billDbDAL.GetTmpDataTable(dr["table_name"].ToString());
                     if (dataTable == null || dataTable.Rows.Count <= 0)
                     {
                         Log.Info($"     中间表{dr["table_name"]}插入数据条数为空");
-                        return true;
+                        return false;
                     }
 
                     if (middleDbDAL.AddRange(dr["table_name"].ToString(), dataTable) <= 0)
                     {
                         Log.Debug($"     {dr["table_name"]}表数据插入SQLite数据库失败");
-                        return true;
+                        return false;
                     }
                 }
 

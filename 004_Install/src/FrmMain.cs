@@ -450,6 +450,7 @@ namespace Install
                         .CreateSubKey("Run");
                 }
                 string[] keyNames = rk.GetValueNames();
+                rk.Close();
                 foreach (string kName in keyNames)
                 {
                     // Value names are compared case-insensitively.
