@@ -584,9 +584,9 @@ namespace BLL
 
         private CouponSysInfo GetCouponSysInfo {
             get {
-                // The cache is built once per process. URL is taken from the terrace parameters,
-                // then from Ts_Local. If any of the three values is empty, the service is asked
-                // and its reply is saved locally.
+                // The cache is built once per process, and again after a failed service request.
+                // URL is taken from the terrace parameters, then from Ts_Local. If any of the three
+                // values is empty, the service is asked and its reply is saved locally.
                 if (_couponSysInfo == null)
                 {
                     _couponSysInfo = new CouponSysInfo();
@@ -608,8 +608,7 @@ namespace BLL
                         if (serviceResult.State == Model.ServiceState.Done)
                         {
                             // The reply replaces the partly filled object, and only a Done state
-                            // does so. On failure the partial values stay cached until the process
-                            // restarts.
+                            // does so.
                             _couponSysInfo = Utility.JsonConvert.DeserializeObject<CouponSysInfo>(serviceResult.Data.ToString());
                             List<Ts_Local> ListTslocal = new List<Ts_Local>() {
                                 new Ts_Local{bm="memberserviceadress", value=_couponSysInfo.URL },
@@ -617,6 +616,14 @@ namespace BLL
                                 new Ts_Local{bm="appkey",value=_couponSysInfo.APPKEY }
                             };
                             new Ts_LocalDAL(dbType).AddRang(ListTslocal);
+                        }
+                        else
+                        {
+                            // On failure the partial values are returned but not kept, so the
+                            // next read asks the service again.
+                            var partial = _couponSysInfo;
+                            _couponSysInfo = null;
+                            return partial;
                         }
                     }
                 }

@@ -103,7 +103,7 @@ namespace BLL
                             var dt  = LunarCalendar(time);
                             if (member.baseinfo.flag_nl==1)
                             {
-                                if (member.baseinfo.hysr == dt.ToString("MMdd"))
+                                if (member.baseinfo.hysr == dt)
                                 {
                                     hy_nbjf = hysr_nbjf;
                                     return result;
@@ -135,31 +135,27 @@ namespace BLL
                             var lastDay = firstDay.AddDays(6);
                             // The birthday "MMdd" is compared as an integer, e.g. "0315" becomes
                             // 315, against the week's first and last day in the same form. A week
-                            // that crosses the new year, e.g. 1229 to 0104, has first > last, so
-                            // no birthday matches it.
+                            // that crosses the new year, e.g. 1229 to 0104, has first > last and
+                            // holds the days from first on and those up to last.
                             var md = Convert.ToInt32(member.baseinfo.hysr);
                             if (member.baseinfo.flag_nl == 1)
                             {                               
                                 // For lunar-birthday members the week's Monday and Sunday are each
                                 // converted to lunar dates before the range check.
-                                if (Convert.ToInt32(  LunarCalendar(firstDay).ToString("MMdd")) <= md)
+                                int first = Convert.ToInt32(LunarCalendar(firstDay)), last = Convert.ToInt32(LunarCalendar(lastDay));
+                                if (first <= last ? first <= md && md <= last : first <= md || md <= last)
                                 {
-                                    if (Convert.ToInt32(LunarCalendar(lastDay).ToString("MMdd")) >= md)
-                                    {
-                                        hy_nbjf = hysr_nbjf;
-                                        return result;
-                                    }
+                                    hy_nbjf = hysr_nbjf;
+                                    return result;
                                 }
                             }
                             else
                             {                               
-                                if (Convert.ToInt32(firstDay.ToString("MMdd")) <= md)
+                                int first = Convert.ToInt32(firstDay.ToString("MMdd")), last = Convert.ToInt32(lastDay.ToString("MMdd"));
+                                if (first <= last ? first <= md && md <= last : first <= md || md <= last)
                                 {
-                                    if (Convert.ToInt32(lastDay.ToString("MMdd")) >= md)
-                                    {
-                                        hy_nbjf = hysr_nbjf;
-                                        return result;
-                                    }
+                                    hy_nbjf = hysr_nbjf;
+                                    return result;
                                 }
                             }
                            
@@ -170,9 +166,9 @@ namespace BLL
                             {
                                 // The two comparisons together require the current month to equal
                                 // the birthday month, read from the first two characters of hysr.
-                                if (Convert.ToInt32(LunarCalendar(time).ToString("MM")) <= month)
+                                if (Convert.ToInt32(LunarCalendar(time).Substring(0, 2)) <= month)
                                 {
-                                    if (Convert.ToInt32(LunarCalendar(time).ToString("MM")) >= month)
+                                    if (Convert.ToInt32(LunarCalendar(time).Substring(0, 2)) >= month)
                                     {
                                         hy_nbjf = hysr_nbjf;
                                         return result;
@@ -260,7 +256,7 @@ namespace BLL
             return result;
         }
 
-        private DateTime LunarCalendar(DateTime dt)
+        private string LunarCalendar(DateTime dt)
         {
             var calender = new ChineseLunisolarCalendar();
             var eYear = calender.GetYear(dt);
@@ -270,18 +266,14 @@ namespace BLL
             if (eLeap > 0 && eLeap <= eMonth)
             {
                 // Months at or after the year's leap month are shifted down by one, so the leap
-                // month and the month before it both map to the same month number. The result is a
-                // lunar date in Gregorian form, compared only by its "MMdd" or "MM" text.
+                // month and the month before it both map to the same month number.
                 eMonth = eMonth - 1;
             }
-            // The date is rebuilt from text as year-month-day plus the original time of day. A
-            // lunar day 30 in a month whose Gregorian counterpart has fewer days makes
-            // Convert.ToDateTime throw.
-            return Convert.ToDateTime(string.Format("{0}-{1}-{2} {3}",
-                 eYear,
+            // The lunar month and day as "MMdd" text, the form the birthday is compared in; a
+            // lunar day 30 of the second month has no Gregorian date, so none is built.
+            return string.Format("{0}{1}",
                  eMonth.ToString().PadLeft(2, '0'), //转换时没有时补零规则
-                 eDay.ToString().PadLeft(2, '0'),
-                 dt.ToLongTimeString()));
+                 eDay.ToString().PadLeft(2, '0'));
         }
 
 

@@ -92,9 +92,9 @@ namespace BLL
             {
                 if (item.flag_nojf != 1)
                 {
-                    // Uses the first category whose id contains the line's category id. A null
-                    // id_spfl matches the first category in the list.
-                    var spfl = spfl_list.FirstOrDefault(t => t.id.Contains(item?.id_spfl ?? string.Empty));
+                    // Uses the category whose id is the line's category id; a line without one
+                    // has none.
+                    var spfl = spfl_list.FirstOrDefault(t => t.id == item.id_spfl);
 
                     var jf_rule_list = new List<Tb_Hy_Jfrule>();
 
@@ -161,6 +161,9 @@ namespace BLL
             Log.Info("开始计算会员积分");
 
             if (je < je_cx) je_cx = je;
+            // Each rule starts from the amounts passed in, as the promotional share is taken off
+            // per rule below.
+            decimal je_in = je, je_cx_in = je_cx;
             string id_shop_find = string.Empty, id_hyfl_find = string.Empty;
             // Rule lookup goes from most specific to least: this shop and member level, any shop
             // ("0"), any level, then both "0". The first rule that gives non-zero points wins.
@@ -180,6 +183,8 @@ namespace BLL
                 {
                     foreach (var item in jf_list)
                     {
+                        je = je_in;
+                        je_cx = je_cx_in;
                         decimal je_yh = item.je;//优惠后金额
                         decimal je_ys = item.je;//优惠前金额
 

@@ -64,5 +64,29 @@ namespace BLL.Tests
             Assert.Equal(0m, lines[1].jf_sp);
             Assert.Equal(33m, jf_yd);
         }
+
+        [Fact]
+        public void MemberJfrule_RuleWithNoPointsLeavesTheAmountToTheNext()
+        {
+            // SP1's rule for this shop and class gives 0 points for 20 (half on promotion, not
+            // scored): the rule for every shop and class scores the same 10.
+            TestData.Exec(TestData.Main, "insert into tb_hy_jfrule (id, id_masteruser, id_shop, id_hyfl, style, id_object, je, jf, je_min, flag_jf, flag_cxjf, flag_digitlx, day_b, day_e, flag_delete) values ('j3', 'M1', 'S1', 'F1', 'dp', 'SP1', 100, 1, 0, 1, 0, 2, '2000-01-01', '2099-12-31', 0), ('j4', 'M1', '0', '0', 'dp', 'SP1', 1, 1, 0, 1, 0, 2, '2000-01-01', '2099-12-31', 0)");
+            var lines = new List<Line> { new Line { xh = 1, id_sp = "SP1", sl = 2, sl_cx = 1, je_ys = 20 } };
+            decimal jf_yd = 0;
+            new MemberJfrule().Calculate("F1", 1, new List<Td_Pos_Sk>(), ref lines, ref jf_yd);
+            Assert.Equal(10m, lines[0].jf_sp);
+        }
+
+        [Fact]
+        public void MemberJfrule_CategoryRuleOnlyForItsOwnCategory()
+        {
+            // Category F10 (listed first) earns points; a line of category F1 does not.
+            TestData.Exec(TestData.Main, "insert into tb_spfl (id, id_masteruser, bm, mc, path, sort_id, flag_delete, nlast) values ('F10', 'M1', '10', '饮料', ',F10,', 1, 0, 1), ('F1', 'M1', '1', '零食', ',F1,', 2, 0, 1)");
+            TestData.Exec(TestData.Main, "insert into tb_hy_jfrule (id, id_masteruser, id_shop, id_hyfl, style, id_object, je, jf, je_min, flag_jf, flag_cxjf, flag_digitlx, day_b, day_e, flag_delete) values ('j5', 'M1', '0', '0', 'spfl', 'F10', 1, 1, 0, 1, 0, 2, '2000-01-01', '2099-12-31', 0)");
+            var lines = new List<Line> { new Line { xh = 1, id_sp = "SP2", id_spfl = "F1", sl = 1, je_ys = 8 } };
+            decimal jf_yd = 0;
+            new MemberJfrule().Calculate("F1", 1, new List<Td_Pos_Sk>(), ref lines, ref jf_yd);
+            Assert.Equal(0m, lines[0].jf_sp);
+        }
     }
 }

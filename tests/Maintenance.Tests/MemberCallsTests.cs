@@ -1,4 +1,5 @@
 using System.Collections;
+using System.Reflection;
 using BLL;
 using Newtonsoft.Json.Linq;
 using Online.Tests;
@@ -76,6 +77,23 @@ namespace Maintenance.Tests
             var sent = new MemberBLL().PhoneVerify("您的验证码 1234", "13800000001");
             Assert.True(sent.Success, string.Join(";", sent.Message));
             Assert.Equal("您的验证码 1234", _backOffice.Server<string>("select content from bo_sms where phone = '13800000001' order by id desc limit 1"));
+        }
+
+        /// <summary>
+        /// A till without the member service's appid and appkey asks the back office for them: a
+        /// failed request (back office unreachable) is asked again at the next member call.
+        /// </summary>
+        [Fact]
+        public void MemberSettings_AskedAgainAfterAFailedRequest()
+        {
+            typeof(BaseBLL).GetField("_couponSysInfo", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+            TillData.Exec(TillData.Main, "delete from ts_local where bm in ('appid', 'appkey'); update ts_local set value = 'http://127.0.0.1:1' where bm = 'busin_url'");
+            Assert.False(new MemberBLL().GetParmByCode().Success);
+
+            TillData.Exec(TillData.Main, "update ts_local set value = @url where bm = 'busin_url'", new { url = _backOffice.Url });
+            var parm = new MemberBLL().GetParmByCode();
+            Assert.True(parm.Success, string.Join(";", parm.Message));
+            Assert.Equal("APP-MU001", TillData.Scalar<string>(TillData.Main, "select value from ts_local where bm = 'appid'"));
         }
     }
 }
