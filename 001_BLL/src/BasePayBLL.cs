@@ -136,23 +136,23 @@ namespace BLL
                 {
                     baseResult.Data = htres;
                     //查询！！
-                    baseResult.Message.Add(string.Format($"正在处理中，需要查询订单结果：{payResult.msg}"));
+                    baseResult.Message.Add($"正在处理中，需要查询订单结果：{payResult.msg}");
                 }
                 else if (payResult.trade_state == "NEED_QUERY")
                 {
                     baseResult.Data = htres;
                     //查询！！
-                    baseResult.Message.Add(string.Format($"需要查询订单结果：{payResult.msg}"));
+                    baseResult.Message.Add($"需要查询订单结果：{payResult.msg}");
                 }
                 else if (payResult.trade_state == "FAIL" || payResult.state == "FAIL")
                 {
-                    baseResult.Message.Add(string.Format($"支付结果失败：{payResult.msg}"));
+                    baseResult.Message.Add($"支付结果失败：{payResult.msg}");
                 }
                 else
                 {
                     baseResult.Data = htres;
                     //查询！！
-                    baseResult.Message.Add(string.Format($"支付结果异常：{payResult.msg}"));
+                    baseResult.Message.Add($"支付结果异常：{payResult.msg}");
                 }
                 Log.Info($"     {baseResult?.Message?.FirstOrDefault()}");
                 return baseResult;

@@ -23,10 +23,11 @@ namespace BLL
         /// </summary>
         /// <param name="out_trade_no"></param>
         /// <param name="out_refund_no"></param>
+        /// <param name="total_fee">订单金额（分）</param>
         /// <param name="refund_fee"></param>
         /// <param name="paytype">支付类型4:支付宝 5:微信</param>
         /// <returns></returns>
-        public BaseResult Refund(string out_trade_no, string out_refund_no, int refund_fee, int paytype)
+        public BaseResult Refund(string out_trade_no, string out_refund_no, int total_fee, int refund_fee, int paytype)
         {
             BaseResult rst = new BaseResult() { Success = true };
 
@@ -69,7 +70,7 @@ namespace BLL
                 { "paytype",  paytype == 5 ? "WECHAT" : "ALIPAY" },
                 { "out_trade_no",   out_trade_no },
                 { "out_refund_no",   out_refund_no },
-                { "total_fee",   refund_fee.ToString() },
+                { "total_fee",   total_fee.ToString() },
                 { "refund_fee",   refund_fee.ToString() },
                 { "op_user_id",  mch_id }
             };

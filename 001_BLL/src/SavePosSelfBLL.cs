@@ -549,6 +549,9 @@ namespace BLL
                 select dh,id,id_shop, rq, id_bill_origin, zk,id_lszd,id_lsjb,id_hy, je_yhzd, je_ys, je_ss, je_zh, id_user, je_yh_mxtotal, je_yh_total, je_mxtotal,je_ys_mxtotal,bm_djlx,bm_djlx_origin,bz,jf_sp_mxtotal,jf_yd_mxtotal,paihao,flag_type,je_cl,id_jbr,softversion,rq_create
                 from td_pos_1 
                 where id ='" + sql_id_bill + "';";
+                // The bill's td_ls_1 row and upload queue entry (queued again below) from an earlier
+                // run are deleted first, so running this again neither collides nor queues it twice.
+                conn.Execute("delete from td_ls_1 where id = @id_bill; delete from td_id_bill where id = @id_bill;", new { id_bill }, tran);
                 conn.Execute(sql_ls1, tran);
                 // Existing td_ls_2 and td_ls_sk rows for the bill are deleted before copying, so
                 // running this again does not duplicate them.
@@ -583,7 +586,7 @@ namespace BLL
                 open_talnedor_api = string.Empty;
             }
             //请求了接口上传数据才会存这条数据，否则不需要存
-            if (open_talnedor_api == "1")
+            if (open_talnedor_api == "1" && br.Success)
             {
                 Td_Id_BillDAL id_BillDAL = new Td_Id_BillDAL(FlagDbType.SQLite);
                 id_BillDAL.Add(new Td_Id_Bill { id = id_bill, rq = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") });

@@ -51,8 +51,8 @@ namespace Maintenance.Tests
         }
 
         /// <summary>
-        /// A refund of a paid WeChat order succeeds up to what was paid; one beyond that is refused
-        /// and reported so.
+        /// A refund of a paid WeChat order (total 5.00) succeeds in parts up to what was paid; one
+        /// beyond that is refused and reported so.
         /// </summary>
         [Fact]
         public void Refund_PaidOrder_RefundsUpToItsTotal()
@@ -60,9 +60,9 @@ namespace Maintenance.Tests
             TillData.Exec(TillData.Main, "insert into tb_pay_config (id, id_shop, shop_code, flag_type, parmcode, parmvalue) values ('C1', 'SH001', '001', 5, 'pay_wx_is_use', '1'), ('C2', 'SH001', '001', 5, 'pay_wx_mch_id_child', '1600000001')");
             _backOffice.ServerExec("insert into bo_pay_order (out_trade_no, method, mch_id, total_fee, refund_fee, paid, rq) values ('R-ORDER-1', 'pay', '1600000001', 500, 0, 1, '2026-12-01 10:00:00')");
 
-            var first = new RefundBLL().Refund("R-ORDER-1", "R-1", 300, 5);
+            var first = new RefundBLL().Refund("R-ORDER-1", "R-1", 500, 300, 5);
             Assert.True(first.Success, string.Join(";", first.Message));
-            var second = new RefundBLL().Refund("R-ORDER-1", "R-2", 300, 5);
+            var second = new RefundBLL().Refund("R-ORDER-1", "R-2", 500, 300, 5);
             Assert.False(second.Success);
             Assert.Equal("退款金额不正确", second.Message[0]);
             Assert.Equal(300, _backOffice.Server<int>("select refund_fee from bo_pay_order where out_trade_no = 'R-ORDER-1'"));

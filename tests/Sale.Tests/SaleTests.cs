@@ -146,6 +146,8 @@ namespace Sale.Tests
             Assert.True(Pay(member, lines, dh, "B1").Success);
 
             Assert.True(new SavePosSelfBLL().SaveLs("B1").Success);
+            // copied again, the bill replaces its ledger rows
+            Assert.True(new SavePosSelfBLL().SaveLs("B1").Success);
 
             Assert.Equal(12.3m, SaleData.Scalar<decimal>(SaleData.Bill, "select je_ys from td_ls_1 where id = 'B1'"));
             Assert.Equal(2, SaleData.Scalar<int>(SaleData.Bill, "select count(*) from td_ls_2 where id_bill = 'B1'"));
@@ -253,6 +255,23 @@ namespace Sale.Tests
             byte[] after = PrintedBalance(pares.head, lines, pares.td_pos_sk, Member());
             Assert.Equal(after, PrintedBalance(pares.head, lines, pares.td_pos_sk, member));
             Assert.NotEqual(after, PrintedBalance(pares.head, lines, pares.td_pos_sk, before));
+        }
+
+        /// <summary>
+        /// The shop's address, then its name.
+        /// </summary>
+        private const string AddressTemplate = @"[{""rows"":[{""blankNumber"":0,""showLine"":false,""components"":[
+            {""type"":""text"",""isShow"":true,""placeholder"":""#{shop_address}"",""label"":""门店地址"",""user_label"":"""",""valueStyle"":{""fontSize"":""1"",""align"":""left"",""fontWeight"":""""}},
+            {""type"":""text"",""isShow"":true,""placeholder"":""#{shop_name}"",""label"":""门店名称"",""user_label"":"""",""valueStyle"":{""fontSize"":""1"",""align"":""left"",""fontWeight"":""""}}]}]}]";
+
+        [Fact]
+        public void Receipt_TemplateLayout_ShopWithoutAddress()
+        {
+            PublicUtil._Print_Templates = new List<Ts_Print_Template> { new Ts_Print_Template { Id = "T3", Size = 58, Attribute = AddressTemplate, Count = 1 } };
+            int withAddress = Print(new Td_Pos_1(), new List<Line>(), new List<Td_Pos_Sk>(), null, "T3");
+            // Without an address only the shop's name prints (Print checks that no error was reported).
+            SaleData.Exec(SaleData.Main, "update tb_shop set address = null");
+            Assert.True(Print(new Td_Pos_1(), new List<Line>(), new List<Td_Pos_Sk>(), null, "T3") < withAddress);
         }
 
         [Fact]

@@ -88,15 +88,21 @@ namespace BackOffice
         }
 
         /// <summary>
-        /// refund {out_trade_no, refund_fee}: only a paid order, up to what is left of it
+        /// refund {out_trade_no, total_fee, refund_fee}: only a paid order with that total, up to what
+        /// is left of it
         /// </summary>
         private object Refund(Request r)
         {
             JObject order = _store.Row("select * from bo_pay_order where out_trade_no = @out_trade_no and paid = 1", new { out_trade_no = r["out_trade_no"] });
             int.TryParse(r["refund_fee"], NumberStyles.Integer, CultureInfo.InvariantCulture, out int refund_fee);
+            int.TryParse(r["total_fee"], NumberStyles.Integer, CultureInfo.InvariantCulture, out int total_fee);
             if (order == null || refund_fee <= 0 || (long)order["refund_fee"] + refund_fee > (long)order["total_fee"])
             {
                 return new { state = "FAIL", trade_state = "FAIL", code = "40004", msg = order == null ? "订单未支付，不能退款" : "退款金额不正确" };
+            }
+            if (total_fee != (long)order["total_fee"])
+            {
+                return new { state = "FAIL", trade_state = "FAIL", code = "40004", msg = "订单金额不正确" };
             }
             _store.Exec("update bo_pay_order set refund_fee = refund_fee + @refund_fee where out_trade_no = @out_trade_no", new { refund_fee, out_trade_no = r["out_trade_no"] });
             return new { state = "SUCCESS", trade_state = "SUCCESS", code = "10000", msg = "退款成功", out_refund_no = r["out_refund_no"] };
