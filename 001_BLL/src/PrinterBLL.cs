@@ -140,8 +140,9 @@ namespace BLL
             }
             catch (Exception ex)
             {
-                // Errors are only logged. The result is still returned with Success true.
+                // Errors are logged and the result reports the failure.
                 Log.Error(ex);
+                result.Success = false;
             }
 
             return result;
@@ -961,8 +962,8 @@ namespace BLL
                                             }
 
                                             // Components switched off by GetTemplateTextValue, or
-                                            // with empty text, add neither text nor a newline.
-                                            if (!isPrint || !(content != ""))
+                                            // with empty or no text, add neither text nor a newline.
+                                            if (!isPrint || string.IsNullOrEmpty(content))
                                             {
                                                 flag2 = false;
                                                 continue;
@@ -1221,21 +1222,20 @@ namespace BLL
                                                             case "dj":
                                                                 if (!(tb_Spfl.flag_noprintzl == 1 && (item_good.flag_czfs == 1 || item_good.flag_czfs == 2)))
                                                                 {
-                                                                    // This overwrites item_good.dj with the promotion
-                                                                    // price, or else the special price. The 改价 line
-                                                                    // further down reads dj after this, so it shows the
-                                                                    // overwritten price whenever a dj column was printed
-                                                                    // first.
+                                                                    // The column prints the promotion price, or else the
+                                                                    // special price, or else dj; the line's own dj is
+                                                                    // left as it is.
+                                                                    decimal dj = item_good.dj;
                                                                     if (item_good.dj_tj_cx > decimal.Zero)
                                                                     {
-                                                                        item_good.dj = item_good.dj_tj_cx;
+                                                                        dj = item_good.dj_tj_cx;
                                                                     }
                                                                     else if (item_good.dj_tj > decimal.Zero)
                                                                     {
-                                                                        item_good.dj = item_good.dj_tj;
+                                                                        dj = item_good.dj_tj;
                                                                     }
 
-                                                                    content = (DecimalExtension.Digit(item_good.dj, dj_digit)).ToString();
+                                                                    content = (DecimalExtension.Digit(dj, dj_digit)).ToString();
                                                                 }
                                                                 else
                                                                 {
@@ -1403,6 +1403,7 @@ namespace BLL
             }
             catch (Exception ex)
             {
+                result.Success = false;
                 result.Message.Add(ex.Message);
                 Log.Error(ex);
                 iPrinter?.Finish();
