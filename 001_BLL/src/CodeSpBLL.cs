@@ -63,6 +63,7 @@ namespace BLL
                     {
 
                         Log.Info(string.Format("SearchBarcodeDAL=>{0}", ex));
+                        result.Success = false;
                     }
 
                     if (!result.Success)
@@ -182,6 +183,7 @@ namespace BLL
             catch (Exception ex)
             {
                 Log.Info(string.Format("CodeSpBLL=>Execute=>{0}", ex));
+                result.Success = false;
             }
             return result;
         }
@@ -234,6 +236,7 @@ namespace BLL
                     Log.Info(keyword + "称重重量不能小于等于零");
                     return result;
                 }
+                weight_je = weight_gross * weight_value;
             }
             //条码中的是金额信息
             else if (barcode_type == "2")

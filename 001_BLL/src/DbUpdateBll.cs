@@ -134,7 +134,7 @@ namespace BLL
                     // sets its place among the other rows of ts_project_receive.
                     if (Convert.ToInt32(conn.ExecuteScalar("select count(0) from ts_project_receive where table_name=='ts_parm_pos'", commandType: CommandType.Text)) <= 0)
                     {
-                        conn.Execute("INSERT INTO \"ts_project_receive\" ( \"table_name\", \"table_mc\", \"ex_sql\", \"im_column\", \"im_from\", \"im_filter\", \"link_table\", \"update_table\", \"sort_id\" ) VALUES ( 'ts_parm_pos', 'POS参数', 'select @table.* from @DataBase..ts_parm_pos asts_parm_pos where @table.nlast>@n_last', '*', 'ts_parm_pos_tmp', 'ts_parm_pos.id=ts_parm_pos_tmp.id', 'ts_parm_pos', 'ts_parm_pos', '150' );");
+                        conn.Execute("INSERT INTO \"ts_project_receive\" ( \"table_name\", \"table_mc\", \"ex_sql\", \"im_column\", \"im_from\", \"im_filter\", \"link_table\", \"update_table\", \"sort_id\" ) VALUES ( 'ts_parm_pos', 'POS参数', 'select @table.* from @DataBase..ts_parm_pos as ts_parm_pos where @table.nlast>@n_last', '*', 'ts_parm_pos_tmp', 'ts_parm_pos.id=ts_parm_pos_tmp.id', 'ts_parm_pos', 'ts_parm_pos', '150' );");
                     }
                 }, dbType, System.Data.IsolationLevel.ReadCommitted);
 

@@ -30,7 +30,7 @@ namespace BLL
                     // The row with the highest nlast is always kept even if it is flagged as
                     // deleted, so the table's largest nlast survives and can still be read after
                     // the purge.
-                    conn.Execute($"delete from {tableEntity.name} where flag_delete=1 and nlast<(select max(cast(nlast as long)) from {tableEntity.name}) ");
+                    conn.Execute($"delete from {tableEntity.name} where flag_delete=1 and nlast<(select max(cast(nlast as long)) from {tableEntity.name}) ", null, tran);
                 }
                 return returnValue;
             }, dbType, System.Data.IsolationLevel.ReadCommitted);

@@ -1,3 +1,4 @@
+using System.Reflection;
 using Model;
 using Model.Enums;
 using Xunit;
@@ -36,6 +37,29 @@ namespace BLL.Tests
             Assert.Equal(12.5m, line.je);
             Assert.Equal(2.5m, line.sl);
             Assert.Equal(5m, line.dj);
+        }
+
+        [Fact]
+        public void DzcCode_WeightBarcode()
+        {
+            // Barcode type 1 = goods code + weight (3 places): 2.5 kg at 5 comes to 12.5.
+            TestData.Restore();
+            Assert.True(new DbUpdateBLL().UpdateSqlBySelf());
+            TestData.Exec(TestData.Main, "update ts_local set value = '1' where bm = 'barcode_type'");
+            TestData.Exec(TestData.Main, "insert into tb_shopsp (id, id_masteruser, id_shop, id_sp, bm, mc, barcode, dw, dj_ls, flag_czfs, flag_delete, nlast) values ('G1', 'M1', 'S1', 'SP1', '00001', '苹果', '00001', 'kg', 5, 1, 0, 1)");
+            // BaseBLL keeps the barcode type of its first read for the whole run.
+            var barcodeType = typeof(BaseBLL).GetField("_barcode_type", BindingFlags.NonPublic | BindingFlags.Static);
+            barcodeType.SetValue(null, "");
+            try
+            {
+                var line = (Line)new CodeSpBLL().DzcCode("2200001025000").Data;
+                Assert.Equal(2.5m, line.sl);
+                Assert.Equal(12.5m, line.je);
+            }
+            finally
+            {
+                barcodeType.SetValue(null, "");
+            }
         }
     }
 }

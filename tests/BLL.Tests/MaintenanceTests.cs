@@ -19,7 +19,8 @@ namespace BLL.Tests
             Assert.True(new DbUpdateBLL().UpdateSqlBySelf());
             Assert.Equal("22", TestData.Scalar<string>(TestData.Main, "select value from ts_local where bm = 'dzc_bs'"));
             Assert.Equal(1, TestData.Scalar<int>(TestData.Main, "select count(*) from sqlite_master where type = 'index' and name = 'tb_sp_barcode_barcode'"));
-            Assert.Equal(1, TestData.Scalar<int>(TestData.Main, "select count(*) from ts_project_receive where table_name = 'ts_parm_pos'"));
+            // its export query names the table as the other rows do (select ... as <table> where ...)
+            Assert.Equal(1, TestData.Scalar<int>(TestData.Main, "select count(*) from ts_project_receive where table_name = 'ts_parm_pos' and ex_sql like '% as ts_parm_pos where %'"));
             Assert.Equal(1, TestData.Scalar<int>(TestData.Bill, "select count(*) from sqlite_master where name = 'td_id_billc'"));
         }
 
