@@ -285,14 +285,23 @@ namespace BLL
                     foreach (var item in bodyList)
                     {
                         // Each line's bz holds the item JSON saved at scan time, which supplies
-                        // the partner item code and id.
-                        FrxsDataModel td_line_data = JsonConvert.DeserializeObject<FrxsDataModel>(item.bz);
+                        // the partner item code and id. A line whose bz is empty or holds other
+                        // text is sent without them, and the later bills still go.
+                        FrxsDataModel td_line_data = null;
+                        try
+                        {
+                            td_line_data = JsonConvert.DeserializeObject<FrxsDataModel>(item.bz);
+                        }
+                        catch (Exception ex)
+                        {
+                            Log.Error("OrderAdd=>bz=>" + ex.Message);
+                        }
                         list1.Add(new PosSalesdetail
                         {
                             tTLDiscAmt = item.je_yh_total,
-                            itemCode = td_line_data.itemCode,
-                            itemId = td_line_data.id,
-                            itemName = td_line_data.itemName,
+                            itemCode = td_line_data?.itemCode,
+                            itemId = td_line_data?.id,
+                            itemName = td_line_data?.itemName,
                             lineNo = item.xh,
                             retailPrice = item.dj_ls,
                             salesAmt = item.je,
