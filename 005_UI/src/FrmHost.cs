@@ -95,7 +95,7 @@ namespace UI
             this.label1.Size = new Size(50, 50);
             this.label1.TabIndex = 0x33;
             this.label1.TextAlign = ContentAlignment.MiddleCenter;
-            this.label1.Click += new EventHandler(this.BtnConfirm_Click);
+            this.label1.Click += (sender, e) => base.Close();
             this.txtServiceAddress.BackColor = Color.White;
             this.txtServiceAddress.Location = new Point(20, 140);
             this.txtServiceAddress.Name = "txtServiceAddress";

@@ -47,6 +47,7 @@ namespace UI
             version.Text = "V" + VersionUtil.winversion;
             //切换面板
             SwitchPanel(flag);
+            remember.Image = remeberme ? Resources.check_on : Resources.check_off;
             //数字键盘
             UCNumKeyboard nkboard = new UCNumKeyboard();
             nkboard.TabStop = false; //不获取焦点
@@ -297,7 +298,8 @@ namespace UI
                     {
                         num = choicename.IndexOf(".EXE", StringComparison.Ordinal);
                     }
-                    if (Process.Start(choicename.Substring(1, num + 3), url) == null)
+                    int start = choicename.StartsWith("\"") ? 1 : 0;
+                    if (Process.Start(num == -1 ? "explorer.exe" : choicename.Substring(start, num + 4 - start), url) == null)
                     {
                         if (Process.Start("explorer.exe", url) == null)
                         {
@@ -335,6 +337,10 @@ namespace UI
 
         private async void Login_Click(object sender, EventArgs e)
         {
+            if (btnLogin.Text == "登录中...")
+            {
+                return;
+            }
             string username = txtUserName.Text.Trim();
             string password = txtUserPwd.Text.Trim();
             if (string.IsNullOrEmpty(username))
@@ -356,6 +362,7 @@ namespace UI
             else
             {
                 RemindUtil.RemoveRemind("UserName");
+                key = string.Empty;
             }
 
             new IniUtil(PublicUtil.SettingIni).SetValue("Remember", "Key", key);
@@ -434,6 +441,12 @@ namespace UI
                     bar.Close();
                     bar = null;
                 }
+                if (_e.Error != null)
+                {
+                    btnLogin.Text = "登录";
+                    new MessagePrompt("初始化失败：" + _e.Error.Message).ShowDialog(this);
+                    return;
+                }
                 DialogResult = System.Windows.Forms.DialogResult.OK;
             };
 
@@ -445,6 +458,10 @@ namespace UI
 
         private async void Verify_Click(object sender, EventArgs e)
         {
+            if (btnVerify.Text == "正在验证...")
+            {
+                return;
+            }
             if (string.IsNullOrEmpty(txtShopName.Text.Trim()))
             {
                 new MessagePrompt("主账号/软件商户号不能为空！").ShowDialog(this);

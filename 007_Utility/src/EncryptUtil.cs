@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Security.Cryptography;
 using System.Text;
 
@@ -11,11 +10,6 @@ namespace Utility
     public static class EncryptUtil
     {
         private static readonly log4net.ILog Log = log4net.LogManager.GetLogger("SYSLOG");
-
-        /// <summary>
-        /// Key string of MD5Encrypt / MD5Decrypt; the DES key and IV are the first 8 characters of its MD5.
-        /// </summary>
-        private const string CryptKey = "YPOSSelf";
 
         /// <summary>
         /// MD5 (upper-case hex, UTF-8)
@@ -43,25 +37,18 @@ namespace Utility
         }
 
         /// <summary>
-        /// 加密 (DES, upper-case hex); MD5Decrypt gives the text back.
+        /// 加密 for the current user of this machine (the system's data protection, upper-case hex);
+        /// only MD5Decrypt run by the same user gives the text back.
         /// </summary>
         public static string MD5Encrypt(this string str)
         {
-            using (DESCryptoServiceProvider des = CreateDes())
-            using (MemoryStream ms = new MemoryStream())
+            byte[] data = ProtectedData.Protect(Encoding.UTF8.GetBytes(str ?? string.Empty), null, DataProtectionScope.CurrentUser);
+            StringBuilder sb = new StringBuilder();
+            foreach (byte b in data)
             {
-                using (CryptoStream cs = new CryptoStream(ms, des.CreateEncryptor(), CryptoStreamMode.Write))
-                {
-                    byte[] data = Encoding.UTF8.GetBytes(str ?? string.Empty);
-                    cs.Write(data, 0, data.Length);
-                }
-                StringBuilder sb = new StringBuilder();
-                foreach (byte b in ms.ToArray())
-                {
-                    sb.Append(b.ToString("X2"));
-                }
-                return sb.ToString();
+                sb.Append(b.ToString("X2"));
             }
+            return sb.ToString();
         }
 
         /// <summary>
@@ -76,27 +63,13 @@ namespace Utility
                 {
                     data[i] = Convert.ToByte(str.Substring(i * 2, 2), 16);
                 }
-                using (DESCryptoServiceProvider des = CreateDes())
-                using (MemoryStream ms = new MemoryStream())
-                {
-                    using (CryptoStream cs = new CryptoStream(ms, des.CreateDecryptor(), CryptoStreamMode.Write))
-                    {
-                        cs.Write(data, 0, data.Length);
-                    }
-                    return Encoding.UTF8.GetString(ms.ToArray());
-                }
+                return Encoding.UTF8.GetString(ProtectedData.Unprotect(data, null, DataProtectionScope.CurrentUser));
             }
             catch (Exception ex)
             {
                 Log.Error("     MD5Decrypt: " + ex.Message);
                 return string.Empty;
             }
-        }
-
-        private static DESCryptoServiceProvider CreateDes()
-        {
-            byte[] key = Encoding.ASCII.GetBytes(Md5(CryptKey).Substring(0, 8));
-            return new DESCryptoServiceProvider { Key = key, IV = key };
         }
     }
 }

@@ -7,6 +7,7 @@ using System.Windows.Forms;
 using BLL;
 using Model;
 using QRCoder;
+using Utility;
 using Xunit;
 
 // The tests share the till's folder and forms open one test at a time.
@@ -53,6 +54,114 @@ namespace UI.Tests
                 }
             });
             Assert.Equal("1001/9", seen);
+        }
+
+        /// <summary>
+        /// A login keeps the cashier and the password for the auto start (Program reads them back)
+        /// only while 记住密码 is on.
+        /// </summary>
+        [Fact]
+        public void Login_KeepsThePasswordForTheAutoStartOnlyWhenRemembered()
+        {
+            string seen = Run(() =>
+            {
+                var keys = new List<string>();
+                using (var login = new FrmLogin(true))
+                {
+                    login.Show();
+                    TillScreens.Drive();
+                    var button = TillScreens.Field<Label>(login, "btnLogin");
+                    // off, then on again
+                    for (int i = 0; i < 2; i++)
+                    {
+                        TillScreens.Raise(TillScreens.Field<Label>(login, "remember"));
+                        login.txtUserName.Text = "1001";
+                        login.txtUserPwd.Text = "654321";
+                        TillScreens.Raise(button);
+                        TillScreens.Until(() => button.Text == "登录");
+                        string[] key = new IniUtil(PublicUtil.SettingIni).GetValue("Remember", "Key").Split('|');
+                        keys.Add(key[0] + "/" + key.Last().MD5Decrypt());
+                    }
+                }
+                return string.Join("|", keys);
+            });
+            Assert.Equal("/|1001/654321", seen);
+        }
+
+        /// <summary>
+        /// A second tap (or Enter) while the store verification or the login runs starts no second one.
+        /// </summary>
+        [Fact]
+        public void Login_SecondTapWhileItRunsStartsNothing()
+        {
+            string seen = Run(() =>
+            {
+                foreach (bool verified in new[] { false, true })
+                {
+                    using (var login = new FrmLogin(verified))
+                    {
+                        login.Show();
+                        TillScreens.Drive();
+                        TillScreens.Field<TextBox>(login, verified ? "txtUserName" : "txtShopName").Text = verified ? "1001" : "demo";
+                        TillScreens.Field<TextBox>(login, verified ? "txtUserPwd" : "txtShopPwd").Text = "000000";
+                        var button = TillScreens.Field<Label>(login, verified ? "btnLogin" : "btnVerify");
+                        string idle = button.Text;
+                        TillScreens.Raise(button);
+                        TillScreens.Raise(button);
+                        TillScreens.Until(() => button.Text == idle);
+                        DateTime settled = DateTime.Now.AddSeconds(2);
+                        TillScreens.Until(() => DateTime.Now > settled);
+                    }
+                }
+                return string.Join("|", TillScreens.Prompts);
+            });
+            Assert.Equal("账号或验证码错误取消确认|密码错误取消确认", seen);
+        }
+
+        /// <summary>
+        /// When the login's download fails with an error, the login screen stays with the error
+        /// shown instead of going on to the sale screen.
+        /// </summary>
+        [Fact]
+        public void Login_FailedInitStaysOnTheLoginScreen()
+        {
+            string seen = Run(() =>
+            {
+                TillScreens.Exec("yposmain", "drop table ts_project_receive");
+                using (var login = new FrmLogin(true))
+                {
+                    login.Show();
+                    TillScreens.Drive();
+                    login.txtUserName.Text = "1001";
+                    login.txtUserPwd.Text = "123456";
+                    var button = TillScreens.Field<Label>(login, "btnLogin");
+                    TillScreens.Raise(button);
+                    TillScreens.Until(() => login.DialogResult == DialogResult.OK || button.Text == "登录");
+                    return login.DialogResult + " " + TillScreens.Prompts.Count(p => p.StartsWith("初始化失败"));
+                }
+            });
+            Assert.Equal("None 1", seen);
+        }
+
+        /// <summary>
+        /// The server address prompt's close icon closes it without saving the typed address.
+        /// </summary>
+        [Fact]
+        public void ServerPrompt_CloseIconSavesNothing()
+        {
+            string seen = Run(() =>
+            {
+                using (var host = new FrmHost())
+                {
+                    host.Show();
+                    TillScreens.Field<TextBoxEx>(host, "txtServiceAddress").Value = "127.0.0.1:1";
+                    TillScreens.Raise(TillScreens.Field<Label>(host, "label1"));
+                    string url = new IniUtil(PublicUtil.SettingIni).GetValue("Remember", "Url");
+                    PublicUtil.SSOUrl = TillScreens.Url;
+                    return host.Visible + " " + url.Replace(TillScreens.Url, "URL");
+                }
+            });
+            Assert.Equal("False URL", seen);
         }
 
         /// <summary>
