@@ -211,10 +211,9 @@ namespace UI
             try
             {
                 string text = this.textBox1.Text;
-                // Statement kind is chosen by substring, case-insensitively, and "select" is
-                // tested first, so any text containing it is run as a query even if it also
-                // contains an update or delete.
-                if (text.ToLower().Contains("select"))
+                // Statement kind is chosen case-insensitively: text that begins with "select" is
+                // run as a query; other text containing delete, update or insert is a change.
+                if (text.Trim().ToLower().StartsWith("select"))
                 {
                     DataTable data = null;
                     // Text mentioning a table prefix "td_ls_" or "td_pos_" goes to the bill

@@ -288,24 +288,28 @@ namespace UI
             }
 
             // Sends "AA00" before the command code and again after the wait. A failed send ends
-            // the thread, so the later codes are never sent.
-            if (!Send("AA00"))
+            // the thread, so the later codes are never sent. One lamp thread at a time uses the
+            // port, so a second event's sequence follows the first one's.
+            lock (serialPort)
             {
-                Thread.CurrentThread.Abort();
-                return;
-            }
+                if (!Send("AA00"))
+                {
+                    Thread.CurrentThread.Abort();
+                    return;
+                }
 
-            Thread.Sleep(100);
-            if (!Send(kvp.Key))
-            {
-                Thread.CurrentThread.Abort();
-                return;
+                Thread.Sleep(100);
+                if (!Send(kvp.Key))
+                {
+                    Thread.CurrentThread.Abort();
+                    return;
+                }
+                // A time of 0 in the table means the default of 500 ms.
+                if (waiteTime <= 0)
+                    waiteTime = 500;
+                Thread.Sleep(waiteTime);
+                Send("AA00");
             }
-            // A time of 0 in the table means the default of 500 ms.
-            if (waiteTime <= 0)
-                waiteTime = 500;
-            Thread.Sleep(waiteTime);
-            Send("AA00");
             Thread.CurrentThread.Abort();
         }
         #region 金额转大写

@@ -75,6 +75,7 @@ namespace UI
                     ForeColor = Color.FromArgb(221, 128, 0),
                     Padding = new Padding(0,20,0,20)
                 };
+                pnlWait.Disposed += (o, e) => pnlWait.Font.Dispose();
                 // Without a message the image is centred instead of sitting above the text.
                 if(string.IsNullOrEmpty(msg))
                 {
@@ -131,6 +132,8 @@ namespace UI
             base.OnPaint(pe);
             pe.Graphics.DrawRectangle(aPen, 0, 0, Width, Height);
             pe.Graphics.FillRectangle(border, 0, 0, Width, Height);
+            aPen.Dispose();
+            border.Dispose();
         }
 
         protected override void Dispose(bool disposing)

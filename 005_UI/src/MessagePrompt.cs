@@ -134,6 +134,7 @@ namespace UI {
             lbltext.AutoEllipsis = true;
             this.Controls.Add(lbltext);
             if (bw != null) {
+                this._progress = true;
                 lbltext.BackColor = System.Drawing.Color.White;
                 lbltext.Padding = new Padding(100, 0, 0, 0);
                 lbltext.Image = UI.Properties.Resources.init;
@@ -266,10 +267,18 @@ namespace UI {
         }
         
         /// <summary>
-        /// Keyboard shortcuts: Escape returns No, Space returns Cancel, and Return returns OK. The
-        /// key is still passed on to the base handler afterwards.
+        /// Set by the progress variant, which only its caller closes.
+        /// </summary>
+        private bool _progress;
+        
+        /// <summary>
+        /// Keyboard shortcuts: Escape returns No, Space returns Cancel, and Return returns OK, except
+        /// on the progress variant. The key is still passed on to the base handler afterwards.
         /// </summary>
         protected override bool ProcessCmdKey(ref Message msg, Keys keyData) {
+            if (this._progress) {
+                return base.ProcessCmdKey(ref msg, keyData);
+            }
             if (keyData == Keys.Escape) {
                 this.Close_Click(null, null);
             }
@@ -290,6 +299,10 @@ namespace UI {
         
         protected override void OnFormClosing(FormClosingEventArgs e) {
             this._closing = true;
+            if (this.timers != null) {
+                // no countdown tick runs against the closed form
+                this.timers.Dispose();
+            }
             base.OnFormClosing(e);
         }
         

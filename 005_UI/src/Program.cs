@@ -15,7 +15,7 @@ namespace UI
 {
     static class Program
     {
-        private const int WS_SHOWNORMAL = 3;
+        private const int WS_SHOWNORMAL = 1;
         [System.Runtime.InteropServices.DllImportAttribute("User32.dll")]
         private static extern bool ShowWindowAsync(IntPtr hWnd, int cmdShow);
         [System.Runtime.InteropServices.DllImportAttribute("User32.dll")]
@@ -77,9 +77,9 @@ namespace UI
                     // The receipt templates come down here as on the login form (the 04:00 restart
                     // takes this path), else a till set to a template prints no receipt.
                     new PrinterBLL().GetTemplate();
-                    // After the main form closes this path continues into the normal init sequence
-                    // below, since there is no return.
+                    // After the main form closes the program ends, as after the normal start below.
                     Application.Run(new FrmMain());
+                    return;
                 }
                 Log.Info("开始系统初始化");
                 //程序自更新
@@ -123,7 +123,7 @@ namespace UI
                     // A second copy started without arguments from the same executable path defers
                     // to the running one; otherwise, such as a restart with "auto", the older
                     // process is killed.
-                    if (args.Length == 0 && Assembly.GetExecutingAssembly().Location.Replace("/", "\\") == current.MainModule.FileName)
+                    if (args.Length == 0 && Assembly.GetExecutingAssembly().Location.Replace("/", "\\") == process.MainModule.FileName)
                     {
                         new MessagePrompt("已经启动了一个程序", MessageProperty.EnumMessageType.Information, null).ShowDialog();
                         return process;
@@ -140,7 +140,7 @@ namespace UI
 
         public static void HandleRunningInstance(Process instance)
         {
-            // Value 3 restores the existing window before bringing it to the front.
+            // Value 1 (SW_SHOWNORMAL) restores the existing window before bringing it to the front.
             ShowWindowAsync(instance.MainWindowHandle, WS_SHOWNORMAL);
             SetForegroundWindow(instance.MainWindowHandle);
         }

@@ -208,7 +208,7 @@ namespace UI
                     Size size = TextRenderer.MeasureText(value, this.lblTitle.Font);
                     this.lblTitle.Width = size.Width;
                 }
-                this.lblTitle.Text = value.ToString();
+                this.lblTitle.Text = value;
             }
         }
 
