@@ -362,7 +362,6 @@ namespace UI
             else
             {
                 RemindUtil.RemoveRemind("UserName");
-                key = string.Empty;
             }
 
             new IniUtil(PublicUtil.SettingIni).SetValue("Remember", "Key", key);

@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Security.Cryptography;
 using System.Text;
 
@@ -10,6 +11,12 @@ namespace Utility
     public static class EncryptUtil
     {
         private static readonly log4net.ILog Log = log4net.LogManager.GetLogger("SYSLOG");
+
+        /// <summary>
+        /// Key string of the older DES form of a remembered password, which MD5Decrypt still reads;
+        /// the DES key and IV are the first 8 characters of its MD5.
+        /// </summary>
+        private const string CryptKey = "YPOSSelf";
 
         /// <summary>
         /// MD5 (upper-case hex, UTF-8)
@@ -52,7 +59,7 @@ namespace Utility
         }
 
         /// <summary>
-        /// 解密 what MD5Encrypt made; "" when the text is not such a value.
+        /// 解密 what MD5Encrypt made, or a value of the older DES form; "" when the text is neither.
         /// </summary>
         public static string MD5Decrypt(this string str)
         {
@@ -63,13 +70,34 @@ namespace Utility
                 {
                     data[i] = Convert.ToByte(str.Substring(i * 2, 2), 16);
                 }
-                return Encoding.UTF8.GetString(ProtectedData.Unprotect(data, null, DataProtectionScope.CurrentUser));
+                try
+                {
+                    return Encoding.UTF8.GetString(ProtectedData.Unprotect(data, null, DataProtectionScope.CurrentUser));
+                }
+                catch (CryptographicException)
+                {
+                    using (DESCryptoServiceProvider des = CreateDes())
+                    using (MemoryStream ms = new MemoryStream())
+                    {
+                        using (CryptoStream cs = new CryptoStream(ms, des.CreateDecryptor(), CryptoStreamMode.Write))
+                        {
+                            cs.Write(data, 0, data.Length);
+                        }
+                        return Encoding.UTF8.GetString(ms.ToArray());
+                    }
+                }
             }
             catch (Exception ex)
             {
                 Log.Error("     MD5Decrypt: " + ex.Message);
                 return string.Empty;
             }
+        }
+
+        private static DESCryptoServiceProvider CreateDes()
+        {
+            byte[] key = Encoding.ASCII.GetBytes(Md5(CryptKey).Substring(0, 8));
+            return new DESCryptoServiceProvider { Key = key, IV = key };
         }
     }
 }

@@ -57,11 +57,11 @@ namespace UI.Tests
         }
 
         /// <summary>
-        /// A login keeps the cashier and the password for the auto start (Program reads them back)
-        /// only while 记住密码 is on.
+        /// A login keeps the cashier and the password for the auto start (Program reads them back),
+        /// the password protected anew each time: two logins with one password keep two values.
         /// </summary>
         [Fact]
-        public void Login_KeepsThePasswordForTheAutoStartOnlyWhenRemembered()
+        public void Login_KeepsTheProtectedPasswordForTheAutoStart()
         {
             string seen = Run(() =>
             {
@@ -71,21 +71,18 @@ namespace UI.Tests
                     login.Show();
                     TillScreens.Drive();
                     var button = TillScreens.Field<Label>(login, "btnLogin");
-                    // off, then on again
                     for (int i = 0; i < 2; i++)
                     {
-                        TillScreens.Raise(TillScreens.Field<Label>(login, "remember"));
                         login.txtUserName.Text = "1001";
                         login.txtUserPwd.Text = "654321";
                         TillScreens.Raise(button);
                         TillScreens.Until(() => button.Text == "登录");
-                        string[] key = new IniUtil(PublicUtil.SettingIni).GetValue("Remember", "Key").Split('|');
-                        keys.Add(key[0] + "/" + key.Last().MD5Decrypt());
+                        keys.Add(new IniUtil(PublicUtil.SettingIni).GetValue("Remember", "Key"));
                     }
                 }
-                return string.Join("|", keys);
+                return (keys[0] == keys[1]) + " " + string.Join(" ", keys.Select(k => k.Split('|')[0] + "/" + k.Split('|')[1].MD5Decrypt()));
             });
-            Assert.Equal("/|1001/654321", seen);
+            Assert.Equal("False 1001/654321 1001/654321", seen);
         }
 
         /// <summary>
