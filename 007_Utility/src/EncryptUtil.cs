@@ -13,7 +13,8 @@ namespace Utility
         private static readonly log4net.ILog Log = log4net.LogManager.GetLogger("SYSLOG");
 
         /// <summary>
-        /// Key string of MD5Encrypt / MD5Decrypt; the DES key and IV are the first 8 characters of its MD5.
+        /// Key string of the older DES form of a remembered password, which MD5Decrypt still reads;
+        /// the DES key and IV are the first 8 characters of its MD5.
         /// </summary>
         private const string CryptKey = "YPOSSelf";
 
@@ -43,29 +44,22 @@ namespace Utility
         }
 
         /// <summary>
-        /// 加密 (DES, upper-case hex); MD5Decrypt gives the text back.
+        /// 加密 for the current user of this machine (the system's data protection, upper-case hex);
+        /// only MD5Decrypt run by the same user gives the text back.
         /// </summary>
         public static string MD5Encrypt(this string str)
         {
-            using (DESCryptoServiceProvider des = CreateDes())
-            using (MemoryStream ms = new MemoryStream())
+            byte[] data = ProtectedData.Protect(Encoding.UTF8.GetBytes(str ?? string.Empty), null, DataProtectionScope.CurrentUser);
+            StringBuilder sb = new StringBuilder();
+            foreach (byte b in data)
             {
-                using (CryptoStream cs = new CryptoStream(ms, des.CreateEncryptor(), CryptoStreamMode.Write))
-                {
-                    byte[] data = Encoding.UTF8.GetBytes(str ?? string.Empty);
-                    cs.Write(data, 0, data.Length);
-                }
-                StringBuilder sb = new StringBuilder();
-                foreach (byte b in ms.ToArray())
-                {
-                    sb.Append(b.ToString("X2"));
-                }
-                return sb.ToString();
+                sb.Append(b.ToString("X2"));
             }
+            return sb.ToString();
         }
 
         /// <summary>
-        /// 解密 what MD5Encrypt made; "" when the text is not such a value.
+        /// 解密 what MD5Encrypt made, or a value of the older DES form; "" when the text is neither.
         /// </summary>
         public static string MD5Decrypt(this string str)
         {
@@ -76,14 +70,21 @@ namespace Utility
                 {
                     data[i] = Convert.ToByte(str.Substring(i * 2, 2), 16);
                 }
-                using (DESCryptoServiceProvider des = CreateDes())
-                using (MemoryStream ms = new MemoryStream())
+                try
                 {
-                    using (CryptoStream cs = new CryptoStream(ms, des.CreateDecryptor(), CryptoStreamMode.Write))
+                    return Encoding.UTF8.GetString(ProtectedData.Unprotect(data, null, DataProtectionScope.CurrentUser));
+                }
+                catch (CryptographicException)
+                {
+                    using (DESCryptoServiceProvider des = CreateDes())
+                    using (MemoryStream ms = new MemoryStream())
                     {
-                        cs.Write(data, 0, data.Length);
+                        using (CryptoStream cs = new CryptoStream(ms, des.CreateDecryptor(), CryptoStreamMode.Write))
+                        {
+                            cs.Write(data, 0, data.Length);
+                        }
+                        return Encoding.UTF8.GetString(ms.ToArray());
                     }
-                    return Encoding.UTF8.GetString(ms.ToArray());
                 }
             }
             catch (Exception ex)
