@@ -20,6 +20,11 @@ namespace UI
         private static readonly log4net.ILog Log = log4net.LogManager.GetLogger("PAYLOG");
         private Member _member;
         private List<Line> _lines;
+        /// <summary>
+        /// Set while a payment request runs, so a second Enter or tap on confirm starts no second
+        /// payment. It is cleared when the request ends, however it ends, so the user can retry.
+        /// </summary>
+        private bool _paying;
         public FrmPayStored(Member member,List<Line> lines) {
             InitializeComponent();
             // The height is set after InitializeComponent and overrides the designer client size.
@@ -59,6 +64,10 @@ namespace UI
 
         private async void Comfirm_Click(object sender, EventArgs e)
         {
+            if (_paying)
+            {
+                return;
+            }
             var phone = txtAccount.Value;
             var password = txtPwd.Value;
             if (string.IsNullOrEmpty(phone))
@@ -66,13 +75,14 @@ namespace UI
                 new MessagePrompt("请输入卡号/手机号！").ShowDialog(this);
                 return;
             }
+            _paying = true;
             var mask = new MaskPanel(this);
             comfirm.Text = "确认支付中...";
             var br = new BaseResult();
-            br = await Task.Run(() => {
+            var pay = Task.Run(() => {
                 // With no member passed in, the flow is: look up by card or phone, verify the
                 // password hash, then price the lines and pre-settle. _member is set only after
-                // the password check succeeds.
+                // the pre-settlement succeeds, so a retry after a failure runs all of it again.
                 if (_member == null)
                 {
                     br = new MemberBLL().Search(phone);
@@ -96,17 +106,21 @@ namespace UI
                     {
                         return br;
                     }
-                    _member = m111;//设置member至全部
                     var pf = new PriceFactory();
                     //价格相关
                     //交易前获取会员价格
-                    br = pf.Create().Execute(_member, ref _lines, false);
-                    //Pos与Api交易后接口
-                    br = new SkLsSelfBLL().PreSk(_member, ref _lines);
+                    br = pf.Create().Execute(m111, ref _lines, false);
                     if (!br.Success)
                     {
                         return br;
                     }
+                    //Pos与Api交易后接口
+                    br = new SkLsSelfBLL().PreSk(m111, ref _lines);
+                    if (!br.Success)
+                    {
+                        return br;
+                    }
+                    _member = m111;//设置member至全部
                 }
                 // Stored value must be enabled (flag_cz 1) for both a passed-in member and a
                 // looked-up member.
@@ -120,8 +134,16 @@ namespace UI
                 br = new PosHandle().GoPay(_member, this._lines, PayType.储值, string.Empty, string.Empty, Utility.EncryptUtil.Md5(password));
                 return br;
             });
-            comfirm.Text = "确认支付";
-            mask.Dispose();
+            try
+            {
+                br = await pay;
+            }
+            finally
+            {
+                comfirm.Text = "确认支付";
+                mask.Dispose();
+                _paying = false;
+            }
             if (!br.Success)
             {
                 // Backend text is mapped to kiosk messages by substring. Any message containing

@@ -191,6 +191,40 @@ namespace UI.Tests
         }
 
         /// <summary>
+        /// A second Enter on FrmPayStored while the first payment runs starts no second payment: the
+        /// member pays once and sees one result.
+        /// </summary>
+        [Fact]
+        public void StoredPay_EnterAgainWhileThePaymentRunsPaysOnce()
+        {
+            string seen = Run(() =>
+            {
+                TillScreens.Exec("yposmain", Goods + "insert into tb_pay (id, id_masteruser, mc, flag_type, flag_stop, flag_delete) values ('CZK', 'MU001', '储值卡', 3, 0, 0);");
+                long flows = TillScreens.Scalar<long>("server", "select count(*) from bo_hy_flow");
+                int finished = 0;
+                var lines = new List<Line> { (Line)new BLL.CodeSpBLL().Execute("6901000000011").Data };
+                using (var stored = new FrmPayStored(null, lines))
+                {
+                    stored.Show();
+                    TillScreens.Drive(form =>
+                    {
+                        finished += form is FrmPayFinnish ? 1 : 0;
+                        form.Close();
+                        return false;
+                    });
+                    TillScreens.Field<TextBoxEx>(stored, "txtAccount").Value = "13800000001";
+                    TillScreens.Field<TextBoxEx>(stored, "txtPwd").Value = "666666";
+                    var enter = stored.GetType().GetMethod("ProcessCmdKey", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+                    enter.Invoke(stored, new object[] { new Message(), Keys.Return });
+                    enter.Invoke(stored, new object[] { new Message(), Keys.Return });
+                    TillScreens.Until(() => !stored.Controls.OfType<MaskPanel>().Any());
+                }
+                return finished + " " + (TillScreens.Scalar<long>("server", "select count(*) from bo_hy_flow") - flows) + " " + string.Join("|", TillScreens.Prompts);
+            });
+            Assert.Equal("1 1 ", seen);
+        }
+
+        /// <summary>
         /// FrmAuthority's keypad types into the code box from the start, and a quick second tap on a
         /// key (a double click) types it again.
         /// </summary>
