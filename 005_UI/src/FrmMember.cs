@@ -42,6 +42,11 @@ namespace UI
         private PictureBox member_head;
         private Label label6;
         private TextBoxEx txtTextBox;
+        /// <summary>
+        /// Set while a search runs, so a second Enter starts no second search. It is cleared when
+        /// the search ends, however it ends, so the user can search again.
+        /// </summary>
+        private bool _searching;
 
         public FrmMember(Member member = null)
         {
@@ -127,17 +132,19 @@ namespace UI
         {
             // The radius passed is the label height, and the arc diameter equals it, so the badge
             // ends are fully rounded.
-            Draw(e.ClipRectangle, e.Graphics, (sender as Label).Height);
+            Draw((sender as Label).ClientRectangle, e.Graphics, (sender as Label).Height);
             base.OnPaint(e);
         }
 
         private void Draw(Rectangle rectangle, Graphics g, int _radius)
         {
             g.SmoothingMode = SmoothingMode.AntiAlias;
-            Pen pen = new Pen(Color.FromArgb(255, 151, 0));
-            // The width and height are trimmed by 2 and 1 so the stroke stays inside the clip
-            // rectangle.
-            g.DrawPath(pen, DrawRoundRect(rectangle.X, rectangle.Y, rectangle.Width - 2, rectangle.Height - 1, _radius));
+            // The width and height are trimmed by 2 and 1 so the stroke stays inside the label.
+            using (Pen pen = new Pen(Color.FromArgb(255, 151, 0)))
+            using (GraphicsPath path = DrawRoundRect(rectangle.X, rectangle.Y, rectangle.Width - 2, rectangle.Height - 1, _radius))
+            {
+                g.DrawPath(pen, path);
+            }
         }
 
         /// <summary>
@@ -186,6 +193,10 @@ namespace UI
 
         private async void Comfirm_Click(object sender, EventArgs e)
         {
+            if (_searching)
+            {
+                return;
+            }
             var phone = txtTextBox.Value;
             // An empty entry is rejected before any search is made.
             if (string.IsNullOrEmpty(phone))
@@ -193,13 +204,22 @@ namespace UI
                 var msg = new MessagePrompt("请输入会员卡号/手机号", 5).ShowDialog(this);
                 return;
             }
+            _searching = true;
             // The mask blocks the keypad while the search runs off the UI thread, so the input
             // cannot change mid-query.
             var mask = new MaskPanel(memberLogin);
             comfirm.Text = "会员查询中...";
-            var val = await Task.Run(() => new MemberBLL().Search(phone));
-            comfirm.Text = "确认";
-            mask.Dispose();
+            var val = new BaseResult();
+            try
+            {
+                val = await Task.Run(() => new MemberBLL().Search(phone));
+            }
+            finally
+            {
+                comfirm.Text = "确认";
+                mask.Dispose();
+                _searching = false;
+            }
             // Several matches come back as a list with Success true: that goes to the message
             // branch ("查询到多个会员信息") and the customer types the full phone or card.
             if (val.Success && val.Data is Member)

@@ -110,6 +110,11 @@ namespace UI
         /// auth-config merchant info
         /// </summary>
         private string _store_id;
+        /// <summary>
+        /// Set while a face payment runs, so a second tap starts no second payment. It is cleared
+        /// when the payment ends, however it ends, so the user can pay again.
+        /// </summary>
+        private bool _face_paying;
 
         private void Close_Click(object sender, EventArgs e)
         {
@@ -126,10 +131,12 @@ namespace UI
         }
         private async void WechatFacePay_Click(object sender, EventArgs e)
         {
+            if (_face_paying) return;
+            _face_paying = true;
 
             Log.Info(string.Format("     选择微信刷脸支付"));
             var br = new BaseResult();
-            br=await Task.Run(delegate
+            var pay = Task.Run(delegate
             {
 
                 var ts_locals = new Ts_LocalBLL().Get();
@@ -190,6 +197,14 @@ namespace UI
                 return br = new PosHandle().GoPay(_member, _lines, PayType.WechatFace, face_code, form_data, openid);
                 
             });
+            try
+            {
+                br = await pay;
+            }
+            finally
+            {
+                _face_paying = false;
+            }
             Log.Info(string.Format("     微信刷脸支付结果：{0}", br.Success));
             if (br.Success)
             {
