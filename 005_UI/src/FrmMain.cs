@@ -89,7 +89,7 @@ namespace UI
                 //pagedown
                 if (container.Tag is List<Model.Line> cart) lines = cart;
                 var maxpage = (lines.Count + BuildControls._pagesize - 1) / BuildControls._pagesize;
-                if (BuildControls._pageindex == maxpage - 1)
+                if (BuildControls._pageindex >= maxpage - 1)
                 {
                     return;
                 }
@@ -259,6 +259,7 @@ namespace UI
                     Receive(value);
                 };
                 sp.ShowDialog();
+                sp.Dispose();
             };
 
 
@@ -572,9 +573,17 @@ namespace UI
             {
                 executed = DateTime.Now.Day;
                 Log.Info($"开始执行删除历史单据业务");
-                // Deletes history older than 30.
-                new DeleteDataBLL().DeleteHistory(30);
-                Log.Info($"执行删除历史单据业务完成");
+                // Deletes history older than 30. A failure is logged: an exception left on this
+                // thread would end the whole program.
+                try
+                {
+                    new DeleteDataBLL().DeleteHistory(30);
+                    Log.Info($"执行删除历史单据业务完成");
+                }
+                catch (Exception ex)
+                {
+                    Log.Error($"执行删除历史单据业务异常：{ex}");
+                }
                 Thread.CurrentThread.Abort();
 
             })
@@ -654,7 +663,9 @@ namespace UI
 
             //有会员卡号则生成会员价
             BaseResult br = new BaseResult();
-            br = await Task.Run(() =>
+            // The repricing runs on the UI thread, between its messages, as a scan's does: a scan,
+            // a +/- or a cancel then never changes the lines while they are repriced.
+            br = await Task.Factory.StartNew(() =>
             {
 
                 // When container.Tag holds a list of lines, that list is taken as the current
@@ -668,7 +679,7 @@ namespace UI
                 // method with true.
                 br = factory.Create().Execute(member, ref lines, false);
                 return br;
-            });
+            }, CancellationToken.None, TaskCreationOptions.None, TaskScheduler.FromCurrentSynchronizationContext());
 
             if (br.Success)
             {
@@ -699,12 +710,13 @@ namespace UI
 
             BaseResult br = new BaseResult();
 
-            br = await Task.Run(() =>
+            // On the UI thread, as in Member_Click.
+            br = await Task.Factory.StartNew(() =>
             {
                 PriceFactory factory = new PriceFactory();
                 br = factory.Create().Execute(member, ref lines, true);
                 return br;
-            });
+            }, CancellationToken.None, TaskCreationOptions.None, TaskScheduler.FromCurrentSynchronizationContext());
 
             if (!br.Success)
             {
@@ -1009,9 +1021,17 @@ namespace UI
             {
                 while (true)
                 {
-                    if (td_Id_BillBLL.GetCount() > 0)
+                    // A failed round is logged and the next one runs a minute later.
+                    try
                     {
-                        serviceBLL.OrderAdd();
+                        if (td_Id_BillBLL.GetCount() > 0)
+                        {
+                            serviceBLL.OrderAdd();
+                        }
+                    }
+                    catch (Exception ex)
+                    {
+                        Log.Error($"订单上传异常：{ex}");
                     }
                     Thread.Sleep(60*1000);
                 }
