@@ -414,6 +414,8 @@ namespace UI
                 // id_sp, and id_sp "0" is never matched. A file that cannot be read falls back to
                 // the default image.
                 var file = files?.Where(t => t.Name.Replace(t.Extension, "").Equals(model.id_sp) && model.id_sp != "0").FirstOrDefault();
+                // Each refresh loads a new image, so the card's previous one is released first.
+                ((PictureBox)img).Image?.Dispose();
                 if (file != null)
                 {
                     ((PictureBox)img).Image = StreamUtil.ReadImageFile(file.FullName) ?? Properties.Resources.image_default;
@@ -508,6 +510,7 @@ namespace UI
             //二次确认提示窗口
             MessagePrompt frm1 = new MessagePrompt("确定要从购物车移除该商品吗？", false, false, "确定", "再想想", 5, model.mc);
             DialogResult dr1 = frm1.ShowDialog((Label)sender);
+            frm1.Dispose();
             if (dr1 == DialogResult.OK)
             {
                 new HardwareHandle().AsyncCall(VoiceType.删除商品);

@@ -2,6 +2,7 @@ namespace UI {
     using System;
     using System.Collections.Generic;
     using System.Drawing;
+    using System.Linq;
     using System.Windows.Forms;
     using Model;
     using Utility;
@@ -91,8 +92,9 @@ namespace UI {
                 lblCXRule.Name = "lblCXRule";
                 lblCXRule.Size = new System.Drawing.Size(300, 70);
                 lblCXRule.TabIndex = 0;
-                // The header shows the form-wide count _sl, which is 0 when the form loads.
-                lblCXRule.Text = string.Format("{0}，已选{1}件", item.ls_cx_style_name, this._sl);
+                // The header shows how many gifts of this promotion are picked, none when the form
+                // loads.
+                lblCXRule.Text = string.Format("{0}，已选{1}件", item.ls_cx_style_name, item.LargessDetails.Sum(t => t.sl));
                 lblCXRule.TextAlign = System.Drawing.ContentAlignment.MiddleLeft;
                 lblCXName.BackColor = System.Drawing.Color.Transparent;
                 lblCXName.Font = new System.Drawing.Font("微软雅黑", 24F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Pixel);
@@ -129,7 +131,7 @@ namespace UI {
                     // Once a row would extend past the visible panel height, the panel is widened
                     // by the scrollbar width. This keeps the 840-pixel rows from being clipped
                     // when the vertical scrollbar appears.
-                    if (P2.Bottom > Main.Height) Main.Width = 840 + SystemInformation.VerticalScrollBarWidth;
+                    if (Main.Controls[Main.Controls.Count - 1].Bottom + P2.Height > Main.Height) Main.Width = 840 + SystemInformation.VerticalScrollBarWidth;
                     P2.TabIndex = 1;
                     lblPicture.BackColor = System.Drawing.Color.White;
                     lblPicture.Font = new System.Drawing.Font("微软雅黑", 24F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Pixel);
@@ -176,7 +178,7 @@ namespace UI {
                         // pay.
                         detail.sl = value;
                         _sl--;
-                        lblCXRule.Text = string.Format("{0}，已选{1}件", item.ls_cx_style_name, _sl);
+                        lblCXRule.Text = string.Format("{0}，已选{1}件", item.ls_cx_style_name, item.LargessDetails.Sum(t => t.sl));
                     });
                     btnAdd.BackColor = System.Drawing.Color.White;
                     btnAdd.Font = new System.Drawing.Font("微软雅黑", 40F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Pixel);
@@ -199,7 +201,7 @@ namespace UI {
                         txtNum.Text = value.ToString();
                         detail.sl = value;
                         _sl++;
-                        lblCXRule.Text = string.Format("{0}，已选{1}件", item.ls_cx_style_name, _sl);
+                        lblCXRule.Text = string.Format("{0}，已选{1}件", item.ls_cx_style_name, item.LargessDetails.Sum(t => t.sl));
                     });
                     txtNum.BackColor = System.Drawing.Color.White;
                     txtNum.Font = new System.Drawing.Font("微软雅黑", 40F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Pixel);

@@ -129,8 +129,7 @@ namespace UI
                         }
                         
                         // template_id and templatename are split with no null check; if either
-                        // setting is absent the exception is swallowed below and no receipt
-                        // prints.
+                        // setting is absent the exception is logged below and no receipt prints.
                         string[] template_id_list = template_id.Split('|');
                         if (template_id_list.Length > 1)
                         {
@@ -162,8 +161,9 @@ namespace UI
                         }
                     }
                 }
-                catch (Exception)
+                catch (Exception ex)
                 {
+                    Log.Error("     打印小票异常：" + ex.Message);
                 }
 
 
