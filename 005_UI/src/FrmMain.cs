@@ -643,14 +643,17 @@ namespace UI
             {
                 var name = member.baseinfo.name;
                 // This masks the member name. "张三丰" becomes "张*丰", "张三" becomes "张*", and a single
-                // character "张" becomes "张*".
-                s = s + name.Substring(0, 1);
-                if (name.Length > 2)
+                // character "张" becomes "张*". A member without a name shows none.
+                if (!string.IsNullOrEmpty(name))
                 {
-                    s = s + name.Substring(name.Length - 1, 1);
-                }
+                    s = s + name.Substring(0, 1);
+                    if (name.Length > 2)
+                    {
+                        s = s + name.Substring(name.Length - 1, 1);
+                    }
 
-                s = s.Insert(1, "*");
+                    s = s.Insert(1, "*");
+                }
                 this.btnMember.Text = "      " + s;
                 // function.Tag carries the current member, or null when there is none.
                 function.Tag = member;

@@ -146,6 +146,40 @@ namespace UI.Tests
         }
 
         /// <summary>
+        /// A member without a name (the member service allows one) logs in on the main screen: the
+        /// cart takes the member's price, and the member button shows no name.
+        /// </summary>
+        [Fact]
+        public void MemberLogin_MemberWithoutANameGetsTheMemberPrice()
+        {
+            string seen = Run(() =>
+            {
+                TillScreens.Scalar<long>("server", "update tb_hy set name = null where id = 'HY001'; select changes()");
+                try
+                {
+                    using (var main = new FrmMain())
+                    {
+                        var cart = (List<Line>)Cart(main, "6901000000035").Tag;
+                        TillScreens.Drive(form =>
+                        {
+                            TillScreens.Field<TextBoxEx>(form, "txtTextBox").Value = "13800000001";
+                            TillScreens.Raise(TillScreens.Field<Label>(form, "comfirm"));
+                            return true;
+                        });
+                        TillScreens.Raise(TillScreens.Field<Label>(main, "btnMember"));
+                        TillScreens.Until(() => cart[0].je_ys == 7);
+                        return cart[0].je_ys + "|" + TillScreens.Field<Label>(main, "btnMember").Text.Trim();
+                    }
+                }
+                finally
+                {
+                    TillScreens.Scalar<long>("server", "update tb_hy set name = '张三' where id = 'HY001'; select changes()");
+                }
+            });
+            Assert.Equal("7|", seen);
+        }
+
+        /// <summary>
         /// A member search with several matches (two phones ending 0001) is a list: FrmMember and
         /// FrmPayStored both say so.
         /// </summary>
