@@ -146,6 +146,40 @@ namespace UI.Tests
         }
 
         /// <summary>
+        /// A member without a name (the member service allows one) logs in on the main screen: the
+        /// cart takes the member's price, and the member button shows no name.
+        /// </summary>
+        [Fact]
+        public void MemberLogin_MemberWithoutANameGetsTheMemberPrice()
+        {
+            string seen = Run(() =>
+            {
+                TillScreens.Scalar<long>("server", "update tb_hy set name = null where id = 'HY001'; select changes()");
+                try
+                {
+                    using (var main = new FrmMain())
+                    {
+                        var cart = (List<Line>)Cart(main, "6901000000035").Tag;
+                        TillScreens.Drive(form =>
+                        {
+                            TillScreens.Field<TextBoxEx>(form, "txtTextBox").Value = "13800000001";
+                            TillScreens.Raise(TillScreens.Field<Label>(form, "comfirm"));
+                            return true;
+                        });
+                        TillScreens.Raise(TillScreens.Field<Label>(main, "btnMember"));
+                        TillScreens.Until(() => cart[0].je_ys == 7);
+                        return cart[0].je_ys + "|" + TillScreens.Field<Label>(main, "btnMember").Text.Trim();
+                    }
+                }
+                finally
+                {
+                    TillScreens.Scalar<long>("server", "update tb_hy set name = '张三' where id = 'HY001'; select changes()");
+                }
+            });
+            Assert.Equal("7|", seen);
+        }
+
+        /// <summary>
         /// A member search with several matches (two phones ending 0001) is a list: FrmMember and
         /// FrmPayStored both say so.
         /// </summary>
@@ -188,6 +222,40 @@ namespace UI.Tests
                 return first + "|" + string.Join("|", TillScreens.Prompts);
             });
             Assert.Equal("查询到多个会员信息|查询到多个会员信息取消确认", seen);
+        }
+
+        /// <summary>
+        /// A second Enter on FrmPayStored while the first payment runs starts no second payment: the
+        /// member pays once and sees one result.
+        /// </summary>
+        [Fact]
+        public void StoredPay_EnterAgainWhileThePaymentRunsPaysOnce()
+        {
+            string seen = Run(() =>
+            {
+                TillScreens.Exec("yposmain", Goods + "insert into tb_pay (id, id_masteruser, mc, flag_type, flag_stop, flag_delete) values ('CZK', 'MU001', '储值卡', 3, 0, 0);");
+                long flows = TillScreens.Scalar<long>("server", "select count(*) from bo_hy_flow");
+                int finished = 0;
+                var lines = new List<Line> { (Line)new BLL.CodeSpBLL().Execute("6901000000011").Data };
+                using (var stored = new FrmPayStored(null, lines))
+                {
+                    stored.Show();
+                    TillScreens.Drive(form =>
+                    {
+                        finished += form is FrmPayFinnish ? 1 : 0;
+                        form.Close();
+                        return false;
+                    });
+                    TillScreens.Field<TextBoxEx>(stored, "txtAccount").Value = "13800000001";
+                    TillScreens.Field<TextBoxEx>(stored, "txtPwd").Value = "666666";
+                    var enter = stored.GetType().GetMethod("ProcessCmdKey", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+                    enter.Invoke(stored, new object[] { new Message(), Keys.Return });
+                    enter.Invoke(stored, new object[] { new Message(), Keys.Return });
+                    TillScreens.Until(() => !stored.Controls.OfType<MaskPanel>().Any());
+                }
+                return finished + " " + (TillScreens.Scalar<long>("server", "select count(*) from bo_hy_flow") - flows) + " " + string.Join("|", TillScreens.Prompts);
+            });
+            Assert.Equal("1 1 ", seen);
         }
 
         /// <summary>
