@@ -1,5 +1,5 @@
 // Stand-in for Windows Script Host's IWshShortcut (COM, "Windows Script Host Object Model"), which
-// Mono lacks. It carries the members that 004_Install sets on a desktop shortcut; no WScript.Shell
+// Mono lacks. It carries the members that Install sets on a desktop shortcut; no WScript.Shell
 // is there to hand one out, so the installer's own catch takes the shortcut as not made.
 namespace IWshRuntimeLibrary
 {
