@@ -20,7 +20,7 @@ namespace Install.Properties
                 {
                     if (stream == null)
                     {
-                        throw new FileNotFoundException("安装程序未带程序包 (bin.zip)：请先生成 005_UI 再生成 Install");
+                        throw new FileNotFoundException("安装程序未带程序包 (bin.zip)：请先生成 UI 再生成 Install");
                     }
                     var bytes = new MemoryStream();
                     stream.CopyTo(bytes);
