@@ -82,7 +82,7 @@ namespace DAL
             return QueryList<Td_Ls_Gd_2>(param).ToList();
         }
 
-        public bool DeleteItem(string param)
+        public bool DeleteItem(string id_bill)
         {
             // Removes every held line of one held bill; the method returns false when no line
             // matched.
@@ -90,7 +90,7 @@ namespace DAL
             int rows = 0;
             ExecTransaction((conn, tran) =>
             {
-                rows = conn.Execute(strSql, new { id_bill = param }, tran);
+                rows = conn.Execute(strSql, new { id_bill }, tran);
             });
             return rows > 0;
         }
@@ -116,9 +116,9 @@ namespace DAL
             return Count(param);
         }
 
-        public bool DeleteItem(Td_Ls_Gd_1 param)
+        public bool DeleteItem(Td_Ls_Gd_1 model)
         {
-            return Delete(param);
+            return Delete(model);
         }
 
 

@@ -53,14 +53,14 @@ namespace DAL
             });
         }
 
-        public void Update(string id, string str)
+        public void Update(string id, string paihao)
         {
             // paihao is written to both the history and live tables, because the bill may be in
             // either one.
             ExecTransaction((conn, tran) =>
             {
-                conn.Execute("update td_ls_1c set paihao=@str where id=@id", new { str, id });
-                conn.Execute("update td_ls_1 set paihao=@str where id=@id", new { str, id });
+                conn.Execute("update td_ls_1c set paihao=@str where id=@id", new { str = paihao, id });
+                conn.Execute("update td_ls_1 set paihao=@str where id=@id", new { str = paihao, id });
                
             });
         }
