@@ -12,7 +12,7 @@ create table ts_local ( bm varchar(50) NOT NULL, value varchar(500), constraint 
 -- 下载数据的表 (InitBLL)
 create table ts_project_receive ( table_name varchar(50) NOT NULL, table_mc nvarchar(50), ex_sql varchar(500), im_column varchar(500), im_from varchar(50), im_filter varchar(200), link_table varchar(50), update_table varchar(50), sort_id int, constraint pk_ts_project_receive primary key (table_name) );
 
--- 上传数据的表 (EDI mainDbDAL.GetProjectSend: the bill tables copied into the middle database)
+-- 上传数据的表 (EDI's MainDbDAL.GetProjectSend: the bill tables copied into the middle database)
 create table ts_project_send ( table_name varchar(50) NOT NULL, table_mc nvarchar(50), sort_id int, constraint pk_ts_project_send primary key (table_name) );
 
 -- 门店

@@ -228,8 +228,7 @@ namespace DAL
         {
             using (IDbConnection conn = GetConnection())
             {
-                // the raw scalar is returned (not typed as TModel); callers convert it to a
-                // string or integer.
+                // The raw scalar is returned; callers convert it to a string or integer.
                 return conn.ExecuteScalar(sql, param, commandTimeout: _commandTimeout);
             }
         }
