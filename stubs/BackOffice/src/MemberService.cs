@@ -44,7 +44,7 @@ namespace BackOffice
             JObject app = _store.Row("select id_masteruser, appkey from bo_member_app where appid = @appid", new { appid = r["APPID"] });
             if (app == null || !r.SignOk((string)app["appkey"]))
             {
-                return r.Path.EndsWith("GetParmByCode") ? (object)Reply.Result(false, "签名错误") : Reply.Fail("签名错误");
+                return r.Path.EndsWith("GetParmByCode") ? Reply.Result(false, "签名错误") : Reply.Fail("签名错误");
             }
             return handler(r, (string)app["id_masteruser"]);
         }

@@ -125,7 +125,7 @@ namespace BackOffice
                     count++;
                 }
             }
-            return count == 0 ? new { state = "FAIL", msg = "缺少 out_trade_no 或 auth_code" } : (object)new { state = "SUCCESS", msg = "已标记为已支付" };
+            return count == 0 ? new { state = "FAIL", msg = "缺少 out_trade_no 或 auth_code" } : new { state = "SUCCESS", msg = "已标记为已支付" };
         }
 
         private bool Marked(string code)
