@@ -34,7 +34,7 @@ namespace Utility
             _fontName = fontName;
             _fileFolder = fileFolder;
             int mm = (int)paperWidth;
-            int printMm = mm <= 58 ? 48 : (mm <= 76 ? 64 : 72);
+            int printMm = paperWidth <= PaperWidth.mm_58 ? 48 : (paperWidth <= PaperWidth.mm_76 ? 64 : 72);
             _paperWidth = mm / 25.4f * 100f;
             _printWidth = printMm / 25.4f * 100f;
         }
