@@ -608,8 +608,8 @@ namespace Install
                         // The exe path is stored under the current user hive at SOFTWARE\YPOSSelf,
                         // value "Path". Failures here are swallowed, so the install still counts
                         // as successful.
-                        Microsoft.Win32.RegistryKey hkLm = Microsoft.Win32.Registry.CurrentUser;
-                        Microsoft.Win32.RegistryKey software = hkLm.OpenSubKey("SOFTWARE", true);
+                        Microsoft.Win32.RegistryKey hkCu = Microsoft.Win32.Registry.CurrentUser;
+                        Microsoft.Win32.RegistryKey software = hkCu.OpenSubKey("SOFTWARE", true);
                         Microsoft.Win32.RegistryKey key = software.CreateSubKey(exeName);
                         // 向registry key对象写入新值
                         key.SetValue("Path", fileFullName);
