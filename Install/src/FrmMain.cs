@@ -436,14 +436,14 @@ namespace Install
             try
             {
                 bool _exist = false;
-                Microsoft.Win32.RegistryKey rk2 = Microsoft.Win32.Registry.LocalMachine;
+                Microsoft.Win32.RegistryKey local = Microsoft.Win32.Registry.LocalMachine;
                 // The Run key under the local machine hive is opened writable and created if
                 // missing. Any exception, for example from missing rights, is reported as "not
                 // present".
-                Microsoft.Win32.RegistryKey rk = rk2.OpenSubKey(@"SOFTWARE\Microsoft\Windows\CurrentVersion\Run", true);
+                Microsoft.Win32.RegistryKey rk = local.OpenSubKey(@"SOFTWARE\Microsoft\Windows\CurrentVersion\Run", true);
                 if (rk == null)
                 {
-                    rk = rk2.CreateSubKey("SOFTWARE")
+                    rk = local.CreateSubKey("SOFTWARE")
                         .CreateSubKey("Microsoft")
                         .CreateSubKey("Windows")
                         .CreateSubKey("CurrentVersion")
@@ -473,26 +473,26 @@ namespace Install
             try
             {
                 Microsoft.Win32.RegistryKey local = Microsoft.Win32.Registry.LocalMachine;
-                Microsoft.Win32.RegistryKey key2 = local.OpenSubKey(@"SOFTWARE\Microsoft\Windows\CurrentVersion\Run", true);
-                if (key2 == null)
+                Microsoft.Win32.RegistryKey rk = local.OpenSubKey(@"SOFTWARE\Microsoft\Windows\CurrentVersion\Run", true);
+                if (rk == null)
                 {
                     local.CreateSubKey(@"SOFTWARE//Microsoft//Windows//CurrentVersion//Run");
                 }
 
                 if (isStart)
                 {
-                    key2.SetValue(exeName, path);
-                    key2.Close();
+                    rk.SetValue(exeName, path);
+                    rk.Close();
                 }
                 else
                 {
-                    string[] keyNames = key2.GetValueNames();
+                    string[] keyNames = rk.GetValueNames();
                     foreach (string keyName in keyNames)
                     {
                         if (keyName.ToUpper() == exeName.ToUpper())
                         {
-                            key2.DeleteValue(exeName);
-                            key2.Close();
+                            rk.DeleteValue(exeName);
+                            rk.Close();
                         }
                     }
                 }
