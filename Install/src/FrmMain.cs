@@ -552,8 +552,8 @@ namespace Install
                     var tmp = new DirectoryInfo(exePath);
                     // This yields the full path itself, e.g. "D:\YPOSSelf". If the folder cannot
                     // be created, the install stops with a message and nothing is extracted.
-                    string parent = tmp.FullName.Substring(0, tmp.FullName.LastIndexOf(tmp.Name) + tmp.Name.Length);
-                    Directory.CreateDirectory(parent);
+                    string folder = tmp.FullName.Substring(0, tmp.FullName.LastIndexOf(tmp.Name) + tmp.Name.Length);
+                    Directory.CreateDirectory(folder);
                 }
                 catch
                 {
