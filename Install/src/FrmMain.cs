@@ -652,14 +652,14 @@ namespace Install
                     Process.Start(Path.GetFullPath(fileFullName)); // under Mono a till started by a path with '\' has no valid base directory
                 }
             },
-            cc =>
+            args =>
             {
                 // Every report in this file passes a percent between 0 and 100, which is the bar's
                 // range.
-                this.progressBar1.Value = cc.ProgressPercentage;
-                if (cc.UserState != null)
+                this.progressBar1.Value = args.ProgressPercentage;
+                if (args.UserState != null)
                 {
-                    this.lblTips.Text = cc.UserState.ToString();
+                    this.lblTips.Text = args.UserState.ToString();
                 }
             });
         }
