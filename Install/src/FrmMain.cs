@@ -497,9 +497,8 @@ namespace Install
                     }
                 }
             }
-            catch (Exception ex)
+            catch (Exception)
             {
-                var msg = ex.Message;
                 return false;
             }
             return true;
