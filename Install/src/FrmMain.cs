@@ -436,14 +436,14 @@ namespace Install
             try
             {
                 bool _exist = false;
-                Microsoft.Win32.RegistryKey rk2 = Microsoft.Win32.Registry.LocalMachine;
+                Microsoft.Win32.RegistryKey local = Microsoft.Win32.Registry.LocalMachine;
                 // The Run key under the local machine hive is opened writable and created if
                 // missing. Any exception, for example from missing rights, is reported as "not
                 // present".
-                Microsoft.Win32.RegistryKey rk = rk2.OpenSubKey(@"SOFTWARE\Microsoft\Windows\CurrentVersion\Run", true);
+                Microsoft.Win32.RegistryKey rk = local.OpenSubKey(@"SOFTWARE\Microsoft\Windows\CurrentVersion\Run", true);
                 if (rk == null)
                 {
-                    rk = rk2.CreateSubKey("SOFTWARE")
+                    rk = local.CreateSubKey("SOFTWARE")
                         .CreateSubKey("Microsoft")
                         .CreateSubKey("Windows")
                         .CreateSubKey("CurrentVersion")
@@ -473,33 +473,32 @@ namespace Install
             try
             {
                 Microsoft.Win32.RegistryKey local = Microsoft.Win32.Registry.LocalMachine;
-                Microsoft.Win32.RegistryKey key2 = local.OpenSubKey(@"SOFTWARE\Microsoft\Windows\CurrentVersion\Run", true);
-                if (key2 == null)
+                Microsoft.Win32.RegistryKey rk = local.OpenSubKey(@"SOFTWARE\Microsoft\Windows\CurrentVersion\Run", true);
+                if (rk == null)
                 {
                     local.CreateSubKey(@"SOFTWARE//Microsoft//Windows//CurrentVersion//Run");
                 }
 
                 if (isStart)
                 {
-                    key2.SetValue(exeName, path);
-                    key2.Close();
+                    rk.SetValue(exeName, path);
+                    rk.Close();
                 }
                 else
                 {
-                    string[] keyNames = key2.GetValueNames();
+                    string[] keyNames = rk.GetValueNames();
                     foreach (string keyName in keyNames)
                     {
                         if (keyName.ToUpper() == exeName.ToUpper())
                         {
-                            key2.DeleteValue(exeName);
-                            key2.Close();
+                            rk.DeleteValue(exeName);
+                            rk.Close();
                         }
                     }
                 }
             }
-            catch (Exception ex)
+            catch (Exception)
             {
-                var msg = ex.Message;
                 return false;
             }
             return true;
@@ -552,8 +551,8 @@ namespace Install
                     var tmp = new DirectoryInfo(exePath);
                     // This yields the full path itself, e.g. "D:\YPOSSelf". If the folder cannot
                     // be created, the install stops with a message and nothing is extracted.
-                    string parent = tmp.FullName.Substring(0, tmp.FullName.LastIndexOf(tmp.Name) + tmp.Name.Length);
-                    Directory.CreateDirectory(parent);
+                    string folder = tmp.FullName.Substring(0, tmp.FullName.LastIndexOf(tmp.Name) + tmp.Name.Length);
+                    Directory.CreateDirectory(folder);
                 }
                 catch
                 {
@@ -608,8 +607,8 @@ namespace Install
                         // The exe path is stored under the current user hive at SOFTWARE\YPOSSelf,
                         // value "Path". Failures here are swallowed, so the install still counts
                         // as successful.
-                        Microsoft.Win32.RegistryKey hkLm = Microsoft.Win32.Registry.CurrentUser;
-                        Microsoft.Win32.RegistryKey software = hkLm.OpenSubKey("SOFTWARE", true);
+                        Microsoft.Win32.RegistryKey hkCu = Microsoft.Win32.Registry.CurrentUser;
+                        Microsoft.Win32.RegistryKey software = hkCu.OpenSubKey("SOFTWARE", true);
                         Microsoft.Win32.RegistryKey key = software.CreateSubKey(exeName);
                         // 向registry key对象写入新值
                         key.SetValue("Path", fileFullName);
@@ -652,14 +651,14 @@ namespace Install
                     Process.Start(Path.GetFullPath(fileFullName)); // under Mono a till started by a path with '\' has no valid base directory
                 }
             },
-            cc =>
+            args =>
             {
                 // Every report in this file passes a percent between 0 and 100, which is the bar's
                 // range.
-                this.progressBar1.Value = cc.ProgressPercentage;
-                if (cc.UserState != null)
+                this.progressBar1.Value = args.ProgressPercentage;
+                if (args.UserState != null)
                 {
-                    this.lblTips.Text = cc.UserState.ToString();
+                    this.lblTips.Text = args.UserState.ToString();
                 }
             });
         }
