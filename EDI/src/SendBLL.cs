@@ -84,18 +84,18 @@ namespace EDI
 
                 //验证上传数据是否正确
                 decimal td_ls_1_totaljine_tmp = 0.0000m;    //    表头应收金额求和
-                decimal td_ls_1_toal_je_ys_tmp = 0.0000m;    //    表头商品总金额求和
+                decimal td_ls_1_total_je_mxtotal_tmp = 0.0000m;    //    表头商品总金额求和
                 decimal td_ls_sk_totaljine_tmp = 0.0000m;    //    收款单写入主数据源的所有金额求和
                 decimal td_ls_2_totaljine_tmp = 0.0000m;    //    明细写入主数据源的所有金额求和
 
                 //求取表头金额汇总
-                DataTable ds_czk_total = billDbDAL.GetLs1TmpTotal();
-                if (ds_czk_total != null && ds_czk_total.Rows.Count > 0)
+                DataTable ds_ls_1_total = billDbDAL.GetLs1TmpTotal();
+                if (ds_ls_1_total != null && ds_ls_1_total.Rows.Count > 0)
                 {
                     // Column 0 is sum(je_mxtotal) and column 1 is sum(je_ys), matching the select
                     // order in GetLs1TmpTotal.
-                    td_ls_1_toal_je_ys_tmp = Convert.ToDecimal(ds_czk_total.Rows[0][0]);
-                    td_ls_1_totaljine_tmp = Convert.ToDecimal(ds_czk_total.Rows[0][1]);
+                    td_ls_1_total_je_mxtotal_tmp = Convert.ToDecimal(ds_ls_1_total.Rows[0][0]);
+                    td_ls_1_totaljine_tmp = Convert.ToDecimal(ds_ls_1_total.Rows[0][1]);
                 }
 
                 //明细写入主数据源的所有金额求和
@@ -106,9 +106,9 @@ namespace EDI
                 }
 
                 //验证明细表与表头金额一致
-                if (Math.Round(td_ls_1_toal_je_ys_tmp, 7) != Math.Round(td_ls_2_totaljine_tmp, 7))
+                if (Math.Round(td_ls_1_total_je_mxtotal_tmp, 7) != Math.Round(td_ls_2_totaljine_tmp, 7))
                 {
-                    Log.Info($"     临时明细表总金额:{td_ls_2_totaljine_tmp}不等于表头商品总金额:{td_ls_1_toal_je_ys_tmp}");
+                    Log.Info($"     临时明细表总金额:{td_ls_2_totaljine_tmp}不等于表头商品总金额:{td_ls_1_total_je_mxtotal_tmp}");
                     return false;
                 }
 
