@@ -36,13 +36,13 @@ namespace EDI {
                     trans = null; //avoid calling Dispose and Rollback after commit
                 }
             }
-            catch (Exception each) {
+            catch (Exception exp) {
                 if (trans != null) {
                     trans.Rollback();
                     trans = null; //avoid calling Dispose and Rollback twice
                 }
-                // Rethrowing with "throw each" resets the exception's stack trace to this point.
-                throw each; //bubble up
+                // Rethrowing with "throw exp" resets the exception's stack trace to this point.
+                throw exp; //bubble up
             }
         }
 
