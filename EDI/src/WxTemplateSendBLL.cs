@@ -35,13 +35,13 @@ namespace EDI
                     return;
                 }
                 Log.Info("开始执行发送微信通知业务");
-                foreach (var item in dt.Rows)
+                foreach (DataRow item in dt.Rows)
                 {
                     // The name is filled in per row before sending; rows with no member id keep
                     // the empty name.
-                    if (!string.IsNullOrEmpty(((DataRow)item)["id_hy"].ToString()))
+                    if (!string.IsNullOrEmpty(item["id_hy"].ToString()))
                     {
-                        ((DataRow)item)["name"] = mainDbDAL.GetHyName(((DataRow)item)["id_hy"].ToString());
+                        item["name"] = mainDbDAL.GetHyName(item["id_hy"].ToString());
                     }
                 }
                 if (dt.Rows.Count > 0)
@@ -68,11 +68,11 @@ namespace EDI
                     hashtable = new Hashtable() { { "id_hy", dr["id_hy"] }, { "userName", dr["name"] }, { "id_bill", dr["id"] }, { "bonus", Convert.ToDecimal(dr["jf_yd_mxtotal"]).ToString("0.00") }, { "totalamount", Convert.ToDecimal(dr["je_ys"]).ToString("0.00") } };
                     //是否为储值卡
                     var pay_dt = new BillDbDAL().GetVTdLsSk(dr["id"].ToString());
-                    foreach (var item in pay_dt.Rows)
+                    foreach (DataRow item in pay_dt.Rows)
                     {
-                        if (!string.IsNullOrEmpty(((DataRow)item)["id_pay"].ToString()))
+                        if (!string.IsNullOrEmpty(item["id_pay"].ToString()))
                         {
-                            ((DataRow)item)["flag_type"] = mainDbDAL.GetPay(((DataRow)item)["id_pay"].ToString());
+                            item["flag_type"] = mainDbDAL.GetPay(item["id_pay"].ToString());
                         }
                     }
                     // flag_type 3 marks a stored-value card payment. Its summed amount replaces
