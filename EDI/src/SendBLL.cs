@@ -129,8 +129,7 @@ namespace EDI
 
                 // The tables listed in the project send settings decide what goes into the upload
                 // copy.
-                DataTable dt;
-                dt = mainDbDAL.GetProjectSend();
+                DataTable dt = mainDbDAL.GetProjectSend();
 
                 //从数据中间表插入数据到临时数据库
                 MiddleDbDAL middleDbDAL = new MiddleDbDAL(poslitedb_temp);
