@@ -68,12 +68,12 @@ namespace UI
             }
             else
             {
-                string str2 = result.Message.FirstOrDefault<string>();
-                if (string.IsNullOrEmpty(str2))
+                string message = result.Message.FirstOrDefault<string>();
+                if (string.IsNullOrEmpty(message))
                 {
-                    str2 = "未识别的条码";
+                    message = "未识别的条码";
                 }
-                using (MessagePrompt prompt2 = new MessagePrompt(str2, 5))
+                using (MessagePrompt prompt2 = new MessagePrompt(message, 5))
                 {
                     prompt2.ShowDialog(this);
                     prompt2.Dispose();

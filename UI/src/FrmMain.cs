@@ -195,7 +195,7 @@ namespace UI
                 Log.Info("手动输入商品条码");
                 using (FrmInput form = new FrmInput())
                 {
-                    form.TransfEvent += Str => Receive(Str.barcode);
+                    form.TransfEvent += line => Receive(line.barcode);
                     form.ShowDialog(this);
                 }
             };

@@ -74,14 +74,14 @@ namespace UI
                     if (_processing) {
                         return;
                     }
-                    var cw = codebox.Text;
+                    var scanned = codebox.Text;
                     // The box is cleared before the code is checked, so a rejected scan leaves
                     // nothing behind to join onto the next scan.
                     codebox.Text = string.Empty;
-                    var ct = CodeTranslator.To(cw);
+                    var scannedType = CodeTranslator.To(scanned);
                     // A code must match the wallet chosen for this screen. A code of the other
                     // type gets a voice prompt and a dialog and is never sent for payment.
-                    if (ct != PayType.支付宝 && type == PayType.支付宝)
+                    if (scannedType != PayType.支付宝 && type == PayType.支付宝)
                     {
                         new HardwareHandle().AsyncCall(VoiceType.支付验证提示);
                         using (MessagePrompt m = new MessagePrompt("请出示支付宝付款码",5))
@@ -90,7 +90,7 @@ namespace UI
                         }
                         return;
                     }
-                    else if(ct != PayType.微信 && type == PayType.微信)
+                    else if(scannedType != PayType.微信 && type == PayType.微信)
                     {
                         new HardwareHandle().AsyncCall(VoiceType.支付验证提示);
                         using (MessagePrompt m = new MessagePrompt("请出示微信付款码",5))
@@ -99,7 +99,7 @@ namespace UI
                         }
                         return;
                     }
-                    this.Execute(cw);
+                    this.Execute(scanned);
                 }
             };
             // A code passed to the constructor is paid once the form is visible, so the paying

@@ -92,16 +92,16 @@ namespace UI
                         br.Success = false;
                         return br;
                     }
-                    var m111 = br.Data as Member;
-                    Hashtable u = new Hashtable()
+                    var found = br.Data as Member;
+                    Hashtable check = new Hashtable()
                     {
                         { "dh", Guid.NewGuid().ToString() },
                         { "flag_type", 1 },
-                        { "id_hy", m111.baseinfo.id },
+                        { "id_hy", found.baseinfo.id },
                         {"pay_pwd",  Utility.EncryptUtil.Md5(password)}
                     };
                     
-                    br = new CzkPayBLL().CheckMember(u);
+                    br = new CzkPayBLL().CheckMember(check);
                     if (!br.Success)
                     {
                         return br;
@@ -109,18 +109,18 @@ namespace UI
                     var pf = new PriceFactory();
                     //价格相关
                     //交易前获取会员价格
-                    br = pf.Create().Execute(m111, ref _lines, false);
+                    br = pf.Create().Execute(found, ref _lines, false);
                     if (!br.Success)
                     {
                         return br;
                     }
                     //Pos与Api交易后接口
-                    br = new SkLsSelfBLL().PreSk(m111, ref _lines);
+                    br = new SkLsSelfBLL().PreSk(found, ref _lines);
                     if (!br.Success)
                     {
                         return br;
                     }
-                    _member = m111;//设置member至全部
+                    _member = found;//设置member至全部
                 }
                 // Stored value must be enabled (flag_cz 1) for both a passed-in member and a
                 // looked-up member.

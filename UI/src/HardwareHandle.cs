@@ -112,8 +112,8 @@ namespace UI
                 lightThread.Start();
             }
             //Music线程
-            Thread paylyThread = new Thread(() => PlayAsync(bm,amount));
-            paylyThread.Start();
+            Thread playThread = new Thread(() => PlayAsync(bm,amount));
+            playThread.Start();
         }
         /// <summary>
         /// 音频播放线程
@@ -314,7 +314,7 @@ namespace UI
         }
         #region 金额转大写
         private static readonly List<char> Uppers = new List<char>() { '0', '1', '2', '3', '4', '5', '6', '7', '8', '9' };
-        private static readonly List<char> Grees = new List<char>() { '元', '十', '百', '千', '万', '十', '百', '千', '亿', '十', '百', '千', '万', '十', '百' };
+        private static readonly List<char> Units = new List<char>() { '元', '十', '百', '千', '万', '十', '百', '千', '亿', '十', '百', '千', '万', '十', '百' };
 
         private string ToCapital(decimal money)
         {
@@ -352,9 +352,9 @@ namespace UI
                 // % 10 得到个位数
                 int number = (int)(money % 10);
 
-                // Grees has 15 units, so an integer part of 15 or more digits runs past the list
+                // Units has 15 units, so an integer part of 15 or more digits runs past the list
                 // and throws. Only the PayOk path calls this, and it logs the error.
-                result.Insert(0, Grees[index]);
+                result.Insert(0, Units[index]);
                 result.Insert(0, Uppers[number]);
 
                 // 右移一位

@@ -52,10 +52,10 @@ namespace UI
                     // Anonymous template fixes the shape expected in br.Data; if parsing fails,
                     // pos1 and sk keep the empty objects built above, so the voice and print steps
                     // still run with default values.
-                    var pares = new { head = new Td_Pos_1(), td_pos_sk = new Td_Pos_Sk() };
-                    pares = JsonConvert.DeserializeAnonymousType(string.Concat(br.Data), pares);
-                    pos1 = pares.head;
-                    sk = pares.td_pos_sk;
+                    var saved = new { head = new Td_Pos_1(), td_pos_sk = new Td_Pos_Sk() };
+                    saved = JsonConvert.DeserializeAnonymousType(string.Concat(br.Data), saved);
+                    pos1 = saved.head;
+                    sk = saved.td_pos_sk;
                 }
                 catch (Exception)
                 {

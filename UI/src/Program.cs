@@ -15,7 +15,7 @@ namespace UI
 {
     static class Program
     {
-        private const int WS_SHOWNORMAL = 1;
+        private const int SW_SHOWNORMAL = 1;
         [System.Runtime.InteropServices.DllImportAttribute("User32.dll")]
         private static extern bool ShowWindowAsync(IntPtr hWnd, int cmdShow);
         [System.Runtime.InteropServices.DllImportAttribute("User32.dll")]
@@ -58,16 +58,16 @@ namespace UI
                 if ((args != null && args.FirstOrDefault() == "auto") || debug == "1")
                 {
                     //部分用户以debug方式使用，如果自动登录则直接启动程序
-                    var tmp = new IniUtil(PublicUtil.SettingIni).GetValue("Remember", "Key").Split('|');
+                    var rememberKey = new IniUtil(PublicUtil.SettingIni).GetValue("Remember", "Key").Split('|');
                     // Remember Key must hold "username|password"; fewer parts ends the program.
-                    if (tmp.Length <= 1)
+                    if (rememberKey.Length <= 1)
                     {
                         Log.Info("RememberKey NotExist");
                         return;
                     }
                     new DbUpdateBLL().UpdateSqlBySelf();
-                    var username = tmp[0];
-                    var password = tmp[1].MD5Decrypt();
+                    var username = rememberKey[0];
+                    var password = rememberKey[1].MD5Decrypt();
                     result = new AuthenMgrBLL().VerifyUser(new Tb_User() { username = username, password = password, });
                     if (!result.Success)
                     {
@@ -141,7 +141,7 @@ namespace UI
         public static void HandleRunningInstance(Process instance)
         {
             // Value 1 (SW_SHOWNORMAL) restores the existing window before bringing it to the front.
-            ShowWindowAsync(instance.MainWindowHandle, WS_SHOWNORMAL);
+            ShowWindowAsync(instance.MainWindowHandle, SW_SHOWNORMAL);
             SetForegroundWindow(instance.MainWindowHandle);
         }
         
