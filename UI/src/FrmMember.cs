@@ -68,10 +68,10 @@ namespace UI
                 memberLogin.Visible = false;
                 memberInfo.Visible = true;
                 
-                var v = Screen.PrimaryScreen.Bounds;
+                var bounds = Screen.PrimaryScreen.Bounds;
                 // Centres the form on the primary screen using the info panel's 700x700 size
                 // rather than the form's own size.
-                this.Location = new Point((v.Width - memberInfo.Width) / 2, (v.Height - memberInfo.Height) / 2);
+                this.Location = new Point((bounds.Width - memberInfo.Width) / 2, (bounds.Height - memberInfo.Height) / 2);
 
                 if (member == null)
                 {

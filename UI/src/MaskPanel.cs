@@ -114,7 +114,7 @@ namespace UI
         protected override void OnPaint(PaintEventArgs pe)
         {
             Pen aPen;
-            SolidBrush border;
+            SolidBrush brush;
             if (_isTransparent)
             {
                 // Alpha is passed to Color.FromArgb, which throws unless the value is between 0
@@ -122,18 +122,18 @@ namespace UI
                 // black.
                 Color color = Color.FromArgb(_alpha, Color.Black);
                 aPen = new Pen(color, 0);
-                border = new SolidBrush(color);
+                brush = new SolidBrush(color);
             }
             else
             {
                 aPen = new Pen(BackColor, 0);
-                border = new SolidBrush(BackColor);
+                brush = new SolidBrush(BackColor);
             }
             base.OnPaint(pe);
             pe.Graphics.DrawRectangle(aPen, 0, 0, Width, Height);
-            pe.Graphics.FillRectangle(border, 0, 0, Width, Height);
+            pe.Graphics.FillRectangle(brush, 0, 0, Width, Height);
             aPen.Dispose();
-            border.Dispose();
+            brush.Dispose();
         }
 
         protected override void Dispose(bool disposing)
