@@ -62,9 +62,9 @@ namespace UI
             var sl = 0;
             foreach (var t in lines)
             {
-                // Lines with flag_czfs 1 or 2 count as one item each whatever their quantity;
+                // Weighed and cut lines count as one item each whatever their quantity;
                 // other lines add their quantity truncated to an int, so 2.7 counts as 2.
-                if (t.flag_czfs == 1 || t.flag_czfs == 2) sl++;
+                if (t.flag_czfs == (int)Flag_czfs.称重 || t.flag_czfs == (int)Flag_czfs.剪切) sl++;
                 else sl += (int)t.sl;
             }
             this.lblCount.Text = string.Format("（共{0}件，需支付）", sl);

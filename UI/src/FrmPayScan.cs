@@ -56,10 +56,10 @@ namespace UI
             }
             var amount = lines.Sum(t => t.je_ys).Digit(BuildControls._je_digit);
             var count = 0;
-            // Lines with flag_czfs 1 or 2 count as one item each; other lines add their quantity
-            // truncated to int. For example, sl 2.0 and a line with flag_czfs 1 give a count of 3.
+            // Weighed and cut lines count as one item each; other lines add their quantity
+            // truncated to int. For example, sl 2.0 and a weighed line give a count of 3.
             foreach (var d in lines) {
-                if (d.flag_czfs == 1 || d.flag_czfs == 2) {
+                if (d.flag_czfs == (int)Flag_czfs.称重 || d.flag_czfs == (int)Flag_czfs.剪切) {
                     count++;
                 }
                 else
