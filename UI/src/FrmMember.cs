@@ -109,7 +109,7 @@ namespace UI
                 // A rate strictly between 0 and 1 is shown as tenths, so 0.85 becomes "8.5折".
                 if (member.baseinfo.zk < 1 && member.baseinfo.zk > 0)//小于1
                 {
-                    lblYh.Text = ((decimal?)Convert.ToDecimal((member.baseinfo.zk * 10)))?.ToString("0.##") + "折";
+                    lblYh.Text = Convert.ToDecimal(member.baseinfo.zk * 10).ToString("0.##") + "折";
                 }
                 else if(member.baseinfo.zk >= 1 && member.baseinfo.flag_yhlx == 1)//无优惠
                 {

@@ -344,7 +344,7 @@ namespace UI
             _authinfo = r.authinfo;
             // Expiry is set from the local clock at receipt, e.g. expires_in 3600 makes it valid
             // until one hour after this call.
-            _authinfo_expire = DateTime.Now.AddSeconds((double)r.expires_in);
+            _authinfo_expire = DateTime.Now.AddSeconds(r.expires_in);
             _sub_mch_id = r.sub_mch_id;
             _appid = r.appid;
             _mch_id = r.mch_id;
