@@ -367,7 +367,7 @@ namespace UI
             new IniUtil(PublicUtil.SettingIni).SetValue("Remember", "Key", key);
             btnLogin.Text = "登录中...";
             BaseResult br = new BaseResult();
-            BaseResult result = await Task.Run(() =>
+            br = await Task.Run(() =>
             {
                 Tb_User user = new Tb_User()
                 {
@@ -377,7 +377,6 @@ namespace UI
                 br = new AuthenMgrBLL().VerifyUser(user);
                 return br;
             });
-            br = result;
             if (!br.Success)
             {
                 btnLogin.Text = "登录";
@@ -482,7 +481,7 @@ namespace UI
             ini.SetValue("Remember", "PrimaryAccount", txtShopName.Text.Trim());
 
             BaseResult br = new BaseResult();
-            BaseResult result = await Task.Run(() =>
+            br = await Task.Run(() =>
             {
                 br = new AuthenMgrBLL().VerifyStores(user, null);
                 //门店验证后获取模板
@@ -492,7 +491,6 @@ namespace UI
                 }
                 return br;
             });
-            br = result;
             if (!br.Success)
             {
                 btnVerify.Text = "验证门店";

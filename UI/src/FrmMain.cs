@@ -748,7 +748,6 @@ namespace UI
             // Gifts come back in br.Data. When it is null or empty, no picker is shown.
             var zps = br.Data as List<Largess>;
 
-            var promoteLargess = zps;
             if (zps != null && zps.Any())
             {
                 using (FrmLargess form = new FrmLargess())
@@ -813,7 +812,7 @@ namespace UI
                         new RefreshFormula().Refresh(ref lines);
                         BuildControls.Fill(container, lines);
                     });
-                    form.promoteLargess = promoteLargess;
+                    form.promoteLargess = zps;
 
                     form.ShowDialog(this);
                 }

@@ -201,7 +201,7 @@ namespace UI
             // An empty entry is rejected before any search is made.
             if (string.IsNullOrEmpty(phone))
             {
-                var msg = new MessagePrompt("请输入会员卡号/手机号", 5).ShowDialog(this);
+                new MessagePrompt("请输入会员卡号/手机号", 5).ShowDialog(this);
                 return;
             }
             _searching = true;

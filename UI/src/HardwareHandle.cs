@@ -122,8 +122,7 @@ namespace UI
         private void PlayAsync(VoiceType bm, decimal amount)
         {
             string wavPath = AppDomain.CurrentDomain.BaseDirectory + "wav\\";
-            List<string> lstWav;
-            lstWav= new List<string>();
+            List<string> lstWav = new List<string>();
             switch (bm)
             {
                 #region 设置播放哪个wav

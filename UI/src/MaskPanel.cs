@@ -92,8 +92,7 @@ namespace UI
 
         private void SetWindowRgn(Control ctl, int _radius)
         {
-            int hrgn = 0;
-            hrgn = GDI32DLL.CreateRoundRectRgn(0, 0, ctl.Width + 1, ctl.Height + 1, _radius, _radius);
+            int hrgn = GDI32DLL.CreateRoundRectRgn(0, 0, ctl.Width + 1, ctl.Height + 1, _radius, _radius);
             User32DLL.SetWindowRgn(ctl.Handle, hrgn, true);
             GDI32DLL.DeleteObject(hrgn);
         }
