@@ -68,10 +68,10 @@ namespace UI
                 memberLogin.Visible = false;
                 memberInfo.Visible = true;
                 
-                var v = Screen.PrimaryScreen.Bounds;
+                var bounds = Screen.PrimaryScreen.Bounds;
                 // Centres the form on the primary screen using the info panel's 700x700 size
                 // rather than the form's own size.
-                this.Location = new Point((v.Width - memberInfo.Width) / 2, (v.Height - memberInfo.Height) / 2);
+                this.Location = new Point((bounds.Width - memberInfo.Width) / 2, (bounds.Height - memberInfo.Height) / 2);
 
                 if (member == null)
                 {
@@ -109,7 +109,7 @@ namespace UI
                 // A rate strictly between 0 and 1 is shown as tenths, so 0.85 becomes "8.5折".
                 if (member.baseinfo.zk < 1 && member.baseinfo.zk > 0)//小于1
                 {
-                    lblYh.Text = ((decimal?)Convert.ToDecimal((member.baseinfo.zk * 10)))?.ToString("0.##") + "折";
+                    lblYh.Text = Convert.ToDecimal(member.baseinfo.zk * 10).ToString("0.##") + "折";
                 }
                 else if(member.baseinfo.zk >= 1 && member.baseinfo.flag_yhlx == 1)//无优惠
                 {
@@ -201,7 +201,7 @@ namespace UI
             // An empty entry is rejected before any search is made.
             if (string.IsNullOrEmpty(phone))
             {
-                var msg = new MessagePrompt("请输入会员卡号/手机号", 5).ShowDialog(this);
+                new MessagePrompt("请输入会员卡号/手机号", 5).ShowDialog(this);
                 return;
             }
             _searching = true;
