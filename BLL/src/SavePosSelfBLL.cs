@@ -394,7 +394,7 @@ namespace BLL
                         br.Success = false;
                         br.Message.Add("单头与明细汇总金额不一致，不能支付！");
                         Log.Info($"     {br.Message.FirstOrDefault()} head_je_ys={head_je_ys}分 body_je_ys={goods_sum}分");
-                        throw new JalriMexException(br);
+                        throw new ResultException(br);
                     }
 
                     string json_data = JsonConvert.SerializeObject(pay_good);
@@ -489,14 +489,14 @@ namespace BLL
                     // The gateway data is kept on the result so the caller can still see what was
                     // sent when an exception was raised.
                     br.Data = interbr_data_ht;
-                    throw new JalriMexException(br);
+                    throw new ResultException(br);
                 }
                 // Throwing here rolls back this second transaction, so no receipt row is written
                 // for a failed payment.
                 if (!br.Success)
                 {
                     Log.Error("     支付不成功，回滚事务，异常单据id=" + id_bill);
-                    throw new JalriMexException(br);
+                    throw new ResultException(br);
                 }
                 #region 插入信息
                 Log.Info("     执行支付业务结束");

@@ -208,7 +208,7 @@ namespace Dapper
 
         /// <summary>
         /// 在一个事务中执行：Success 时提交，否则回滚。异常时回滚并返回失败结果：异常带有
-        /// BaseResult（BLL 的 JalriMexException.Result）时返回它，否则返回异常信息。
+        /// BaseResult（BLL 的 ResultException.Result）时返回它，否则返回异常信息。
         /// </summary>
         public static BaseResult ExecTransaction(this IDbConnection conn, Func<IDbConnection, IDbTransaction, BaseResult> func, IsolationLevel isolation = IsolationLevel.ReadCommitted)
         {

@@ -7,11 +7,11 @@ namespace BLL
     /// entry of the result.
     /// </summary>
     [System.Diagnostics.DebuggerDisplay("Level = {Result.Level}, Message = {Message}")]
-    public class JalriMexException : Exception
+    public class ResultException : Exception
     {
         private Model.BaseResult _Result = new Model.BaseResult();
 
-        public JalriMexException() : base()
+        public ResultException() : base()
         { 
             this._Result.Message.Add(base.Message);
             this._Result.Success = false;
@@ -19,14 +19,14 @@ namespace BLL
             this._Result.Data = null;
         }
 
-        public JalriMexException(string message) : base(message) 
+        public ResultException(string message) : base(message) 
         { 
             this._Result.Message.Add(message);
             this._Result.Success = false;
             this._Result.Level = Model.Enums.ErrorLevel.Error;
             this._Result.Data = null;
         }
-        public JalriMexException(string message, Object data)
+        public ResultException(string message, Object data)
             : base(message)
         {
             this._Result.Message.Add(message);
@@ -38,11 +38,11 @@ namespace BLL
         /// The given result is kept as is, so its Success and Level are not forced to failure
         /// values.
         /// </summary>
-        public JalriMexException(Model.BaseResult br) : base(br.Message.Count > 0 ? br.Message[0].ToString() : "未知错误!")
+        public ResultException(Model.BaseResult br) : base(br.Message.Count > 0 ? br.Message[0].ToString() : "未知错误!")
         { 
             this._Result = br;
         }
-        public JalriMexException(string message, Model.Enums.ErrorLevel level) : base(message) 
+        public ResultException(string message, Model.Enums.ErrorLevel level) : base(message) 
         {
             this._Result.Message.Add(message);
             this._Result.Success = false;
