@@ -580,13 +580,13 @@ namespace BLL
             }, FlagDbType.SQLite, System.Data.IsolationLevel.ReadCommitted);
             Ts_LocalDAL localDAL = new Ts_LocalDAL(dbType);
             var localList = localDAL.Get();
-            string open_talnedor_api = localList?.FirstOrDefault(t => t.bm == "frxs_api")?.value;// the partner upload switch is the local key frxs_api
-            if (open_talnedor_api == null)
+            string open_frxs_api = localList?.FirstOrDefault(t => t.bm == "frxs_api")?.value;// the partner upload switch is the local key frxs_api
+            if (open_frxs_api == null)
             {
-                open_talnedor_api = string.Empty;
+                open_frxs_api = string.Empty;
             }
             //请求了接口上传数据才会存这条数据，否则不需要存
-            if (open_talnedor_api == "1" && br.Success)
+            if (open_frxs_api == "1" && br.Success)
             {
                 Td_Id_BillDAL id_BillDAL = new Td_Id_BillDAL(FlagDbType.SQLite);
                 id_BillDAL.Add(new Td_Id_Bill { id = id_bill, rq = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") });
