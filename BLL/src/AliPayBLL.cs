@@ -38,25 +38,25 @@ namespace BLL
                 Log.Info("     " + result.Message.FirstOrDefault());
                 return result;
             }
-            var pay_wx_mch_id = aliPayConfigs.FirstOrDefault(d => d.flag_type == 4 && d.parmcode == "pay_alipay_partner" && !string.IsNullOrEmpty(d.parmvalue));
-            if (pay_wx_mch_id == null)
+            var pay_alipay_partner = aliPayConfigs.FirstOrDefault(d => d.flag_type == 4 && d.parmcode == "pay_alipay_partner" && !string.IsNullOrEmpty(d.parmvalue));
+            if (pay_alipay_partner == null)
             {
                 result.Success = false;
                 result.Message.Add("商家未设置支付宝商户身份编号，请使用其他支付");
                 Log.Info("     " + result.Message.FirstOrDefault());
                 return result;
             }
-            var pay_wx_mch_id_value = pay_wx_mch_id.parmvalue;
+            var mch_id = pay_alipay_partner.parmvalue;
             if (ht.ContainsKey("mch_id"))
             {
                 ht.Remove("mch_id");
             }
-            ht.Add("mch_id", pay_wx_mch_id_value);
+            ht.Add("mch_id", mch_id);
 
-            var pay_wx_store_id = aliPayConfigs.FirstOrDefault(d => d.flag_type == 4 && d.parmcode == "pay_alipay_store_id" && !string.IsNullOrEmpty(d.parmvalue));
-            if (pay_wx_store_id != null && !ht.ContainsKey("bm_shop"))
+            var pay_alipay_store_id = aliPayConfigs.FirstOrDefault(d => d.flag_type == 4 && d.parmcode == "pay_alipay_store_id" && !string.IsNullOrEmpty(d.parmvalue));
+            if (pay_alipay_store_id != null && !ht.ContainsKey("bm_shop"))
             {
-                ht.Add("bm_shop", pay_wx_store_id.parmvalue);
+                ht.Add("bm_shop", pay_alipay_store_id.parmvalue);
             }
             else if (!ht.ContainsKey("bm_shop"))
             {
