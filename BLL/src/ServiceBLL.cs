@@ -34,21 +34,21 @@ namespace BLL
             }
         }
 
-        static string _frxs_url;
-        string frxs_url
+        static string _frxs_goodsurl;
+        string frxs_goodsurl
         {
             get
             {
                 // The built address is cached in a static field, so a changed frxs_url only takes
                 // effect after restart.
-                if (string.IsNullOrEmpty(_frxs_url))
+                if (string.IsNullOrEmpty(_frxs_goodsurl))
                 {
                     //商品查询：/api/e21/goods/posItem/findByItemCode
                     //销售上传：/api/e21/sales/order/add
                     //token获取：/api/e21/user/getToken
-                    _frxs_url = url + "/api/e21/goods/posItem/findByItemCode";//商品查询
+                    _frxs_goodsurl = url + "/api/e21/goods/posItem/findByItemCode";//商品查询
                 }
-                return _frxs_url;
+                return _frxs_goodsurl;
             }
         }
         static string _frxs_addurl;
@@ -199,9 +199,9 @@ namespace BLL
                 string token = frxs_token;
 
                 // signToken is kept out of the logged request body.
-                Log.Info("     请求报文:" + frxs_url + "?data=" + JsonConvert.SerializeObject(dict.Where(k => k.Key != "signToken").ToDictionary(k => k.Key, k => k.Value)) + "\r\n");
+                Log.Info("     请求报文:" + frxs_goodsurl + "?data=" + JsonConvert.SerializeObject(dict.Where(k => k.Key != "signToken").ToDictionary(k => k.Key, k => k.Value)) + "\r\n");
                 string param = JsonConvert.SerializeObject(dict);
-                var result = new HttpUtil().PostDataBodyWithHeaderAuthentication(frxs_url, param, "Bearer " + token, "post", 3000, "application/json;charset=utf-8;");
+                var result = new HttpUtil().PostDataBodyWithHeaderAuthentication(frxs_goodsurl, param, "Bearer " + token, "post", 3000, "application/json;charset=utf-8;");
                 Log.Info("     返回报文:" + result + "\r\n");
 
                 FrxsPostModel resultModel = new FrxsPostModel();
