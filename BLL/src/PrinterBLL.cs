@@ -361,9 +361,9 @@ namespace BLL
                                 str = "";
                                 isPrint = false;
                             }
-                            else if (member.baseinfo.zk < (decimal)pc)
+                            else if (member.baseinfo.zk < pc)
                             {
-                                str = $"折扣:{Convert.ToDouble(member.baseinfo.zk * (decimal)pd):0.####}折";
+                                str = $"折扣:{Convert.ToDouble(member.baseinfo.zk * pd):0.####}折";
                             }
                             else
                             {
@@ -605,7 +605,7 @@ namespace BLL
                 //台单收款明细
                 List<Td_Pos_Sk> sks = ht["sks"] as List<Td_Pos_Sk> ?? new List<Td_Pos_Sk>();
                 //会员
-                Member member = ht["member"] as Member ?? null;
+                Member member = ht["member"] as Member;
 
                 if (ht.ContainsKey("title"))
                 {
@@ -759,10 +759,10 @@ namespace BLL
                                 {
                                     bool flag2 = true;
 
-                                    string key = ((string.IsNullOrEmpty(component.placeholder)) ? "" : component.placeholder.ToString());
+                                    string key = ((string.IsNullOrEmpty(component.placeholder)) ? "" : component.placeholder);
                                     // Order number fragments (paihao) and pay_way_je do not end
                                     // their row, so the next component prints on the same line.
-                                    if (key.ToString().Contains("pay_way_je") || key.ToString().Contains("paihao"))
+                                    if (key.Contains("pay_way_je") || key.Contains("paihao"))
                                     {
                                         flag2 = false;
                                     }

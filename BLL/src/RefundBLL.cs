@@ -35,21 +35,21 @@ namespace BLL
 
             // Refunds use only configuration rows of type 5, even when paytype selects ALIPAY; the
             // merchant id always comes from the type-5 sub-merchant setting.
-            if (pay_config == null || pay_config.Where(t => (int?)t.flag_type == 5).Count() <= 0)
+            if (pay_config == null || pay_config.Where(t => t.flag_type == 5).Count() <= 0)
             {
                 rst.Success = false;
                 rst.Message.Add($"没有设置微信支付类型！");
                 return rst;
             }
 
-            if (pay_config.Where(t => (int?)t.flag_type == 5 && t.parmcode == "pay_wx_is_use" && t.parmvalue == "1").Count() <= 0)
+            if (pay_config.Where(t => t.flag_type == 5 && t.parmcode == "pay_wx_is_use" && t.parmvalue == "1").Count() <= 0)
             {
                 rst.Success = false;
                 rst.Message.Add($"没有启用微信支付！");
                 return rst;
             }
 
-            var wxmchid_child_config = pay_config.FirstOrDefault(t => (int?)t.flag_type == 5 && t.parmcode == "pay_wx_mch_id_child" && !string.IsNullOrEmpty(t.parmvalue));
+            var wxmchid_child_config = pay_config.FirstOrDefault(t => t.flag_type == 5 && t.parmcode == "pay_wx_mch_id_child" && !string.IsNullOrEmpty(t.parmvalue));
 
             if (wxmchid_child_config == null)
             {

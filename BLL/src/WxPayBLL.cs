@@ -30,7 +30,7 @@ namespace BLL
             if (list == null || list.Where(d => d.flag_type == 5).Count() <= 0)
             {
                 result.Success = false;
-                result.Message.Add(string.Format("商家未设置微信支付，请使用其他支付方式"));
+                result.Message.Add("商家未设置微信支付，请使用其他支付方式");
 
                 Log.Info("     " + result.Message.FirstOrDefault());
                 return result;
@@ -40,7 +40,7 @@ namespace BLL
             if (list.Where(d => d.flag_type == 5 && d.parmcode == "pay_wx_is_use" && d.parmvalue == "1").Count() <= 0)
             {
                 result.Success = false;
-                result.Message.Add(string.Format("商家未启用微信支付，请使用其他支付方式"));
+                result.Message.Add("商家未启用微信支付，请使用其他支付方式");
 
                 Log.Info("     " + result.Message.FirstOrDefault());
                 return result;
@@ -51,7 +51,7 @@ namespace BLL
             if (payWx == null)
             {
                 result.Success = false;
-                result.Message.Add(string.Format("商家未设置微信支付子商户号，请使用其他支付"));
+                result.Message.Add("商家未设置微信支付子商户号，请使用其他支付");
 
                 Log.Info("     " + result.Message.FirstOrDefault());
                 return result;
