@@ -203,7 +203,7 @@ namespace BLL
                 // This maps the day of week to 1 for Sunday through 7 for Saturday, e.g. Wednesday
                 // is 4. The setting is searched as plain text, so any setting containing "4"
                 // matches on Wednesday.
-                int week = Convert.ToInt32(time.DayOfWeek == 0 ? 1 : ((int)time.DayOfWeek) + 1);
+                int week = time.DayOfWeek == DayOfWeek.Sunday ? 1 : ((int)time.DayOfWeek) + 1;
                 if (week_val.Contains(week.ToString()))
                 {
                     hy_nbjf = week_nbjf;

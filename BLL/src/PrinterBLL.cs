@@ -1150,7 +1150,7 @@ namespace BLL
                                                 try
                                                 {
                                                     // a goods category not in tb_spfl gives null, so an empty Tb_Spfl stands in
-                                                    tb_Spfl = new Tb_SpflDAL((FlagDbType)1).GetById(item_good.id_spfl) ?? new Tb_Spfl();
+                                                    tb_Spfl = new Tb_SpflDAL(FlagDbType.POS).GetById(item_good.id_spfl) ?? new Tb_Spfl();
                                                 }
                                                 catch (Exception)
                                                 {

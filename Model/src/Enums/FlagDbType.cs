@@ -4,7 +4,7 @@ namespace Model.Enums
     /// 数据库类型。BaseDAL.GetConnection opens only the four Chinese names; every other name is an
     /// alias with the same value, so a table opened under several names always reaches one file:
     /// 公共库 = POS = SQLLite = 1  -> Data\yposmain.db (tb_*/ts_* master data and settings;
-    ///                                App.config DbType=POS, and PrinterBLL's (FlagDbType)1);
+    ///                                App.config DbType=POS, and PrinterBLL's tb_spfl lookup);
     /// 订单库 = SQLITE = SQLite = Temporary = Mysql = 2 -> Data\yposbill.db (td_*, td_id_*,
     ///                                ts_exception: the bills, joined with td_ls_1 in one statement);
     /// 临时库 = 3 -> Data\Temp\poslite.db; 数据库 = 4 -> Data\poslite.db (the middle database).
