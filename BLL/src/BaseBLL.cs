@@ -401,9 +401,7 @@ namespace BLL
         {
             // A failed or empty call gives a fresh BaseResult rather than null. Callers must check
             // its fields, not catch an exception.
-            Model.BaseResult response = WebPost<Model.BaseResult>(url, parameters, true, 30000) ?? new Model.BaseResult();
-
-            return response;
+            return WebPost<Model.BaseResult>(url, parameters, true, 30000) ?? new Model.BaseResult();
         }
         /// <summary>
         /// 实现调用POS服务
@@ -421,9 +419,7 @@ namespace BLL
         }
         protected Model.ServiceResult DoPost(string url, Dictionary<string, string> parameters, bool sign, int outtime)
         {
-            Model.ServiceResult response = WebPost<Model.ServiceResult>(url, parameters, sign, outtime) ?? new Model.ServiceResult();
-
-            return response;
+            return WebPost<Model.ServiceResult>(url, parameters, sign, outtime) ?? new Model.ServiceResult();
         }
         /// <summary>
         /// Relative urls are joined to busin_url. When sign is true, "sign" is added to the
@@ -466,16 +462,12 @@ namespace BLL
         protected Model.BaseResult MemberPost(string url, Dictionary<string, string> parameters, bool sign)
         {
 
-            Model.BaseResult response = WebPost2<Model.BaseResult>(url, parameters, sign) ?? new Model.BaseResult();
-
-            return response;
+            return WebPost2<Model.BaseResult>(url, parameters, sign) ?? new Model.BaseResult();
         }
         protected Model.ServiceResult MemberPost(string url, Dictionary<string, string> parameters)
         {
 
-            Model.ServiceResult response = WebPost2<Model.ServiceResult>(url, parameters, true) ?? new Model.ServiceResult();
-
-            return response;
+            return WebPost2<Model.ServiceResult>(url, parameters, true) ?? new Model.ServiceResult();
         }
         /// <summary>
         /// Unlike WebPost, errors are logged and rethrown, so the member-service wrappers can

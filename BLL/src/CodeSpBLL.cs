@@ -190,12 +190,8 @@ namespace BLL
 
         public BaseResult DzcCode(string keyword)
         {
-            decimal weight_gross, weight_value, weight_je;
-            weight_gross = default(decimal);
-            weight_value = default(decimal);
-            weight_je = default(decimal);
-            int digit = 0;
-            digit = barcode_zl_digit;
+            decimal weight_gross = 0, weight_value = 0, weight_je = 0;
+            int digit = barcode_zl_digit;
             BaseResult result = new BaseResult();
             Line item = new Line();
             string code = keyword.Substring(2, 5);

@@ -855,11 +855,10 @@ namespace BLL
                                             if (head.je_cl > decimal.Zero)
                                             {
 
-                                                Component item3 = component;
                                                 //存零
-                                                if (item3.isShow)
+                                                if (component.isShow)
                                                 {
-                                                    align = ((item3.valueStyle?.align == "") ? StringAlignment.Near : ((item3.valueStyle?.align == "left") ? StringAlignment.Near : ((item3.valueStyle?.align == "center") ? StringAlignment.Center : StringAlignment.Far)));
+                                                    align = ((component.valueStyle?.align == "") ? StringAlignment.Near : ((component.valueStyle?.align == "left") ? StringAlignment.Near : ((component.valueStyle?.align == "center") ? StringAlignment.Center : StringAlignment.Far)));
                                                     iPrinter.NewRow();
                                                     iPrinter.PrintText($"存零 {head.je_cl.Digit(je_digit)}", fontSize_Pos, align, 1f, 0f, isFontBold);
 
@@ -867,11 +866,10 @@ namespace BLL
                                             }
                                             else if (head.je_zh - head.je_cl > decimal.Zero)
                                             {
-                                                Component item3 = component;
                                                 //找零
-                                                if (item3.isShow)
+                                                if (component.isShow)
                                                 {
-                                                    align = ((item3.valueStyle?.align == "") ? StringAlignment.Near : ((item3.valueStyle?.align == "left") ? StringAlignment.Near : ((item3.valueStyle?.align == "center") ? StringAlignment.Center : StringAlignment.Far)));
+                                                    align = ((component.valueStyle?.align == "") ? StringAlignment.Near : ((component.valueStyle?.align == "left") ? StringAlignment.Near : ((component.valueStyle?.align == "center") ? StringAlignment.Center : StringAlignment.Far)));
                                                     iPrinter.NewRow();
                                                     iPrinter.PrintText($"找零 {(head.je_zh - head.je_cl).Digit(je_digit)}", fontSize_Pos, align, 1f, 0f, isFontBold);
                                                 }
