@@ -757,14 +757,14 @@ namespace BLL
 
                                 foreach (Component component in item.components)
                                 {
-                                    bool flag2 = true;
+                                    bool endRow = true;
 
                                     string key = ((string.IsNullOrEmpty(component.placeholder)) ? "" : component.placeholder);
                                     // Order number fragments (paihao) and pay_way_je do not end
                                     // their row, so the next component prints on the same line.
                                     if (key.Contains("pay_way_je") || key.Contains("paihao"))
                                     {
-                                        flag2 = false;
+                                        endRow = false;
                                     }
                                     int fontSize = fontSize_Pos;
                                     // fontSize in the style is a step from "1" upward, and a
@@ -845,7 +845,7 @@ namespace BLL
                                                     iPrinter.PrintText("卡号:" + membercard, fontSize_Pos, align, 1f, 0f, isFontBold);
                                                 }
                                             }
-                                            flag2 = false;
+                                            endRow = false;
                                         }
                                         else if (key.Contains("je_zfzl_detail") && (component?.isShow ?? false) && !has_check_hykh)
                                         {
@@ -878,7 +878,7 @@ namespace BLL
                                         }
                                         else if (key.Contains("je_zfzl_detail"))
                                         {
-                                            flag2 = false;
+                                            endRow = false;
                                         }
                                         else if (key.Contains("je_cxmj_detail") && !has_check_hykh && !is_print_cxmjdetail)
                                         {
@@ -911,7 +911,7 @@ namespace BLL
                                             }
 
                                             int printcxrow = 0;
-                                            flag2 = false;
+                                            endRow = false;
                                             // With no named promotion on any line, nothing is
                                             // printed and no newline is added.
                                             if (cx_infodic == null || cx_infodic.Count() <= 0)
@@ -933,7 +933,7 @@ namespace BLL
                                                 iPrinter.PrintText("您已享受(" + cxItem.cx_name + ")促销", fontSize, align, 1f, 0f, isFontBold);
                                                 iPrinter.NewRow();
                                                 iPrinter.PrintText($"优惠金额:{cxItem.cx_je.Digit(je_digit)}", fontSize, align, 1f, 0f, isFontBold);
-                                                flag2 = true;
+                                                endRow = true;
                                             }
                                             iPrinter.NewRow();
                                             iPrinter.PrintLine(fontSize_Pos);// 打印虚线换行
@@ -963,7 +963,7 @@ namespace BLL
                                             // with empty or no text, add neither text nor a newline.
                                             if (!isPrint || string.IsNullOrEmpty(content))
                                             {
-                                                flag2 = false;
+                                                endRow = false;
                                                 continue;
                                             }
 
@@ -1033,19 +1033,19 @@ namespace BLL
                                                 // Font size is 9 plus the style step minus one, so
                                                 // step 2 gives 10. Step 4 is treated specially and
                                                 // gives 16 rather than 12.
-                                                int num = fontSize_Pos;
-                                                int num2 = int.Parse(columnset.valueStyle?.fontSize ?? "1");
-                                                num += num2 - 1;
-                                                if (num2 == 4)
+                                                int columnFontSize = fontSize_Pos;
+                                                int columnFontScale = int.Parse(columnset.valueStyle?.fontSize ?? "1");
+                                                columnFontSize += columnFontScale - 1;
+                                                if (columnFontScale == 4)
                                                 {
-                                                    num = fontSize_Pos_Multiple;
+                                                    columnFontSize = fontSize_Pos_Multiple;
                                                 }
 
                                                 StringAlignment align = ((columnset.valueStyle?.align == "") ? StringAlignment.Near : ((columnset.valueStyle?.align == "left") ? StringAlignment.Near : ((columnset.valueStyle?.align == "center") ? StringAlignment.Center : StringAlignment.Far)));
                                                 bool isFontBold = columnset.valueStyle?.fontWeight == "bold";
 
                                                 float itemWidth = ((float.Parse(columnset.width) / 100f));
-                                                iPrinter.PrintText(columnset.value, num, align, itemWidth, itemWidth_Seed, isFontBold);
+                                                iPrinter.PrintText(columnset.value, columnFontSize, align, itemWidth, itemWidth_Seed, isFontBold);
                                                 itemWidth_Seed += itemWidth;
                                             }
                                         }
@@ -1070,12 +1070,12 @@ namespace BLL
                                                         continue;
                                                     }
 
-                                                    int num = fontSize_Pos;
-                                                    int num2 = int.Parse(columnset1.valueStyle?.fontSize ?? "1");
-                                                    num += num2 - 1;
-                                                    if (num2 == 4)
+                                                    int columnFontSize = fontSize_Pos;
+                                                    int columnFontScale = int.Parse(columnset1.valueStyle?.fontSize ?? "1");
+                                                    columnFontSize += columnFontScale - 1;
+                                                    if (columnFontScale == 4)
                                                     {
-                                                        num = fontSize_Pos_Multiple;
+                                                        columnFontSize = fontSize_Pos_Multiple;
                                                     }
 
                                                     // Only the first column is left aligned. Every later
@@ -1104,7 +1104,7 @@ namespace BLL
                                                         itemWidth = 0.25f;
                                                     }
 
-                                                    iPrinter.PrintText(columnset1.value, num, align, itemWidth, itemWidth_Seed, isFontBold);
+                                                    iPrinter.PrintText(columnset1.value, columnFontSize, align, itemWidth, itemWidth_Seed, isFontBold);
                                                     rowNumber++;
                                                 }
 
@@ -1141,7 +1141,7 @@ namespace BLL
                                             float itemWidth_Seed = 0f;
                                             int rowIndex = 0;
 
-                                            int num = fontSize_Pos;
+                                            int columnFontSize = fontSize_Pos;
                                             foreach (Line item_good in lines)
                                             {
                                                 Tb_Spfl tb_Spfl = new Tb_Spfl();
@@ -1266,13 +1266,13 @@ namespace BLL
                                                         // minus one, then is reset after the column. Unlike
                                                         // the header, there is no jump to 16 for scale 4,
                                                         // and valueStyle must be present here.
-                                                        num += (int.Parse(columnset1.valueStyle.fontSize) - 1);
+                                                        columnFontSize += (int.Parse(columnset1.valueStyle.fontSize) - 1);
                                                         // Column width is a percentage of the paper width. A
                                                         // width of "25" gives 0.25, and the running seed
                                                         // places the next column to the right of it.
-                                                        iPrinter.PrintText(content, num, (columnset1.valueStyle.align == "" || columnset1.valueStyle.align == "left") ? StringAlignment.Near : (columnset1.valueStyle.align == "center") ? StringAlignment.Center : StringAlignment.Far, float.Parse(columnset1.width) / 100, itemWidth_Seed, columnset1.valueStyle.fontWeight == "bold");
+                                                        iPrinter.PrintText(content, columnFontSize, (columnset1.valueStyle.align == "" || columnset1.valueStyle.align == "left") ? StringAlignment.Near : (columnset1.valueStyle.align == "center") ? StringAlignment.Center : StringAlignment.Far, float.Parse(columnset1.width) / 100, itemWidth_Seed, columnset1.valueStyle.fontWeight == "bold");
                                                         itemWidth_Seed += float.Parse(columnset1.width) / 100;
-                                                        num = fontSize_Pos;
+                                                        columnFontSize = fontSize_Pos;
                                                     }
                                                 }
 
@@ -1314,7 +1314,7 @@ namespace BLL
                                                 iPrinter.NewRow();
                                                 // Item rows end their own lines, so the
                                                 // component-level newline is suppressed.
-                                                flag2 = false;
+                                                endRow = false;
                                             }
 
 
@@ -1365,9 +1365,9 @@ namespace BLL
                                         }
                                     }
 
-                                    // flag2 decides whether this component ends its row. Branches
+                                    // endRow decides whether this component ends its row. Branches
                                     // that manage their own line breaks set it to false.
-                                    if (flag2)
+                                    if (endRow)
                                     {
                                         iPrinter.NewRow();
                                     }
