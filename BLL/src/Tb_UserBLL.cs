@@ -62,7 +62,7 @@ namespace BLL
             {
                 Tb_User user = DAL.GetItem(new { id = id_user });// tb_user's key is id
                 user.password = EncryptUtil.Md5(new_pwd);
-                var r = DAL.Update(user);
+                DAL.Update(user);
 
                 result.Message.Clear();
                 result.Message.Add("密码修改成功，下次登录时请使用新密码");
