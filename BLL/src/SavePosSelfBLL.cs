@@ -394,7 +394,7 @@ namespace BLL
                         br.Success = false;
                         br.Message.Add("单头与明细汇总金额不一致，不能支付！");
                         Log.Info($"     {br.Message.FirstOrDefault()} head_je_ys={head_je_ys}分 body_je_ys={goods_sum}分");
-                        throw new JalriMexException(br);
+                        throw new ResultException(br);
                     }
 
                     string json_data = JsonConvert.SerializeObject(pay_good);
@@ -489,14 +489,14 @@ namespace BLL
                     // The gateway data is kept on the result so the caller can still see what was
                     // sent when an exception was raised.
                     br.Data = interbr_data_ht;
-                    throw new JalriMexException(br);
+                    throw new ResultException(br);
                 }
                 // Throwing here rolls back this second transaction, so no receipt row is written
                 // for a failed payment.
                 if (!br.Success)
                 {
                     Log.Error("     支付不成功，回滚事务，异常单据id=" + id_bill);
-                    throw new JalriMexException(br);
+                    throw new ResultException(br);
                 }
                 #region 插入信息
                 Log.Info("     执行支付业务结束");
@@ -580,13 +580,13 @@ namespace BLL
             }, FlagDbType.SQLite, System.Data.IsolationLevel.ReadCommitted);
             Ts_LocalDAL localDAL = new Ts_LocalDAL(dbType);
             var localList = localDAL.Get();
-            string open_talnedor_api = localList?.FirstOrDefault(t => t.bm == "frxs_api")?.value;// the partner upload switch is the local key frxs_api
-            if (open_talnedor_api == null)
+            string open_frxs_api = localList?.FirstOrDefault(t => t.bm == "frxs_api")?.value;// the partner upload switch is the local key frxs_api
+            if (open_frxs_api == null)
             {
-                open_talnedor_api = string.Empty;
+                open_frxs_api = string.Empty;
             }
             //请求了接口上传数据才会存这条数据，否则不需要存
-            if (open_talnedor_api == "1" && br.Success)
+            if (open_frxs_api == "1" && br.Success)
             {
                 Td_Id_BillDAL id_BillDAL = new Td_Id_BillDAL(FlagDbType.SQLite);
                 id_BillDAL.Add(new Td_Id_Bill { id = id_bill, rq = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") });
