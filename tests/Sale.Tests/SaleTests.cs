@@ -14,7 +14,7 @@ using Xunit;
 namespace Sale.Tests
 {
     /// <summary>
-    /// A paid sale through the first commit's classes, in the order PosHandle.GoPay runs them: SavePos
+    /// A paid sale through the till's own classes, in the order PosHandle.GoPay runs them: SavePos
     /// (td_pos_*, rounding by pos_ml 1, member points, the stored-value payment at the stand-in's
     /// member service), SaveLs (td_ls_*), CheckData, the receipt (PrinterBLL.Print_Zzsy to a PNG in
     /// Receipts\); a scanned-code payment that the stand-in's gateway leaves unpaid; the gift look-up.

@@ -16,7 +16,7 @@ using Xunit;
 namespace UI.Tests
 {
     /// <summary>
-    /// The jobs of the added forms, each through the first commit's screen that opens it (its own
+    /// The jobs of the dialogs, each through the till's screen that opens it (its own
     /// handler, raised as a tap or key does), in a signed-in till at the stand-in (TillFixture).
     /// </summary>
     public class ScreenJobTests : IClassFixture<TillFixture>

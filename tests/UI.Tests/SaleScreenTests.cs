@@ -12,11 +12,11 @@ namespace UI.Tests
     /// Checks on the sale screens, each through the screen itself (its own
     /// handlers, raised as a tap, a scan or a key does), in a signed-in till at the stand-in.
     /// </summary>
-    public class MainScreenMendTests : IClassFixture<TillFixture>
+    public class SaleScreenTests : IClassFixture<TillFixture>
     {
         private readonly TillFixture _till;
 
-        public MainScreenMendTests(TillFixture till)
+        public SaleScreenTests(TillFixture till)
         {
             _till = till;
             till.Screens.Restore(till.BackOffice.Url, till.BackOffice.DataFile);
